@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+
+namespace QUAVADOR.DotNetUtils.Extend
+{
+    /// <summary>
+    /// Extension helpers for Newtonsoft JObject: key lookups, merging, and mapping onto objects
+    /// through Description attributes.
+    /// </summary>
+    public static class JObjectExt
+    {
+        public static bool IsContainKeyEx(this JObject jObject, string key)
+        {
+            return jObject.Property(key) != null;
+        }
+
+        public static string GetValueEx(this JObject jObject, string key)
+        {
+            var re = "";
+            if (jObject.TryGetValue(key, out var tup))
+            {
+                // A missing key gives the empty string, but a key whose token is null gives null.
+                re = tup?.ToString();
+            }
+
+            return re;
+        }
+
+        /// <summary>
+        /// Requires a public parameterless constructor. Only string properties and generic list
+        /// properties whose Description names a JSON key are filled.
+        /// </summary>
+        public static object ConvertToInstance(this JObject jObject, Type type)
+        {
+            //创建类型的实例
+            var propertyInfo = type.Assembly.CreateInstance(type.FullName);
+            try
+            {
+                var informationList = propertyInfo.GetType().GetProperties();
+                foreach (var proper in informationList)
+                {
+                    //获取属性的标签
+                    if (!(proper.GetCustomAttribute(typeof(DescriptionAttribute), true) is DescriptionAttribute atDescription)) continue;
+                    var atValue = atDescription.Description;
+                    var jValue = jObject[atValue];
+                    if (jValue == null) continue;
+                    var pType = proper.PropertyType;
+                    if (proper.PropertyType == typeof(string))
+                    {
+                        var value = jValue.Value<string>();
+                        proper.SetValue(propertyInfo, value);
+                    }
+                    else if (proper.PropertyType.IsGenericType)
+                    {
+                        var genericT = pType.GetGenericArguments().First();
+                        var list = CreateGeneric(typeof(List<>), genericT);
+
+                        if (list == null) continue;
+                        // Takes the first method named Add on List<T>.
+                        var method = list.GetType().GetMethods().FirstOrDefault(t => t.Name == "Add");
+                        if (method != null)
+                        {
+                            // The JSON value must be an array of objects; any other shape throws,
+                            // the error is only written to the console, and the partly filled
+                            // instance is returned.
+                            foreach (var jArray in (JArray)jValue)
+                            {
+                                var jArrayValue = (JObject)jArray;
+                                var instance = jArrayValue.ConvertToInstance(genericT);
+                                method.Invoke(list, new object[] { instance });
+                            }
+                        }
+
+                        proper.SetValue(propertyInfo, list);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e);
+            }
+
+            return propertyInfo;
+        }
+
+        public static object CreateGeneric(Type generic, Type innerType, params object[] args)
+        {
+            var specificType = generic.MakeGenericType(new[] { innerType });
+            return Activator.CreateInstance(specificType, args);
+        }
+
+        public static JObject Merge(this JObject jObject, JObject jObject2)
+        {
+            var re = new JObject();
+            var olist = new List<JObject> { jObject, jObject2 };
+            foreach (var o in olist)
+            {
+                foreach (var v in o)
+                {
+                    // Keys in the second object overwrite the same keys in the first.
+                    re[v.Key] = v.Value;
+                }
+            }
+
+            return re;
+        }
+    }
+}
