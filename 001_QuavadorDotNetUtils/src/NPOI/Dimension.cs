@@ -1,5 +1,4 @@
 using NPOI.SS.UserModel;
-using QUAVADOR.DotNetUtils.Exceptions;
 using NPOI.XSSF.UserModel;
 using NPOI.HSSF.UserModel;
 
