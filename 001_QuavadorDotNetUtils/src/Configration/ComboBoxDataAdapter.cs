@@ -3,6 +3,7 @@ namespace QUAVADOR.DotNetUtils.Configration
     #region
 
     using System;
+    using QUAVADOR.DotNetUtils.Extend;
     using System.Windows.Forms;
 
     #endregion

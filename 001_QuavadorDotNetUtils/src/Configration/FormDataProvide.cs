@@ -1,3 +1,4 @@
+using QUAVADOR.DotNetUtils.Extend;
 using QUAVADOR.DotNetUtils.WinForms;
 using System;
 using System.Collections.Generic;

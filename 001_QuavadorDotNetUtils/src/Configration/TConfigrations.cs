@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using QUAVADOR.DotNetUtils.Extend;
 
 namespace QUAVADOR.DotNetUtils.Configration
 {

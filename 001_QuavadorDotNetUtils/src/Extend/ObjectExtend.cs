@@ -28,6 +28,22 @@ namespace QUAVADOR.DotNetUtils.Extend
         }
 
         /// <summary>
+        /// 转换为整数（字符串、枚举等）
+        /// </summary>
+        public static int ToInt(this object obj)
+        {
+            return Convert.ToInt32(obj);
+        }
+
+        /// <summary>
+        /// 按分隔符拆分并去掉空项
+        /// </summary>
+        public static string[] SplitRemoveEmpty(this string value, string separator)
+        {
+            return value.Split(new[] { separator }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        /// <summary>
         /// 对象是否为空
         /// </summary>
         /// <param name="obj"></param>
