@@ -546,11 +546,11 @@ namespace QUAVADOR.DotNetUtils
                             {
                                 continue;
                             }
-                            // Subfolders are created only for names using '\\' as a separator at a
-                            // position after the start.
-                            if (theEntry.Name.IndexOf('\\') > 0)
+                            // Subfolders are created for names using '\\' or '/' (as zip libraries
+                            // store them) as a separator at a position after the start.
+                            if (theEntry.Name.IndexOfAny(new[] { '\\', '/' }) > 0)
                             {
-                                path = strDestinationPath + theEntry.Name.Substring(0, theEntry.Name.LastIndexOf('\\'));
+                                path = strDestinationPath + theEntry.Name.Substring(0, theEntry.Name.LastIndexOfAny(new[] { '\\', '/' }));
                                 if (!Directory.Exists(path))
                                 {
                                     Directory.CreateDirectory(path);
