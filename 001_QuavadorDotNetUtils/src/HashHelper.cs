@@ -81,6 +81,9 @@ namespace QUAVADOR.DotNetUtils
                     case ComputeOptions.ComputeSHA1:
                         calculator = SHA1.Create();
                         break;
+                    case ComputeOptions.ComputeCRC32:
+                        calculator = new Crc32();
+                        break;
                     default:
                         // HashAlgorithm.Create() with no name gives the platform default
                         // algorithm; on .NET Framework that is SHA-1.
