@@ -121,7 +121,7 @@ namespace QUAVADOR.DotNetUtils
             {
                 int i;
                 double m = 0;
-                Regex reg = new Regex(@"^\d{17}(\d|x)$");
+                Regex reg = new Regex(@"^\d{17}(\d|x|X)$");
                 if (reg.Match(Value).Success == false)
                 {
                     return false;
