@@ -487,16 +487,16 @@ namespace QUAVADOR.DotNetUtils.Geometry
 
         /// <summary>
         /// Builds a rotation about z with pt as origin, but TransformVector subtracts the
-        /// transformed origin and normalises, so pt cancels out and the result is a unit vector.
+        /// transformed origin and normalises, so pt cancels out and the result is a unit vector
+        /// turned counter-clockwise by dAngle.
         /// </summary>
         public static ZentanorXYZ VectorRotate(ZentanorXYZ vec, Double dAngle, ZentanorXYZ pt)
         {
             ZentanorTransform tran = new ZentanorTransform();
             tran.Origin = pt;
-            // These columns turn a vector by -dAngle, and TransformVector's reversed subtraction
-            // then flips it, giving +dAngle overall; (1,0,0) with π/2 ends as (0,1,0).
-            ZentanorXYZ v1 = new ZentanorXYZ(Math.Cos(dAngle), -Math.Sin(dAngle), 0);
-            ZentanorXYZ v2 = new ZentanorXYZ(Math.Sin(dAngle), Math.Cos(dAngle), 0);
+            // These columns turn a vector by dAngle; (1,0,0) with π/2 ends as (0,1,0).
+            ZentanorXYZ v1 = new ZentanorXYZ(Math.Cos(dAngle), Math.Sin(dAngle), 0);
+            ZentanorXYZ v2 = new ZentanorXYZ(-Math.Sin(dAngle), Math.Cos(dAngle), 0);
             ZentanorXYZ v3 = new ZentanorXYZ(0, 0, 1);
 
             tran.set_Basis(0, v1);
@@ -519,11 +519,11 @@ namespace QUAVADOR.DotNetUtils.Geometry
 
         public static ZentanorXYZ TransformVector(ZentanorXYZ v, ZentanorTransform transform)
         {
-            // Subtracts the transformed point from the transformed origin, so the translation
-            // cancels, the result is negated, and it is always normalised.
+            // Subtracts the transformed origin from the transformed point, so the translation
+            // cancels, and the result is always normalised.
             ZentanorXYZ v0 = TransformPoint(new ZentanorXYZ(), transform);
             ZentanorXYZ v1 = TransformPoint(v, transform);
-            return (ZentanorGeoUtil.SubXYZ(v0, v1)).Normalize();
+            return (ZentanorGeoUtil.SubXYZ(v1, v0)).Normalize();
 
         }
 
