@@ -528,9 +528,10 @@ namespace QUAVADOR.DotNetUtils.Component
                         throw new InvalidOperationException(taskId + " 的任务已经存在，并且正在运行");
                     else
                     {
-                        // An idle known id reuses its stored operation and delegates instead of
-                        // creating new ones.
+                        // An idle known id reuses its stored delegates with a new operation, since
+                        // a completed operation takes no more posts.
                         AsyncOperationObject asyncOper = _dictionay[taskId];
+                        _dictionay[taskId] = new AsyncOperationObject(AsyncOperationManager.CreateOperation(taskId), asyncOper.ThreadStart, asyncOper.OperationCompleted, asyncOper.ProgressReporter, true, false);
                         asyncOper.ThreadStart.BeginInvoke(taskId, argument, null, null);
                     }
                 }
