@@ -157,7 +157,7 @@ namespace QUAVADOR.DotNetUtils
                         }
                     }
                 }),
-                2000,
+                delay,
                 new object[] { message }
                 );
             
