@@ -24,13 +24,13 @@ namespace QUAVADOR.DotNetUtils.Extend
                 index /= 26;
             }
 
-            // A zero digit is borrowed from the next place and becomes 26, that is Z; for example
-            // 52 is digits [0,2], which become [26,1] and read "AZ".
+            // A zero (or, after a borrow, negative) digit is borrowed from the next place and gains
+            // 26, so 0 becomes Z; for example 52 is digits [0,2], which become [26,1] and read "AZ".
             for (var i = 0; i < list.Count - 1; i++)
             {
-                if (list[i] != 0) continue;
+                if (list[i] > 0) continue;
                 list[i + 1] -= 1;
-                list[i] = 26;
+                list[i] += 26;
             }
 
             // A borrow can leave the highest digit at zero; it is dropped, so 26 gives "Z" and not
