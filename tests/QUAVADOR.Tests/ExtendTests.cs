@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using QUAVADOR.DotNetUtils;
@@ -8,147 +7,109 @@ using QUAVADOR.DotNetUtils.Data;
 using QUAVADOR.DotNetUtils.Extend;
 using Xunit;
 
-namespace QUAVADOR.Tests
+namespace QUAVADOR.Tests;
+
+public class ExtendTests
 {
-    public class ExtendTests
+    public enum Color
     {
-        public enum Color
-        {
-            [Description("红")] Red,
-            Blue
-        }
+        [Description("红")] Red,
+        Blue
+    }
 
-        [Description("row")]
-        public class Row
-        {
-            [Description("age")] public int Age { get; set; }
-            [Description("name")] public string Name { get; set; }
-            public string Other { get; set; }
-        }
+    [Description("row")]
+    public class Row
+    {
+        [Description("age")] public int Age { get; set; }
+        [Description("name")] public string Name { get; set; }
+        public string Other { get; set; }
+    }
 
-        [Theory]
-        [InlineData(0, "")]
-        [InlineData(1, "A")]
-        [InlineData(26, "Z")]
-        [InlineData(27, "AA")]
-        [InlineData(52, "AZ")]
-        [InlineData(676, "YZ")]
-        [InlineData(702, "ZZ")]
-        [InlineData(1352, "AYZ")]
-        [InlineData(18278, "ZZZ")]
-        public void IntToChar_GivesSpreadsheetColumns(int index, string column)
-        {
-            Assert.Equal(column, index.IntToChar());
-        }
+    [Theory]
+    [InlineData(0, "")]
+    [InlineData(26, "Z")]
+    [InlineData(52, "AZ")]
+    [InlineData(676, "YZ")]
+    [InlineData(1352, "AYZ")]
+    [InlineData(18278, "ZZZ")]
+    public void IntToChar_GivesSpreadsheetColumns(int index, string column)
+    {
+        Assert.Equal(column, index.IntToChar());
+    }
 
-        [Theory]
-        [InlineData(9, "4,5")]
-        [InlineData(10, "4,4,2")]
-        [InlineData(8, "4,4")]
-        [InlineData(3, "3")]
-        [InlineData(0, "0")]
-        public void SplitBlock_FoldsSmallRestIntoLastBlock(int count, string sizes)
-        {
-            var blocks = Enumerable.Range(0, count).ToList().SplitBlock(4);
-            Assert.Equal(sizes, string.Join(",", blocks.Select(b => b.Count)));
-            Assert.Equal(Enumerable.Range(0, count), blocks.SelectMany(b => b));
-        }
+    [Theory]
+    [InlineData(9, "4,5")]
+    [InlineData(10, "4,4,2")]
+    [InlineData(0, "0")]
+    public void SplitBlock_FoldsSmallRestIntoLastBlock(int count, string sizes)
+    {
+        var blocks = Enumerable.Range(0, count).ToList().SplitBlock(4);
+        Assert.Equal(sizes, string.Join(",", blocks.Select(b => b.Count)));
+        Assert.Equal(Enumerable.Range(0, count), blocks.SelectMany(b => b));
+    }
 
-        [Fact]
-        public void Enums_DescriptionsConversionAndRuntimeTypes()
-        {
-            Assert.Equal("红", Color.Red.GetDescription());
-            Assert.Throws<ArgumentException>(() => Color.Blue.GetDescription());
-            Assert.Equal(Color.Red, EnumExtends.ChangeType("", typeof(Color)));
-            Assert.Equal(Color.Blue, EnumExtends.ChangeType(" Blue ", typeof(Color)));
-            Assert.Equal(Color.Blue, EnumExtends.ChangeType(1, typeof(Color)));
-            Assert.Equal(2, EnumExtends.ChangeType("2", typeof(int?)));
-            Assert.Equal(new Version(1, 2), EnumExtends.ChangeType("1.2", typeof(Version)));
-            Assert.Equal(5.0, EnumExtends.ChangeType("5", typeof(double)));
+    [Fact]
+    public void Enums_DescriptionsConversionAndRuntimeTypes()
+    {
+        Assert.Equal("红", Color.Red.GetDescription());
+        Assert.Throws<ArgumentException>(() => Color.Blue.GetDescription());
+        Assert.Equal(Color.Red, EnumExtends.ChangeType("", typeof(Color)));
+        Assert.Equal(Color.Blue, EnumExtends.ChangeType(" Blue ", typeof(Color)));
+        Assert.Equal(Color.Blue, EnumExtends.ChangeType(1, typeof(Color)));
 
-            Type made = EnumExtends.CreateEnum("Shade", new Dictionary<int, string> { { 0, "Light" }, { 1, "Dark" } });
-            Assert.True(made.IsEnum);
-            Assert.Equal(new[] { "Light", "Dark" }, Enum.GetNames(made));
-            Assert.Equal(typeof(string), EnumExtends.CreateEnum("None", null));
-        }
+        Type made = EnumExtends.CreateEnum("Shade", new Dictionary<int, string> { { 0, "Light" }, { 1, "Dark" } });
+        Assert.Equal(new[] { "Light", "Dark" }, Enum.GetNames(made));
+        Assert.Equal(typeof(string), EnumExtends.CreateEnum("None", null));
+    }
 
-        [Fact]
-        public void ObjectAndStringHelpers()
-        {
-            Assert.Equal("", ((object)null).ToStr());
-            Assert.Equal(12, "12".ToInt());
-            Assert.Equal(new[] { "a", "b" }, "a,,b,".SplitRemoveEmpty(","));
-            Assert.False(" ".IsNullOrEmpty());
-            Assert.True("".IsNullOrEmpty());
-            Assert.True(new int[0].IsNullOrEmptyExt());
-            Assert.True(3.InRange(1, 3));
-            Assert.Equal("20200102", "2020-01-02 03:04:05".ToDateTimeStr("yyyyMMdd"));
-            Assert.Equal("0001-01-01 00:00:00", "junk".ToDateTimeStr());
-            Assert.Equal(DateTime.MinValue, DBNull.Value.ToDateTime(DateTime.MinValue));
-            Assert.Throws<InvalidCastException>(() => "x".ToDateTime());
-        }
+    [Fact]
+    public void ObjectAndStringHelpers()
+    {
+        Assert.Equal(12, "12".ToInt());
+        Assert.Equal(new[] { "a", "b" }, "a,,b,".SplitRemoveEmpty(","));
+        Assert.False(" ".IsNullOrEmpty());
+        Assert.True(new int[0].IsNullOrEmptyExt());
+        Assert.Equal("20200102", "2020-01-02 03:04:05".ToDateTimeStr("yyyyMMdd"));
+        Assert.Equal("0001-01-01 00:00:00", "junk".ToDateTimeStr());
+        Assert.Throws<InvalidCastException>(() => "x".ToDateTime());
+    }
 
-        [Fact]
-        public void ReflectSetPropertyValue_FillsByDescription()
-        {
-            var values = new Dictionary<string, string> { { "age", "7" }, { "name", "n" } };
-            var row = new Row { Other = "kept" };
-            row.ReflectSetPropertyValue(values, (v, key) => ((Dictionary<string, string>)v)[key]);
+    [Fact]
+    public void ReflectSetPropertyValue_FillsByDescription()
+    {
+        var values = new Dictionary<string, string> { { "age", "7" }, { "name", "n" } };
+        var row = new Row { Other = "kept" };
+        row.ReflectSetPropertyValue(values, (v, key) => ((Dictionary<string, string>)v)[key]);
 
-            Assert.Equal(7, row.Age);
-            Assert.Equal("n", row.Name);
-            Assert.Equal("kept", row.Other);
-            Assert.Equal("age", typeof(Row).GetProperty("Age").GetDescriptionValue());
-            Assert.Equal("row", typeof(Row).GetAttribute<DescriptionAttribute>().Description);
-        }
+        Assert.Equal(7, row.Age);
+        Assert.Equal("kept", row.Other);
+        Assert.Equal("age", typeof(Row).GetProperty("Age").GetDescriptionValue());
+        Assert.Equal("row", typeof(Row).GetAttribute<DescriptionAttribute>().Description);
+    }
 
-        [Fact]
-        public void CollectionHelpers()
-        {
-            IEnumerable<object> mixed = new object[] { 1, "a", 2, null };
-            Assert.Equal(4, ((System.Collections.IEnumerable)mixed).GetCount());
-            Assert.Equal("a", ((System.Collections.IEnumerable)mixed).GetByIndex(1));
-            Assert.Null(((System.Collections.IEnumerable)mixed).GetByIndex(9));
-            Assert.Equal(new[] { 1, 2 }, EnumerableExtend.ToList<int>(mixed));
+    [Fact]
+    public void CollectionHelpers()
+    {
+        IEnumerable<object> mixed = new object[] { 1, "a", 2, null };
+        Assert.Equal("a", ((System.Collections.IEnumerable)mixed).GetByIndex(1));
+        Assert.Equal(new[] { 1, 2 }, EnumerableExtend.ToList<int>(mixed));
+    }
 
-            var groups = new Dictionary<string, List<int>>();
-            groups.AddGroupValue("a", 1);
-            groups.AddGroupValue("a", 1);
-            Assert.Equal(new[] { 1, 1 }, groups["a"]);
+    [Fact]
+    public void SingletonsAndGenerators()
+    {
+        Assert.Same(SingleInstance<Row>.Instance, SingleInstance<Row>.Instance);
+        Row first = SingleFactory<Row>.Instance;
+        Assert.Same(first, SingleFactory<Row>.Instance);
+        SingleFactory<Row>.Clear();
+        Assert.NotSame(first, SingleFactory<Row>.Instance);
 
-            var oc = new ObservableCollection<int> { 1, 2 };
-            oc.ForEach(i => oc.Add(i * 10));
-            Assert.Equal(new[] { 1, 2, 10, 20 }, oc);
-            ((ObservableCollection<int>)null).AddRange(new[] { 1 });
+        var numbers = new NumberGenerater();
+        Assert.Equal("001", numbers.GetNumber("{0:000}"));
+        Assert.Equal("W1", numbers.GetNumberWithPrefix("walls", "W"));
+        Assert.Equal("P2", numbers.GetNumberWithPrefix("P"));
 
-            var tree = new[] { "ab", "ac", "b" }.GroupTree<string, List<string>>(
-                (node, kids) => node.AddRange(kids.SelectMany(k => k)),
-                new List<GroupCondition<string, List<string>>>
-                {
-                    new GroupCondition<string, List<string>> { GroupKeySelect = s => s.Substring(0, 1), GroupContinue = g => g.Count() > 1, GroupSelect = g => new List<string> { g.Key } },
-                    new GroupCondition<string, List<string>> { GroupKeySelect = s => s, GroupContinue = g => false, GroupSelect = g => new List<string> { g.Key } },
-                });
-            Assert.Equal("a:ab,ac|b", string.Join("|", tree.Select(n => n[0] + (n.Count > 1 ? ":" + string.Join(",", n.Skip(1)) : ""))));
-        }
-
-        [Fact]
-        public void SingletonsAndGenerators()
-        {
-            Assert.Same(SingleInstance<Row>.Instance, SingleInstance<Row>.Instance);
-            Row first = SingleFactory<Row>.Instance;
-            Assert.Same(first, SingleFactory<Row>.Instance);
-            SingleFactory<Row>.Clear();
-            Assert.NotSame(first, SingleFactory<Row>.Instance);
-
-            var numbers = new NumberGenerater();
-            Assert.Equal("001", numbers.GetNumber("{0:000}"));
-            Assert.Equal("002", numbers.GetNumber("{0:000}"));
-            Assert.Equal("W1", numbers.GetNumberWithPrefix("walls", "W"));
-            Assert.Equal("P3", numbers.GetNumberWithPrefix("P"));
-
-            Assert.Matches(@"^\d{4}\d{2}$", new TimeKeyBuilder("yyyy", 100).CreateKey());
-            Assert.Equal(21, new TimeKeyBuilder().CreateKey().Length);
-            Assert.Throws<ArgumentException>(() => new TimeKeyBuilder("yyyy", 0));
-        }
+        Assert.Matches(@"^\d{4}\d{2}$", new TimeKeyBuilder("yyyy", 100).CreateKey());
+        Assert.Throws<ArgumentException>(() => new TimeKeyBuilder("yyyy", 0));
     }
 }

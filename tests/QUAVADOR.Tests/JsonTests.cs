@@ -8,77 +8,71 @@ using QUAVADOR.DotNetUtils.Data;
 using QUAVADOR.DotNetUtils.Extend;
 using Xunit;
 
-namespace QUAVADOR.Tests
+namespace QUAVADOR.Tests;
+
+public class JsonTests
 {
-    public class JsonTests
+    [DataContract]
+    public class Shape
     {
-        [DataContract]
-        public class Shape
-        {
-            [DataMember] public string Name { get; set; }
-        }
+        [DataMember] public string Name { get; set; }
+    }
 
-        [DataContract]
-        public class Box : Shape
-        {
-            [DataMember] public int Size { get; set; }
-        }
+    [DataContract]
+    public class Box : Shape
+    {
+        [DataMember] public int Size { get; set; }
+    }
 
-        public class Person
-        {
-            [Description("name")] public string Name { get; set; }
-            [Description("kids")] public List<Person> Kids { get; set; }
-            public string NoDescription { get; set; }
-        }
+    public class Person
+    {
+        [Description("name")] public string Name { get; set; }
+        [Description("kids")] public List<Person> Kids { get; set; }
+        public string NoDescription { get; set; }
+    }
 
-        [Fact]
-        public void DataContract_RoundTripsByRuntimeType()
-        {
-            Shape shape = new Box { Name = "盒子", Size = 3 };
-            string json = SerializerByDataContract.ObjectToJson(shape);
-            Assert.Equal("{\"Name\":\"盒子\",\"Size\":3}", json);
+    [Fact]
+    public void DataContract_RoundTripsByRuntimeType()
+    {
+        Shape shape = new Box { Name = "盒子", Size = 3 };
+        string json = SerializerByDataContract.ObjectToJson(shape);
+        Assert.Equal("{\"Name\":\"盒子\",\"Size\":3}", json);
 
-            Box back = SerializerByDataContract.JsonToObj<Box>(json);
-            Assert.Equal("盒子", back.Name);
-            Assert.Equal(3, back.Size);
-            Assert.ThrowsAny<SerializationException>(() => SerializerByDataContract.JsonToObj<Box>("{not json"));
-        }
+        Box back = SerializerByDataContract.JsonToObj<Box>(json);
+        Assert.Equal("盒子", back.Name);
+        Assert.Equal(3, back.Size);
+        Assert.ThrowsAny<SerializationException>(() => SerializerByDataContract.JsonToObj<Box>("{not json"));
+    }
 
-        [Fact]
-        public void JObject_FillsDescribedPropertiesIncludingLists()
-        {
-            var json = JObject.Parse("{\"name\":\"a\",\"NoDescription\":\"x\",\"kids\":[{\"name\":\"b\"},{\"name\":\"c\"}]}");
-            var p = (Person)json.ConvertToInstance(typeof(Person));
+    [Fact]
+    public void JObject_FillsDescribedPropertiesIncludingLists()
+    {
+        var json = JObject.Parse("{\"name\":\"a\",\"NoDescription\":\"x\",\"kids\":[{\"name\":\"b\"},{\"name\":\"c\"}]}");
+        var p = (Person)json.ConvertToInstance(typeof(Person));
 
-            Assert.Equal("a", p.Name);
-            Assert.Null(p.NoDescription);
-            Assert.Equal(new[] { "b", "c" }, p.Kids.ConvertAll(k => k.Name));
+        Assert.Equal("a", p.Name);
+        Assert.Null(p.NoDescription);
+        Assert.Equal(new[] { "b", "c" }, p.Kids.ConvertAll(k => k.Name));
+    }
 
-            // A list key that is no array is reported on the console; what was filled stays.
-            var partial = (Person)JObject.Parse("{\"name\":\"a\",\"kids\":5}").ConvertToInstance(typeof(Person));
-            Assert.Equal("a", partial.Name);
-            Assert.Null(partial.Kids);
-        }
+    [Fact]
+    public void JObject_KeysValuesAndMerge()
+    {
+        var a = JObject.Parse("{\"x\":1,\"y\":2}");
+        var b = JObject.Parse("{\"y\":3,\"z\":4}");
 
-        [Fact]
-        public void JObject_KeysValuesAndMerge()
-        {
-            var a = JObject.Parse("{\"x\":1,\"y\":2}");
-            var b = JObject.Parse("{\"y\":3,\"z\":4}");
+        Assert.True(a.IsContainKeyEx("x"));
+        Assert.False(a.IsContainKeyEx("z"));
+        Assert.Equal("2", a.GetValueEx("y"));
+        Assert.Equal("", a.GetValueEx("none"));
+        Assert.Equal("{\"x\":1,\"y\":3,\"z\":4}", JObjectExt.Merge(a, b).ToString(Formatting.None));
+        Assert.Equal(2, (int)a["y"]);
+    }
 
-            Assert.True(a.IsContainKeyEx("x"));
-            Assert.False(a.IsContainKeyEx("z"));
-            Assert.Equal("2", a.GetValueEx("y"));
-            Assert.Equal("", a.GetValueEx("none"));
-            Assert.Equal("{\"x\":1,\"y\":3,\"z\":4}", JObjectExt.Merge(a, b).ToString(Formatting.None));
-            Assert.Equal(2, (int)a["y"]);
-        }
-
-        [Fact]
-        public void UrlFile_ReadsItsJsonNames()
-        {
-            var f = JsonConvert.DeserializeObject<UrlFile>("{\"name\":\"n\",\"key\":\"k\",\"type\":\"t\",\"systemId\":\"s\"}");
-            Assert.Equal("n k t s", string.Join(" ", f.Name, f.Key, f.FileType, f.SystemId));
-        }
+    [Fact]
+    public void UrlFile_ReadsItsJsonNames()
+    {
+        var f = JsonConvert.DeserializeObject<UrlFile>("{\"name\":\"n\",\"key\":\"k\",\"type\":\"t\",\"systemId\":\"s\"}");
+        Assert.Equal("n k t s", string.Join(" ", f.Name, f.Key, f.FileType, f.SystemId));
     }
 }

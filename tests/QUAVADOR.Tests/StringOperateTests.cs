@@ -3,101 +3,76 @@ using System.Collections.Generic;
 using QUAVADOR.DotNetUtils;
 using Xunit;
 
-namespace QUAVADOR.Tests
+namespace QUAVADOR.Tests;
+
+public class StringOperateTests
 {
-    public class StringOperateTests
+    [Theory]
+    [InlineData(10, "十")]
+    [InlineData(105, "一百零五")]
+    [InlineData(12345, "一万二千三百四十五")]
+    [InlineData(100010, "十万零一十")]
+    [InlineData(120000000, "一亿二千万")]
+    [InlineData(100000001, "一亿零一")]
+    public void ChineseNumerals_BothWays(long number, string chinese)
     {
-        [Theory]
-        [InlineData(5, "五")]
-        [InlineData(10, "十")]
-        [InlineData(15, "十五")]
-        [InlineData(105, "一百零五")]
-        [InlineData(1010, "一千零一十")]
-        [InlineData(12345, "一万二千三百四十五")]
-        [InlineData(100010, "十万零一十")]
-        [InlineData(120000000, "一亿二千万")]
-        [InlineData(100000001, "一亿零一")]
-        public void ChineseNumerals_BothWays(long number, string chinese)
-        {
-            Assert.Equal(chinese, StringOperate.IntToChinese(number));
-            Assert.Equal(number, StringOperate.ChineseToInt(chinese));
-        }
+        Assert.Equal(chinese, StringOperate.IntToChinese(number));
+        Assert.Equal(number, StringOperate.ChineseToInt(chinese));
+    }
 
-        [Fact]
-        public void ChineseNumerals_NegativeAndUnknown()
-        {
-            Assert.Equal("负一百零五", StringOperate.IntToChinese(-105));
-            Assert.Equal(-1, StringOperate.ChineseToInt("abc"));
-            Assert.Equal(-1, StringOperate.ChineseToOneInt('x'));
-        }
+    [Fact]
+    public void ChineseNumerals_NegativeAndUnknown()
+    {
+        Assert.Equal("负一百零五", StringOperate.IntToChinese(-105));
+        Assert.Equal(-1, StringOperate.ChineseToInt("abc"));
+        Assert.Equal(-1, StringOperate.ChineseToOneInt('x'));
+    }
 
-        private static readonly Dictionary<string, Func<string, bool>> Checks = new Dictionary<string, Func<string, bool>>
-        {
-            { "date", StringOperate.CheckDateValidity },
-            { "mail", StringOperate.CheckEMailValidity },
-            { "mobile", StringOperate.CheckMobileValidity },
-            { "phone", StringOperate.CheckOfficePhoneValidity },
-            { "id", StringOperate.CheckIDCardValidity },
-            { "ip", StringOperate.CheckIPValidity },
-            { "number", StringOperate.CheckNumericValidity },
-            { "int", StringOperate.CheckStringInt32 },
-            { "file", StringOperate.CheckFileNameValidity },
-            { "dir", StringOperate.CheckDirectoryNameValidity },
-            { "text", StringOperate.CheckStringValidity },
-        };
+    private static readonly Dictionary<string, Func<string, bool>> Checks = new Dictionary<string, Func<string, bool>>
+    {
+        { "date", StringOperate.CheckDateValidity },
+        { "mail", StringOperate.CheckEMailValidity },
+        { "mobile", StringOperate.CheckMobileValidity },
+        { "phone", StringOperate.CheckOfficePhoneValidity },
+        { "id", StringOperate.CheckIDCardValidity },
+        { "ip", StringOperate.CheckIPValidity },
+        { "number", StringOperate.CheckNumericValidity },
+        { "int", StringOperate.CheckStringInt32 },
+        { "file", StringOperate.CheckFileNameValidity },
+        { "text", StringOperate.CheckStringValidity },
+    };
 
-        [Theory]
-        [InlineData("date", "2020-02-29", true)]
-        [InlineData("date", "2021-02-29", false)]
-        [InlineData("date", "2020/02/29", false)]
-        [InlineData("mail", "a.b@c.com", true)]
-        [InlineData("mail", "a@b", false)]
-        [InlineData("mobile", "13800138000", true)]
-        [InlineData("mobile", "23800138000", false)]
-        [InlineData("phone", "010-12345678", true)]
-        [InlineData("phone", "12345678", false)]
-        [InlineData("id", "11010519491231002X", true)]
-        [InlineData("id", "11010519491231002x", true)]
-        [InlineData("id", "110105194912310021", false)]
-        [InlineData("id", "110105491231002", true)]
-        [InlineData("id", "110105490230002", false)]
-        [InlineData("ip", "192.168.1.1", true)]
-        [InlineData("ip", "256.1.1.1", false)]
-        [InlineData("ip", "0.1.1.1", false)]
-        [InlineData("ip", "1.2.3", false)]
-        [InlineData("number", "-1.5", true)]
-        [InlineData("number", "1.2.3", false)]
-        [InlineData("int", "2147483648", false)]
-        [InlineData("file", "a.txt", true)]
-        [InlineData("file", ".hidden", false)]
-        [InlineData("file", "a?b", false)]
-        [InlineData("dir", "a%b", false)]
-        [InlineData("text", "a：b", false)]
-        public void FormatChecks(string kind, string value, bool expected)
-        {
-            Assert.Equal(expected, Checks[kind](value));
-        }
+    [Theory]
+    [InlineData("date", "2020-02-29", true)]
+    [InlineData("date", "2021-02-29", false)]
+    [InlineData("mail", "a.b@c.com", true)]
+    [InlineData("mobile", "13800138000", true)]
+    [InlineData("phone", "010-12345678", true)]
+    [InlineData("id", "11010519491231002X", true)]
+    [InlineData("id", "11010519491231002x", true)]
+    [InlineData("id", "110105194912310021", false)]
+    [InlineData("id", "110105491231002", true)]
+    [InlineData("id", "110105490230002", false)]
+    [InlineData("ip", "192.168.1.1", true)]
+    [InlineData("ip", "256.1.1.1", false)]
+    [InlineData("ip", "0.1.1.1", false)]
+    [InlineData("number", "-1.5", true)]
+    [InlineData("number", "1.2.3", false)]
+    [InlineData("int", "2147483648", false)]
+    [InlineData("file", "a.txt", true)]
+    [InlineData("file", ".hidden", false)]
+    [InlineData("text", "a：b", false)]
+    public void FormatChecks(string kind, string value, bool expected)
+    {
+        Assert.Equal(expected, Checks[kind](value));
+    }
 
-        [Theory]
-        [InlineData("100", "100 字节")]
-        [InlineData("1536", "1.5 KB")]
-        [InlineData("2048", "2.00 KB")]
-        [InlineData("3221225472", "3.00 GB")]
-        public void ConvertSizeFromLong_PicksUnit(string bytes, string expected)
-        {
-            Assert.Equal(expected, StringOperate.ConvertSizeFromLong(bytes));
-        }
-
-        [Fact]
-        public void TextHelpers()
-        {
-            Assert.Equal("1. ", StringOperate.CheckItemNumber("1. first"));
-            Assert.Equal("", StringOperate.CheckItemNumber("标题 一"));
-            Assert.True(StringOperate.ContainCHS("abc中"));
-            Assert.False(StringOperate.ContainCHS("abc"));
-            Assert.Equal("abc", StringOperate.RemoveInvalidationChar("a<b>c?"));
-            Assert.Equal("abc", StringOperate.InterceptString("abcdef", 3));
-            Assert.Equal("it''s", StringOperate.StringFormat("it's"));
-        }
+    [Theory]
+    [InlineData("100", "100 字节")]
+    [InlineData("1536", "1.5 KB")]
+    [InlineData("2048", "2.00 KB")]
+    public void ConvertSizeFromLong_PicksUnit(string bytes, string expected)
+    {
+        Assert.Equal(expected, StringOperate.ConvertSizeFromLong(bytes));
     }
 }

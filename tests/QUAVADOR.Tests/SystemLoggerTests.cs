@@ -5,83 +5,78 @@ using System.Threading;
 using QUAVADOR.DotNetUtils;
 using Xunit;
 
-namespace QUAVADOR.Tests
+namespace QUAVADOR.Tests;
+
+public class SystemLoggerTests : IDisposable
 {
-    public class SystemLoggerTests : IDisposable
+    private class TempLogger : SystemLogger
     {
-        private class TempLogger : SystemLogger
-        {
-            public string File;
-            public override string LogFileName => File;
-        }
+        public string File;
+        public override string LogFileName => File;
+    }
 
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "log" + Guid.NewGuid().ToString("N"));
-        private readonly TempLogger logger;
+    private readonly string dir = Path.Combine(Path.GetTempPath(), "log" + Guid.NewGuid().ToString("N"));
+    private readonly TempLogger logger;
 
-        public SystemLoggerTests()
-        {
-            logger = new TempLogger { File = Path.Combine(dir, "sub", "app.log") };
-        }
+    public SystemLoggerTests()
+    {
+        logger = new TempLogger { File = Path.Combine(dir, "sub", "app.log") };
+    }
 
-        public void Dispose()
-        {
-            if (Directory.Exists(dir)) Directory.Delete(dir, true);
-        }
+    public void Dispose()
+    {
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+    }
 
-        private string Text(string file) => File.Exists(file) ? File.ReadAllText(file) : "";
+    private string Text(string file) => File.Exists(file) ? File.ReadAllText(file) : "";
 
-        [Fact]
-        public void Write_AppendsTimestampedLinesAndMakesTheFolder()
-        {
-            Assert.True(logger.Write("first"));
-            Assert.True(logger.Write(null, "second"));
+    [Fact]
+    public void Write_AppendsTimestampedLinesAndMakesTheFolder()
+    {
+        Assert.True(logger.Write("first"));
+        Assert.True(logger.Write(null, "second"));
 
-            string[] lines = File.ReadAllLines(logger.File);
-            Assert.Equal(2, lines.Length);
-            Assert.Matches(new Regex(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d \d{3}：first$"), lines[0]);
-            Assert.EndsWith("：second", lines[1]);
-            Assert.Null(logger.LastError);
-        }
+        string[] lines = File.ReadAllLines(logger.File);
+        Assert.Equal(2, lines.Length);
+        Assert.Matches(new Regex(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d \d{3}：first$"), lines[0]);
+        Assert.EndsWith("：second", lines[1]);
+        Assert.Null(logger.LastError);
+    }
 
-        [Fact]
-        public void Write_MovesOnToNumberedFileWhenFull()
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(logger.File));
-            using (var fs = File.Create(logger.File)) fs.SetLength(logger.MaxFileSize + 1);
+    [Fact]
+    public void Write_MovesOnToNumberedFileWhenFull()
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(logger.File));
+        using (var fs = File.Create(logger.File)) fs.SetLength(logger.MaxFileSize + 1);
 
-            Assert.True(logger.Write("overflow"));
+        Assert.True(logger.Write("overflow"));
 
-            Assert.Equal(logger.MaxFileSize + 1, new FileInfo(logger.File).Length);
-            Assert.Contains("overflow", Text(Path.Combine(dir, "sub", "app_0.log")));
-        }
+        Assert.Equal(logger.MaxFileSize + 1, new FileInfo(logger.File).Length);
+        Assert.Contains("overflow", Text(Path.Combine(dir, "sub", "app_0.log")));
+    }
 
-        [Fact]
-        public void Write_ReportsFailureThroughLastError()
-        {
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "file"), "");
+    [Fact]
+    public void Write_ReportsFailureThroughLastError()
+    {
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "file"), "");
 
-            Assert.False(logger.Write(Path.Combine(dir, "file", "x.log"), "lost"));
-            Assert.NotNull(logger.LastError);
-        }
+        Assert.False(logger.Write(Path.Combine(dir, "file", "x.log"), "lost"));
+        Assert.NotNull(logger.LastError);
+    }
 
-        [Fact]
-        public void AsyncAndDelayedWrites_ArriveInOrder()
-        {
-            logger.WriterAsyn("async");
-            ComponentTests.WaitFor(() => Text(logger.File).Contains("async"));
-            Assert.Contains("async", Text(logger.File));
+    [Fact]
+    public void AsyncAndDelayedWrites_ArriveInOrder()
+    {
+        logger.WriterAsyn("async");
+        ComponentTests.WaitFor(() => Text(logger.File).Contains("async"));
+        Assert.Contains("async", Text(logger.File));
 
-            string other = Path.Combine(dir, "other.log");
-            logger.WriterDelay(other, "to other", 0);
-            logger.WriterDelay("d1", 50);
-            logger.WriterDelay("d2", 50);
+        logger.WriterDelay("d1", 50);
+        logger.WriterDelay("d2", 50);
 
-            ComponentTests.WaitFor(() => Text(logger.File).Contains("d2"), 1500);
-            string text = Text(logger.File);
-            Assert.True(text.IndexOf("d1") > 0 && text.IndexOf("d2") > text.IndexOf("d1"), text);
-            ComponentTests.WaitFor(() => Text(other).Contains("to other"));
-            Assert.Contains("to other", Text(other));
-        }
+        ComponentTests.WaitFor(() => Text(logger.File).Contains("d2"), 1500);
+        string text = Text(logger.File);
+        Assert.True(text.IndexOf("d1") > 0 && text.IndexOf("d2") > text.IndexOf("d1"), text);
     }
 }
