@@ -107,6 +107,19 @@ namespace QUAVADOR.DotNetUtils.WinForms
             }
         }
 
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            m_CacheOwnerForm = FindForm();
+            LoadHistoryData();
+        }
+
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            SaveHistoryData();
+            base.OnHandleDestroyed(e);
+        }
+
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             if (!NumberOnly)

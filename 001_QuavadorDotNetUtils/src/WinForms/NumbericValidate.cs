@@ -39,7 +39,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
         /// <param name="maxValue">The max value.</param>
         public static void OnKeyPress(ComboBox comboBox, KeyPressEventArgs e, double? minValue, double? maxValue)
         {
-            OnKeyPress(TextControl.GetDefault(comboBox), e, minValue, minValue);
+            OnKeyPress(TextControl.GetDefault(comboBox), e, minValue, maxValue);
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
         /// <param name="maxValue">The max value.</param>
         public static void OnKeyPress(TextBox txtBox, KeyPressEventArgs e, double? minValue, double? maxValue)
         {
-            OnKeyPress(TextControl.GetDefault(txtBox), e, minValue, minValue);
+            OnKeyPress(TextControl.GetDefault(txtBox), e, minValue, maxValue);
         }
 
         /// <summary>

@@ -244,7 +244,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
                 e.Handled = true;
                 return;
             }
-            NumbericValidate.OnKeyPress(this, e);
+            NumbericValidate.OnKeyPress(this, e, MinValue, MaxValue);
         }
         #endregion
 

@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace QUAVADOR.DotNetUtils.WinForms
+{
+    /// <summary>
+    /// A table of images; FormDataProvide saves and restores the key of the selected one.
+    /// </summary>
+    public class TableLayoutImages : TableLayoutPanel
+    {
+        public string SelectedKey { get; set; }
+    }
+}
