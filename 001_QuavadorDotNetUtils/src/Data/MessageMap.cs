@@ -6,6 +6,7 @@ namespace QUAVADOR.DotNetUtils.Data
     using System.IO;
     using System.Linq;
     using System.Xml.Serialization;
+    using QUAVADOR.DotNetUtils.Extend;
     using QUAVADOR.DotNetUtils.Serializer;
     using QUAVADOR.DotNetUtils.Service;
     using QUAVADOR.DotNetUtils.Utilities;
@@ -52,7 +53,7 @@ namespace QUAVADOR.DotNetUtils.Data
             var messageMapItem = this.FirstOrDefault(m => m.IsMatch(messageCode));
             description = messageMapItem == null ? null : messageMapItem.MessageDescription;
             this.m_CacheInfos[messageCode] = description ?? string.Empty;
-            return !StringExt.IsNullOrEmpty(description);
+            return !ObjectExtend.IsNullOrEmpty(description);
         }
 
         public string GetCustomDescription(string messageCode)
