@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using QUAVADOR.DotNetUtils.Configration;
+using QUAVADOR.DotNetUtils.Extend;
 using Xunit;
 
 namespace QUAVADOR.Tests
@@ -64,6 +65,18 @@ namespace QUAVADOR.Tests
             {
                 AppConfig.Default.Remove(key);
             }
+        }
+
+        [Theory]
+        [InlineData(true, "size", "12")]
+        [InlineData(true, "none", null)]
+        [InlineData(false, "size", null)]
+        public void ConfigurationUtil_ReadsAppSettingOrNull(bool fileExists, string key, string expected)
+        {
+            string path = Path.Combine(dir, "Base.config");
+            if (fileExists)
+                File.WriteAllText(path, "<?xml version=\"1.0\"?><configuration><appSettings><add key=\"size\" value=\"12\" /></appSettings></configuration>");
+            Assert.Equal(expected, ConfigurationUtil.CreateConfig(path).GetSettingValue(key));
         }
 
         [Fact]
