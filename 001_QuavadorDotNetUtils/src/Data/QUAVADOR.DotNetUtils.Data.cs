@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace QUAVADOR.DotNetUtils.Data
 {
-    public class EdgesArrayGraph<V, VD, E, ED> : EdgesArrayBase<V, VD, E, ED> where V : EAVertex<VD>, new() where E : EAEdge<ED>, new()
+    public class EdgesArrayGraph<V, VD, E, ED> : BaseEdgesArray<V, VD, E, ED> where V : EAVertex<VD>, new() where E : EAEdge<ED>, new()
     {
         private int m_CurrentVertexIndex;
         public EdgesArrayGraph()
@@ -549,7 +549,7 @@ namespace QUAVADOR.DotNetUtils.Data
 }
 namespace QUAVADOR.DotNetUtils.Data
 {
-    public class ForwardStar<V, VD, E, ED> : EdgesArrayBase<V, VD, E, ED> where V : EAVertex<VD> where E : EAEdge<ED>
+    public class ForwardStar<V, VD, E, ED> : BaseEdgesArray<V, VD, E, ED> where V : EAVertex<VD> where E : EAEdge<ED>
     {
         public ForwardStar() : base()
         {
