@@ -307,7 +307,7 @@ namespace Quavador.Framework.DB
             }
             if (!string.IsNullOrEmpty(orderBy))
             {
-                commandText += (" " + orderBy);
+                commandText += (" Order By " + orderBy);
             }
             else
             {

@@ -183,10 +183,10 @@ namespace Quavador.Framework.DB
         /// <param name="commandText">SQL命令</param>
         /// <param name="transaction">事务</param>
         /// <param name="commandParameters">SQL参数</param>
-        /// <returns>返回影响的行数</returns>
-        public Int32 ExecuteScalar(string commandText, DbTransaction transaction, params DbParameter[] commandParameters)
+        /// <returns>首行首列的值</returns>
+        public object ExecuteScalar(string commandText, DbTransaction transaction, params DbParameter[] commandParameters)
         {
-            return CommonExecute(cmd => cmd.ExecuteNonQuery(), commandText, transaction, commandParameters);
+            return CommonExecute(cmd => cmd.ExecuteScalar(), commandText, transaction, commandParameters);
         }
 
         /// <summary>
