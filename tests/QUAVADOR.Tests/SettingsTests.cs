@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using QUAVADOR.DotNetUtils.Configration;
+using QUAVADOR.DotNetUtils.Data;
 using QUAVADOR.DotNetUtils.Extend;
 using Xunit;
 
@@ -77,6 +78,19 @@ namespace QUAVADOR.Tests
             if (fileExists)
                 File.WriteAllText(path, "<?xml version=\"1.0\"?><configuration><appSettings><add key=\"size\" value=\"12\" /></appSettings></configuration>");
             Assert.Equal(expected, ConfigurationUtil.CreateConfig(path).GetSettingValue(key));
+        }
+
+        [Theory]
+        [InlineData(true, "disk full")]
+        [InlineData(false, null)]
+        public void MessageMap_LoadsSavedFile_MissingFileLeavesItEmpty(bool save, string expected)
+        {
+            string path = Path.Combine(dir, "msg", "map.xml");
+            if (save) new MessageMap(path) { new MessageMapItem { MessageCode = "E01", MessageDescription = "disk full" } }.Save();
+            var loaded = new MessageMap(path);
+            loaded.Load();
+            Assert.Equal(expected, loaded.Map("E01"));
+            Assert.Null(loaded.Map("E02"));
         }
 
         [Fact]
