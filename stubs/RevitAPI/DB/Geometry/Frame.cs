@@ -1,0 +1,16 @@
+// Stand-in for the host's API (Revit): a coordinate frame (origin and three axes), written from the callers in 002.
+namespace Autodesk.Revit.DB
+{
+    public class Frame
+    {
+        public Frame(XYZ origin, XYZ basisX, XYZ basisY, XYZ basisZ)
+        {
+            Origin = origin; BasisX = basisX; BasisY = basisY; BasisZ = basisZ;
+        }
+
+        public XYZ Origin { get; }
+        public XYZ BasisX { get; }
+        public XYZ BasisY { get; }
+        public XYZ BasisZ { get; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the host's API (Revit): a B-rep solid (faces and edges), written from the callers in 002.
+namespace Autodesk.Revit.DB
+{
+    public class Solid : GeometryObject
+    {
+        internal Solid(FaceArray faces, EdgeArray edges, double volume)
+        {
+            Faces = faces; Edges = edges; Volume = volume;
+        }
+
+        public FaceArray Faces { get; }
+        public EdgeArray Edges { get; }
+        public double Volume { get; }
+    }
+}
