@@ -84,9 +84,81 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
+        public override Curve CreateReversed() =>
+            new Arc(_center, _radius, _xDir, -_yDir, Bound, -EndParameter, -StartParameter);
+
+        public override Curve CreateTransformed(Transform transform)
+        {
+            XYZ x = transform.OfVector(_xDir);
+            XYZ y = transform.OfVector(_yDir);
+            double scale = x.GetLength();
+            return new Arc(transform.OfPoint(_center), _radius * scale, x / scale, y.Normalize(), Bound, StartParameter, EndParameter);
+        }
+
+        public override Curve CreateOffset(double offsetDist, XYZ referenceVector)
+        {
+            // tangent × reference points away from the center when the reference is the arc's own normal.
+            double along = referenceVector.Normalize().DotProduct(Normal);
+            if (Math.Abs(along) < 1 - 1e-9)
+                throw new ArgumentException("The reference vector must be perpendicular to the arc's plane.", nameof(referenceVector));
+            double r = _radius + Math.Sign(along) * offsetDist;
+            if (!(r > 0)) throw new ArgumentException("The offset collapses the arc.", nameof(offsetDist));
+            return new Arc(_center, r, _xDir, _yDir, Bound, StartParameter, EndParameter);
+        }
+
         internal override XYZ EvaluateRaw(double parameter) =>
             _center + _xDir * (_radius * Math.Cos(parameter)) + _yDir * (_radius * Math.Sin(parameter));
 
         internal override Curve CloneCurve() => new Arc(_center, _radius, _xDir, _yDir, Bound, StartParameter, EndParameter);
+
+        /// <summary>Angle of the point about Normal, measured from XDirection: 0..2π.</summary>
+        internal double AngleOf(XYZ point)
+        {
+            XYZ v = point - _center;
+            double a = Math.Atan2(v.DotProduct(_yDir), v.DotProduct(_xDir));
+            return a < 0 ? a + 2 * Math.PI : a;
+        }
+
+        /// <summary>
+        /// Raw parameter at the angle of the point if that angle falls within the bounds (with a small angular tolerance),
+        /// else NaN. An unbound arc takes every angle.
+        /// </summary>
+        internal double ParameterWithin(XYZ point, double angularTolerance)
+        {
+            double a = AngleOf(point);
+            if (!Bound) return a;
+            double span = EndParameter - StartParameter;
+            if (span >= 2 * Math.PI - angularTolerance) return StartParameter + Wrap(a - StartParameter);
+            double k = Wrap(a - StartParameter);
+            if (k <= span + angularTolerance) return StartParameter + k;
+            if (k >= 2 * Math.PI - angularTolerance) return StartParameter + k - 2 * Math.PI;
+            return double.NaN;
+        }
+
+        internal static double Wrap(double angle)
+        {
+            double k = angle % (2 * Math.PI);
+            return k < 0 ? k + 2 * Math.PI : k;
+        }
+
+        internal override double ClosestParameter(XYZ point)
+        {
+            XYZ v = point - _center;
+            // A point on the axis is equally near to every point of the circle: the start is taken.
+            if (Math.Abs(v.DotProduct(_xDir)) < 1e-12 && Math.Abs(v.DotProduct(_yDir)) < 1e-12)
+                return Bound ? StartParameter : 0;
+            double t = ParameterWithin(point, 0);
+            if (!double.IsNaN(t)) return t;
+            return EvaluateRaw(StartParameter).DistanceTo(point) <= EvaluateRaw(EndParameter).DistanceTo(point)
+                ? StartParameter : EndParameter;
+        }
+
+        internal override int TessellationSegments()
+        {
+            double span = Bound ? EndParameter - StartParameter : 2 * Math.PI;
+            // At most 15° per segment, and fine enough that a segment strays at most 0.001 ft from the arc.
+            double step = Math.Min(Math.PI / 12, 2 * Math.Acos(Math.Max(-1, 1 - 0.001 / _radius)));
+            return Math.Max(1, (int)Math.Ceiling(span / step - 1e-9));
+        }
     }
 }
