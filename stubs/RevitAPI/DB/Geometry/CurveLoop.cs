@@ -133,16 +133,21 @@ namespace Autodesk.Revit.DB
         /// Vector area of the loop closed back to its start: the polygon through the curve ends (Newell's sum) plus each arc's
         /// circular segment, exactly. Its direction is the normal about which the loop runs counterclockwise, its length the area.
         /// </summary>
-        internal XYZ AreaVector()
+        internal IList<Curve> Curves => _curves;
+
+        internal XYZ AreaVector() => AreaVectorOf(_curves);
+
+        /// <summary>AreaVector of a chain of bound curves.</summary>
+        internal static XYZ AreaVectorOf(IList<Curve> curves)
         {
             XYZ sum = XYZ.Zero;
             var ends = new List<XYZ>();
-            foreach (Curve c in _curves) ends.Add(c.GetEndPoint(0));
+            foreach (Curve c in curves) ends.Add(c.GetEndPoint(0));
             if (ends.Count == 0) return sum;
             XYZ o = ends[0];
             for (int i = 1; i + 1 < ends.Count; i++)
                 sum = sum + (ends[i] - o).CrossProduct(ends[i + 1] - o) / 2;
-            foreach (Curve c in _curves)
+            foreach (Curve c in curves)
                 if (c is Arc arc)
                 {
                     double theta = arc.GetEndParameter(1) - arc.GetEndParameter(0);

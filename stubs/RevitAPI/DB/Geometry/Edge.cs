@@ -16,6 +16,16 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The edge's curve (a copy).</summary>
         public Curve AsCurve() => _curve.Clone();
+
+        internal Curve Curve => _curve;
+
+        /// <summary>One edge per curve, in order.</summary>
+        internal static EdgeArray ArrayOf(IEnumerable<Curve> curves)
+        {
+            var edges = new EdgeArray();
+            foreach (Curve c in curves) edges.Append(new Edge(c));
+            return edges;
+        }
     }
 
     public class EdgeArray : IEnumerable
@@ -28,7 +38,7 @@ namespace Autodesk.Revit.DB
 
         public Edge this[int index] => _edges[index];
 
-        public void Append(Edge edge) => _edges.Add(edge);
+        internal void Append(Edge edge) => _edges.Add(edge);
 
         public IEnumerator GetEnumerator() => _edges.GetEnumerator();
     }
@@ -43,7 +53,7 @@ namespace Autodesk.Revit.DB
 
         public EdgeArray this[int index] => _loops[index];
 
-        public void Append(EdgeArray loop) => _loops.Add(loop);
+        internal void Append(EdgeArray loop) => _loops.Add(loop);
 
         public IEnumerator GetEnumerator() => _loops.GetEnumerator();
     }

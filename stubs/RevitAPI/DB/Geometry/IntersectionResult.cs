@@ -11,7 +11,15 @@ namespace Autodesk.Revit.DB
             XYZPoint = point; Parameter = parameter; Distance = distance;
         }
 
+        /// <summary>A face projection: the point, its (u, v) on the face and its distance from the projected point.</summary>
+        internal IntersectionResult(XYZ point, UV uv, double distance)
+        {
+            XYZPoint = point; UVPoint = uv; Distance = distance;
+        }
+
         public XYZ XYZPoint { get; }
+        /// <summary>Face parameters of the point (face projections only).</summary>
+        internal UV UVPoint { get; }
         /// <summary>Raw curve parameter of the point.</summary>
         public double Parameter { get; }
         /// <summary>Distance from the projected point (0 for intersections).</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the host's API (Revit): a B-rep solid (faces and edges), written from the callers in 002.
 namespace Autodesk.Revit.DB
 {
+    /// <summary>Made by SolidFactory (boxes, extrusions) and GeometryCreationUtilities (revolutions).</summary>
     public class Solid : GeometryObject
     {
         internal Solid(FaceArray faces, EdgeArray edges, double volume)
