@@ -51,12 +51,12 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        /// <summary>Points along a bound curve, at most 0.25° apart on arcs (for areas and volumes).</summary>
+        /// <summary>Points along a bound curve, at most 0.01° apart on arcs (for areas and volumes).</summary>
         internal static IList<XYZ> FinePoints(Curve c)
         {
             if (c is Line) return new List<XYZ> { c.GetEndPoint(0), c.GetEndPoint(1) };
             double t0 = c.GetEndParameter(0), t1 = c.GetEndParameter(1);
-            int n = Math.Max(1, (int)Math.Ceiling((t1 - t0) / (Math.PI / 720)));
+            int n = Math.Max(1, (int)Math.Ceiling((t1 - t0) / (Math.PI / 18000)));
             var pts = new List<XYZ>(n + 1);
             for (int i = 0; i <= n; i++) pts.Add(c.Evaluate(i == n ? t1 : t0 + (t1 - t0) * i / n, false));
             return pts;

@@ -77,7 +77,7 @@ namespace Autodesk.Revit.DB
         public bool IsAlmostEqualTo(XYZ source) => IsAlmostEqualTo(source, DefaultTolerance);
 
         /// <summary>Equal within the tolerance, taken relative to the larger length when that is above 1.</summary>
-        public bool IsAlmostEqualTo(XYZ source, double tolerance)
+        internal bool IsAlmostEqualTo(XYZ source, double tolerance)
         {
             double scale = Math.Max(1.0, Math.Max(GetLength(), source.GetLength()));
             return DistanceTo(source) <= tolerance * scale;
