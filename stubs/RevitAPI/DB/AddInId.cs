@@ -1,0 +1,13 @@
+// Stand-in for the host's API (Revit), written from the callers in 002_QUAVADORRevitUtils.
+using System;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>The id of an add-in.</summary>
+    public class AddInId
+    {
+        private readonly Guid _guid;
+        public AddInId(Guid val) { _guid = val; }
+        public Guid GetGUID() { return _guid; }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the host's API (Revit), written from the callers in 002_QUAVADORRevitUtils.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB.Events
+{
+    /// <summary>What a committed transaction (or the host) changed in a document.</summary>
+    public class DocumentChangedEventArgs : EventArgs
+    {
+        private readonly Document _document;
+        private readonly ICollection<ElementId> _added, _modified, _deleted;
+
+        public DocumentChangedEventArgs(Document document, ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted, string transactionName = "")
+        {
+            _document = document;
+            _added = (added ?? new List<ElementId>()).ToList();
+            _modified = (modified ?? new List<ElementId>()).ToList();
+            _deleted = (deleted ?? new List<ElementId>()).ToList();
+            TransactionName = transactionName ?? string.Empty;
+        }
+
+        public Document GetDocument() { return _document; }
+        public ICollection<ElementId> GetAddedElementIds() { return _added.ToList(); }
+        public ICollection<ElementId> GetModifiedElementIds() { return _modified.ToList(); }
+        public ICollection<ElementId> GetDeletedElementIds() { return _deleted.ToList(); }
+        public string TransactionName { get; private set; }
+    }
+
+    /// <summary>A document was saved.</summary>
+    public class DocumentSavedEventArgs : EventArgs
+    {
+        public DocumentSavedEventArgs(Document document) { Document = document; }
+        public Document Document { get; private set; }
+    }
+}
