@@ -39,22 +39,10 @@ namespace Autodesk.Revit.DB
         public Curve Curve { get { return _curve; } }
     }
 
-    /// <summary>A reference plane between two points, with a cut direction.</summary>
+    /// <summary>A reference plane.</summary>
     public class ReferencePlane : Element
     {
-        /// <summary>Host hook: a reference plane through the bubble and free ends, containing cutVec.</summary>
-        public ReferencePlane(XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec)
-        {
-            BubbleEnd = bubbleEnd;
-            FreeEnd = freeEnd;
-            Normal = (freeEnd - bubbleEnd).CrossProduct(cutVec).Normalize();
-        }
-
         internal override BuiltInCategory DefaultCategory { get { return BuiltInCategory.OST_CLines; } }
-
-        public XYZ BubbleEnd { get; private set; }
-        public XYZ FreeEnd { get; private set; }
-        public XYZ Normal { get; private set; }
     }
 
     /// <summary>A work plane in the model.</summary>

@@ -55,7 +55,6 @@ namespace Autodesk.Revit.DB
         public string Title { get; private set; }
         public Settings Settings { get; private set; }
         public BindingMap ParameterBindings { get; private set; }
-        public bool IsFamilyDocument { get { return false; } }
 
         public View ActiveView { get; internal set; }
 
@@ -206,10 +205,10 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Host hook: raises DocumentChanged for the given changes.</summary>
-        public void RaiseDocumentChanged(ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted, string transactionName = "")
+        public void RaiseDocumentChanged(ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted)
         {
             if (Application != null)
-                Application.Controlled.OnDocumentChanged(new DocumentChangedEventArgs(this, added, modified, deleted, transactionName));
+                Application.Controlled.OnDocumentChanged(new DocumentChangedEventArgs(this, added, modified, deleted));
         }
 
         /// <summary>Host hook: posts a warning in the open transaction; commit hands it to the failure preprocessor.</summary>
@@ -380,19 +379,11 @@ namespace Autodesk.Revit.DB
             return style;
         }
 
-        public int? GetLineWeight(GraphicsStyleType graphicsStyleType)
-        {
-            int w;
-            return _lineWeights.TryGetValue(graphicsStyleType, out w) ? w : (int?)null;
-        }
-
         public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType)
         {
             if (lineWeight < 1 || lineWeight > 16) throw new ArgumentOutOfRangeException("lineWeight");
             _lineWeights[graphicsStyleType] = lineWeight;
         }
-
-        public bool get_Visible(View view) { return view == null || !view.HiddenCategories.Contains(Id); }
 
         public void set_Visible(View view, bool visible)
         {

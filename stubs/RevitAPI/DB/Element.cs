@@ -38,9 +38,18 @@ namespace Autodesk.Revit.DB
         /// <summary>False before the element is added and after it is deleted.</summary>
         public bool IsValidObject { get { return Doc != null && Doc.GetElement(_id) == this; } }
 
+        /// <summary>The element's name; an unnamed instance shows its type's name, as in the host.</summary>
         public virtual string Name
         {
-            get { return _name; }
+            get
+            {
+                if (_name.Length == 0 && Doc != null && !(this is ElementType))
+                {
+                    var type = Doc.GetElement(_typeId);
+                    if (type != null) return type.Name;
+                }
+                return _name;
+            }
             set { var old = _name; Modify(() => _name = old); _name = value ?? string.Empty; }
         }
 
@@ -530,13 +539,6 @@ namespace Autodesk.Revit.DB
         {
             if (translation == null) return false;
             Apply(Transform.CreateTranslation(translation));
-            return true;
-        }
-
-        /// <summary>Rotates the element about an axis.</summary>
-        public bool Rotate(Line axis, double angle)
-        {
-            Apply(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
             return true;
         }
 

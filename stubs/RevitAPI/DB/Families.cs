@@ -20,8 +20,6 @@ namespace Autodesk.Revit.DB
             set { _familyCategory = value; }
         }
 
-        public Category FamilyCategory { get { return Doc != null ? Doc.Settings.Categories.get_Item(_familyCategory) : null; } }
-
         internal IEnumerable<FamilySymbol> Symbols { get { return _symbols.Where(s => s.Document != null); } }
 
         public ISet<ElementId> GetFamilySymbolIds() { return new HashSet<ElementId>(Symbols.Select(s => s.Id)); }

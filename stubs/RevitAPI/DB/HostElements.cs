@@ -46,7 +46,7 @@ namespace Autodesk.Revit.DB
         }
 
         public double Width { get; set; }
-        public MaterialFunctionAssignment Function { get; set; }
+        internal MaterialFunctionAssignment Function { get; set; }
         public ElementId MaterialId { get; set; }
     }
 
@@ -70,8 +70,6 @@ namespace Autodesk.Revit.DB
         {
             return _layers.Select(l => new CompoundStructureLayer(l.Width, l.Function, l.MaterialId)).ToList();
         }
-
-        public int LayerCount { get { return _layers.Count; } }
 
         public double GetWidth() { return _layers.Sum(l => l.Width); }
 

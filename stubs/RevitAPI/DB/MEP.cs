@@ -274,14 +274,13 @@ namespace Autodesk.Revit.DB
     /// <summary>A rule applies to sizes in a range.</summary>
     public class PrimarySizeCriterion : RoutingCriterionBase
     {
-        public PrimarySizeCriterion(double minimumSize, double maximumSize)
-        {
-            MinimumSize = minimumSize;
-            MaximumSize = maximumSize;
-        }
+        private readonly double _minimumSize, _maximumSize;
 
-        public double MinimumSize { get; private set; }
-        public double MaximumSize { get; private set; }
+        private PrimarySizeCriterion(double minimumSize, double maximumSize)
+        {
+            _minimumSize = minimumSize;
+            _maximumSize = maximumSize;
+        }
 
         /// <summary>Every size.</summary>
         public static PrimarySizeCriterion All() { return new PrimarySizeCriterion(0, double.MaxValue); }

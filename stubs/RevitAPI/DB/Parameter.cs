@@ -197,12 +197,10 @@ namespace Autodesk.Revit.DB
         {
             GUID = guid;
             Visible = visible;
-            OwnerGroup = group;
         }
 
         public Guid GUID { get; private set; }
         public bool Visible { get; private set; }
-        public DefinitionGroup OwnerGroup { get; private set; }
     }
 
     /// <summary>What a new shared parameter is made of.</summary>
@@ -237,7 +235,7 @@ namespace Autodesk.Revit.DB
             Groups = new DefinitionGroups(this);
         }
 
-        public string Filename { get; private set; }
+        internal string Filename { get; private set; }
         public DefinitionGroups Groups { get; private set; }
 
         /// <summary>Reads a file; null when a line cannot be read.</summary>

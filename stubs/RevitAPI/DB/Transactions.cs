@@ -71,7 +71,7 @@ namespace Autodesk.Revit.DB
             Close();
             if (TransactionGroup.Open.ContainsKey(_doc)) TransactionGroup.Open[_doc].Log.AddRange(log);
             _status = TransactionStatus.Committed;
-            _doc.RaiseDocumentChanged(added, modified, deleted, Name);
+            _doc.RaiseDocumentChanged(added, modified, deleted);
             return _status;
         }
 
@@ -186,8 +186,6 @@ namespace Autodesk.Revit.DB
             return _status;
         }
 
-        public TransactionStatus Assimilate() { return Commit(); }
-
         public TransactionStatus RollBack()
         {
             if (_status != TransactionStatus.Started) throw new InvalidOperationException("The group has not been started.");
@@ -235,8 +233,6 @@ namespace Autodesk.Revit.DB
             _doc = doc;
             _failures = failures;
         }
-
-        public Document GetDocument() { return _doc; }
 
         public IList<FailureMessageAccessor> GetFailureMessages() { return _failures.ToList(); }
 

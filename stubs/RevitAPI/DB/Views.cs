@@ -185,9 +185,9 @@ namespace Autodesk.Revit.DB
             ForwardDirection = forwardDirection;
         }
 
-        public XYZ EyePosition { get; private set; }
-        public XYZ UpDirection { get; private set; }
-        public XYZ ForwardDirection { get; private set; }
+        internal XYZ EyePosition { get; private set; }
+        internal XYZ UpDirection { get; private set; }
+        internal XYZ ForwardDirection { get; private set; }
     }
 
     /// <summary>A 3D view with an orientation and a section box.</summary>
@@ -205,8 +205,6 @@ namespace Autodesk.Revit.DB
             view.SetOrientation(new ViewOrientation3D(new XYZ(1, 1, 1), new XYZ(-1, -1, 2), new XYZ(-1, -1, -1)));
             return view.AddNamed<View3D>(document, viewFamilyTypeId, "3D View");
         }
-
-        public ViewOrientation3D GetOrientation() { return _orientation; }
 
         public void SetOrientation(ViewOrientation3D newViewOrientation3D)
         {
@@ -336,7 +334,7 @@ namespace Autodesk.Revit.DB
             CategoryId = categoryId;
         }
 
-        public ElementId CategoryId { get; private set; }
+        internal ElementId CategoryId { get; private set; }
         public bool ShowGrandTotal { get; set; }
         public bool ShowGrandTotalTitle { get; set; }
         internal int GetFieldCount() { return _fields.Count; }

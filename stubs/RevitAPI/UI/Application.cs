@@ -137,8 +137,6 @@ namespace Autodesk.Revit.UI
             return new ExternalEvent(handler);
         }
 
-        public bool IsPending { get { lock (Pending) return Pending.Contains(this); } }
-
         public ExternalEventRequest Raise()
         {
             if (_disposed) return ExternalEventRequest.Denied;

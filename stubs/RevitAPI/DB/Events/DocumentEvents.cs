@@ -11,20 +11,18 @@ namespace Autodesk.Revit.DB.Events
         private readonly Document _document;
         private readonly ICollection<ElementId> _added, _modified, _deleted;
 
-        public DocumentChangedEventArgs(Document document, ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted, string transactionName = "")
+        public DocumentChangedEventArgs(Document document, ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted)
         {
             _document = document;
             _added = (added ?? new List<ElementId>()).ToList();
             _modified = (modified ?? new List<ElementId>()).ToList();
             _deleted = (deleted ?? new List<ElementId>()).ToList();
-            TransactionName = transactionName ?? string.Empty;
         }
 
         public Document GetDocument() { return _document; }
         public ICollection<ElementId> GetAddedElementIds() { return _added.ToList(); }
         public ICollection<ElementId> GetModifiedElementIds() { return _modified.ToList(); }
         public ICollection<ElementId> GetDeletedElementIds() { return _deleted.ToList(); }
-        public string TransactionName { get; private set; }
     }
 
     /// <summary>A document was saved.</summary>
