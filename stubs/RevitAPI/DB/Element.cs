@@ -176,14 +176,15 @@ namespace Autodesk.Revit.DB
             return p;
         }
 
-        /// <summary>Host hook: gives the element a named (project or family) parameter.</summary>
-        public Parameter AddParameter(string name, object value, ParameterType parameterType = ParameterType.Invalid, bool readOnly = false)
+        /// <summary>Host hook: gives the element a named (project or family) parameter in a parameter group.</summary>
+        public Parameter AddParameter(string name, object value, ParameterType parameterType = ParameterType.Invalid, bool readOnly = false,
+            BuiltInParameterGroup parameterGroup = BuiltInParameterGroup.INVALID)
         {
             var p = OwnParameters.FirstOrDefault(x => x.Definition.Name == name);
             if (p == null)
             {
                 var type = parameterType == ParameterType.Invalid ? ParameterTypeOf(value) : parameterType;
-                p = new Parameter(this, new InternalDefinition(name, type), StorageTypeOfValue(value), readOnly);
+                p = new Parameter(this, new InternalDefinition(name, type) { ParameterGroup = parameterGroup }, StorageTypeOfValue(value), readOnly);
                 OwnParameters.Add(p);
             }
             p.SetValue(value);
