@@ -181,7 +181,7 @@ namespace Autodesk.Revit.DB
 
         public Element GetTaggedLocalElement() { return _tagged != null && _tagged.Document != null ? _tagged : null; }
 
-        internal override bool DependsOn(Element other) { return other == _tagged; }
+        internal override bool DependsOn(Element other) { return other == _tagged || base.DependsOn(other); }
     }
 
     /// <summary>A line element: model or detail curve, with a line style.</summary>

@@ -410,8 +410,17 @@ namespace Autodesk.Revit.DB
         /// <summary>Lets a class follow changes of its location (connectors move with it).</summary>
         internal virtual void LocationCurveChanged() { }
 
-        /// <summary>True when deleting the other element deletes this one (hosted elements).</summary>
-        internal virtual bool DependsOn(Element other) { return false; }
+        /// <summary>True when deleting the other element deletes this one: hosted elements, and elements (and plans) of a level.</summary>
+        internal virtual bool DependsOn(Element other)
+        {
+            if (IsHostedBy(other)) return true;
+            if (!(other is Level)) return false;
+            var view = this as View;
+            return view != null ? view.GenLevel == other : LevelId == other.Id;
+        }
+
+        /// <summary>True when the element sits in the other one (and moves with it).</summary>
+        internal virtual bool IsHostedBy(Element other) { return false; }
 
         internal virtual void OnAdded() { }
         internal virtual void OnDeleting() { }

@@ -24,7 +24,7 @@ namespace Autodesk.Revit.DB
         private static void Apply(Document document, Element e, Transform transform)
         {
             if (!Movable(e)) throw new ArgumentException("The element cannot be moved.");
-            var hosted = document.Elements.Where(x => x != e && x.DependsOn(e) && x.Location != null).ToList();
+            var hosted = document.Elements.Where(x => x != e && x.IsHostedBy(e) && x.Location != null).ToList();
             if (e.Location != null) e.Location.Apply(transform);
             else e.TransformBox(transform);
             foreach (var h in hosted) h.Location.Apply(transform);

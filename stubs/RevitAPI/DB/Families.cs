@@ -155,7 +155,7 @@ namespace Autodesk.Revit.DB
             return MEPModel.ConnectorManager.Add(def.Item1, ConnectorType.End, () => GetTransform().OfPoint(def.Item2), () => GetTransform().OfVector(def.Item3));
         }
 
-        internal override bool DependsOn(Element other) { return other == _host; }
+        internal override bool IsHostedBy(Element other) { return other == _host; }
 
         internal override void OnDeleting()
         {

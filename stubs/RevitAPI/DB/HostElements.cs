@@ -310,7 +310,7 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        internal override bool DependsOn(Element other) { return other == _host; }
+        internal override bool IsHostedBy(Element other) { return other == _host; }
 
         internal override void ComputeBox(out XYZ min, out XYZ max)
         {
