@@ -38,7 +38,8 @@ namespace Autodesk.Revit.DB
         {
             Application = application;
             PathName = pathName ?? string.Empty;
-            Title = PathName.Length > 0 ? Path.GetFileNameWithoutExtension(PathName) : "Project1";
+            var fileName = PathName.Substring(PathName.LastIndexOfAny(new[] { '/', '\\' }) + 1);
+            Title = fileName.Length > 0 ? Path.GetFileNameWithoutExtension(fileName) : "Project1";
             Settings = new Settings(this);
             ParameterBindings = new BindingMap(this);
             Selection = new Autodesk.Revit.UI.Selection.Selection(this);
@@ -182,7 +183,6 @@ namespace Autodesk.Revit.DB
                 family = AddElement(new Family { Name = familyName });
             }
             symbol = new FamilySymbol { Name = symbolName };
-            symbol.SetCategory(family.FamilyBuiltInCategory);
             AddElement(symbol);
             family.AddSymbol(symbol);
             return true;

@@ -19,7 +19,7 @@ namespace Autodesk.Revit.DB
         private ElementId _id = ElementId.InvalidElementId;
         private string _uniqueId;
         private string _name = string.Empty;
-        private BuiltInCategory? _category;
+        internal BuiltInCategory? CategoryOverride;
         private ElementId _typeId = ElementId.InvalidElementId;
         private ElementId _levelId = ElementId.InvalidElementId;
         private ElementId _ownerViewId = ElementId.InvalidElementId;
@@ -54,10 +54,10 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Host hook: the element's built-in category (otherwise the class's own).</summary>
-        public void SetCategory(BuiltInCategory category) { _category = category; }
+        public void SetCategory(BuiltInCategory category) { CategoryOverride = category; }
 
         internal virtual BuiltInCategory DefaultCategory { get { return BuiltInCategory.INVALID; } }
-        internal BuiltInCategory BuiltInCategory { get { return _category ?? DefaultCategory; } }
+        internal BuiltInCategory BuiltInCategory { get { return CategoryOverride ?? DefaultCategory; } }
 
         public Category Category
         {
@@ -445,7 +445,7 @@ namespace Autodesk.Revit.DB
 
         internal virtual void CopyTo(ElementType copy)
         {
-            copy.SetCategory(BuiltInCategory);
+            copy.CategoryOverride = CategoryOverride;
             copy.OwnParameters.Clear();
             foreach (var p in OwnParameters) copy.OwnParameters.Add(p.CopyFor(copy));
         }

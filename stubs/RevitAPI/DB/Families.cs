@@ -24,12 +24,11 @@ namespace Autodesk.Revit.DB
 
         public ISet<ElementId> GetFamilySymbolIds() { return new HashSet<ElementId>(Symbols.Select(s => s.Id)); }
 
-        /// <summary>Host hook: makes a symbol a type of this family (it takes the family's category).</summary>
+        /// <summary>Host hook: makes a symbol a type of this family (it takes the family's category unless it has its own).</summary>
         public void AddSymbol(FamilySymbol symbol)
         {
             if (symbol == null || _symbols.Contains(symbol)) return;
             symbol.FamilyOwner = this;
-            symbol.SetCategory(_familyCategory);
             _symbols.Add(symbol);
         }
     }
@@ -41,6 +40,11 @@ namespace Autodesk.Revit.DB
         private bool _active;
 
         public Family Family { get { return FamilyOwner; } }
+
+        internal override BuiltInCategory DefaultCategory
+        {
+            get { return FamilyOwner != null ? FamilyOwner.FamilyBuiltInCategory : BuiltInCategory.OST_GenericModel; }
+        }
 
         public bool IsActive { get { return _active; } }
 
