@@ -38,8 +38,7 @@ namespace Autodesk.Revit.DB
         {
             Application = application;
             PathName = pathName ?? string.Empty;
-            var fileName = PathName.Substring(PathName.LastIndexOfAny(new[] { '/', '\\' }) + 1);
-            Title = fileName.Length > 0 ? Path.GetFileNameWithoutExtension(fileName) : "Project1";
+            Title = PathName.Length > 0 ? BaseName(PathName) : "Project1";
             Settings = new Settings(this);
             ParameterBindings = new BindingMap(this);
             Selection = new Autodesk.Revit.UI.Selection.Selection(this);
@@ -83,6 +82,12 @@ namespace Autodesk.Revit.DB
             RecordUndo(() => { _elements.Remove(id.IntegerValue); element.Detach(); Added.Remove(id); });
             element.OnAdded();
             return element;
+        }
+
+        /// <summary>A file's name without folder or extension, for paths written with either separator.</summary>
+        private static string BaseName(string path)
+        {
+            return Path.GetFileNameWithoutExtension(path.Substring(path.LastIndexOfAny(new[] { '/', '\\' }) + 1));
         }
 
         public Element GetElement(ElementId id)
@@ -165,7 +170,7 @@ namespace Autodesk.Revit.DB
         {
             symbol = null;
             if (string.IsNullOrEmpty(filename) || !File.Exists(filename)) return false;
-            var familyName = Path.GetFileNameWithoutExtension(filename);
+            var familyName = BaseName(filename);
             var family = Elements.OfType<Family>().FirstOrDefault(f => f.Name == familyName);
             if (family != null)
             {
