@@ -99,6 +99,13 @@ namespace Autodesk.Revit.DB
             return vft;
         }
 
+        /// <summary>The document's view family type of a family that has one type only (sheets, schedules), made on first use.</summary>
+        internal static ElementId BuiltInType(Document document, ViewFamily family)
+        {
+            var vft = document.Elements.OfType<ViewFamilyType>().FirstOrDefault(t => t.ViewFamily == family);
+            return (vft ?? document.AddElement(new ViewFamilyType(family) { Name = family.ToString() })).Id;
+        }
+
         internal T AddNamed<T>(Document document, ElementId typeId, string baseName) where T : View
         {
             ChangeTypeId(typeId);
@@ -283,7 +290,7 @@ namespace Autodesk.Revit.DB
             int n = 101;
             while (document.Elements.OfType<ViewSheet>().Any(s => s.SheetNumber == "A" + n)) n++;
             var sheet = new ViewSheet { SheetNumber = "A" + n };
-            return sheet.AddNamed<ViewSheet>(document, ElementId.InvalidElementId, "A" + n + " - Unnamed");
+            return sheet.AddNamed<ViewSheet>(document, BuiltInType(document, ViewFamily.Sheet), "A" + n + " - Unnamed");
         }
 
         public string SheetNumber { get; set; }
@@ -318,7 +325,7 @@ namespace Autodesk.Revit.DB
                 throw new ArgumentException("The id is not a category.");
             var schedule = new ViewSchedule(categoryId);
             var name = categoryId == ElementId.InvalidElementId ? "Multi-Category Schedule" : document.Settings.Categories.Find(categoryId).Name + " Schedule";
-            return schedule.AddNamed<ViewSchedule>(document, ElementId.InvalidElementId, name);
+            return schedule.AddNamed<ViewSchedule>(document, BuiltInType(document, ViewFamily.Schedule), name);
         }
     }
 
