@@ -7,7 +7,6 @@ using QUAVADOR.DotNetUtils.Others;
 using QUAVADOR.RevitUtils.ErrorSupports;
 using QUAVADOR.RevitUtils.Extends;
 using QUAVADOR.RevitUtils.WinForm;
-using QUAVADOR.RevitUtils.Log;
 using System.Windows.Forms;
 
 namespace QUAVADOR.RevitUtils
@@ -111,7 +110,7 @@ namespace QUAVADOR.RevitUtils
         public static new void Write(Exception ex)
         {
             if (ex != null)
-                LogHelper.WriterAsyn(PubMethod.CreateGuidKey() + System.Environment.NewLine + ex.ToString() + System.Environment.NewLine);
+                SystemLogger.Default.WriterAsyn(PubMethod.CreateGuidKey() + System.Environment.NewLine + ex.ToString() + System.Environment.NewLine);
         }
     }
 

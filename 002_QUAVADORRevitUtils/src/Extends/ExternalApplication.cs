@@ -29,14 +29,15 @@ namespace QUAVADOR.RevitUtils.Extends
             private set { _default = value; }
         }
         /// <summary>
-        /// Default is set before subscribing and raising ZentanorAppStarting, so handlers can already
-        /// reach it.
+        /// Default is set before subscribing, binding the saved/updater/changed handlers and raising
+        /// ZentanorAppStarting, so handlers can already reach it.
         /// </summary>
         public virtual Result OnStartup(UIControlledApplication application)
         {
             Default = this;
             application.Idling += application_Idling;
             application.ControlledApplication.DocumentChanged += ControlledApplication_DocumentChanged;
+            RevitEventsBingding.AddEvents(application);
             if (ZentanorAppStarting != null)
             {
                 ZentanorAppStarting(this, new ApplicationStartEventArgs(application));
@@ -68,12 +69,13 @@ namespace QUAVADOR.RevitUtils.Extends
             }
         }
         /// <summary>
-        /// Only Idling is unsubscribed here; DocumentChanged stays attached. Shutdown handlers run
+        /// Only Idling and the saved/updater handlers are unbound here; DocumentChanged stays attached. Shutdown handlers run
         /// before the shared static data is disposed.
         /// </summary>
         public virtual Result OnShutdown(UIControlledApplication application)
         {
             application.Idling -= application_Idling;
+            RevitEventsBingding.RemoveEvents(application);
             if (ZentanorAppShutdowning != null)
             {
                 ZentanorAppShutdowning(this, new ApplicationStartEventArgs(application));

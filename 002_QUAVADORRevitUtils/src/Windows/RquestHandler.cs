@@ -54,7 +54,7 @@ namespace QUAVADOR.RevitUtils.Windows
                         {
                             // Cancelling is done by sending Escape to the host window, not through
                             // the API.
-                            QUAVADOR.DotNetUtils.WindowHelper.SendEscToRevit();
+                            PressHelper.SendEscCmd();
                             return;
                         }
                     default:
