@@ -1,4 +1,3 @@
-using QUAVADOR.DotNetUtils.Utils;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

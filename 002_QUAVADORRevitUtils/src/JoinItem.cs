@@ -162,7 +162,7 @@ namespace QUAVADOR.RevitUtils
         /// <returns>List&lt;JoinItem&gt;.</returns>
         public static List<JoinItem> GetJoinItems(Element baseElement, Predicate<Connector> ignoreBaseConnector)
         {
-            return GetJoinItems(baseElement, ignoreBaseConnector, null);
+            return GetJoinItems(baseElement, ignoreBaseConnector, (Predicate<Connector>)null);
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace QUAVADOR.RevitUtils
         /// <returns>List&lt;JoinItem&gt;.</returns>
         public static List<JoinItem> GetJoinItems(Element baseElement)
         {
-            return GetJoinItems(baseElement, null, null);
+            return GetJoinItems(baseElement, null, (Predicate<Connector>)null);
         }
     }
 

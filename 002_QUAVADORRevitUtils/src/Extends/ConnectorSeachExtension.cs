@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using QUAVADOR.RevitUtils.MEP;
-using QUAVADOR.RevitUtils.Selection;
 using System;
 using System.Collections.Generic;
 using System.Linq;

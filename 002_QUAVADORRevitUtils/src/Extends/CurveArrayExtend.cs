@@ -764,10 +764,10 @@ namespace QUAVADOR.RevitUtils.Extends
             }
             else
             {
-                List<XYZ> innerPointList = new List<XYZ>();
-                // The outer list starts with two nulls and the inner with none; with the trailing
-                // null added below, index i and i+1 give the start and end corner of curve i.
-                List<XYZ> outerPointList = new List<XYZ>() { null, null };
+                List<XYZ> innerPointList = new List<XYZ>() { null };
+                // Both lists start with a null; with the trailing null added below, index i and
+                // i+1 give the start and end corner of curve i.
+                List<XYZ> outerPointList = new List<XYZ>() { null };
                 for (int i = 0; i < innerCurve.Count - 1; i++)
                 {
                     Curve innerCurve1st = innerCurve[i];

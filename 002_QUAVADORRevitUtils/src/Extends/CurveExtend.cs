@@ -299,7 +299,7 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 Arc a = curve as Arc;
                 XYZ ptC = a.Center;
-                dBulge = ptC.GetArcBulge(ptS, ptE);
+                dBulge = a.GetArcBulge();
             }
         }
 
@@ -319,7 +319,7 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 Arc l1 = curve1 as Arc;
                 Arc l2 = curve2 as Arc;
-                return l1.IsEqual(l2, false, tolerance);
+                return CurveExtend.IsEqual(l1, l2, false, tolerance);
             }
             else
                 return false;
@@ -678,7 +678,7 @@ namespace QUAVADOR.RevitUtils.Extends
             return lstPts.ToArray();
         }
 
-        public static XYZ[] SortPoints(this Curve curve, XYZ[] pts)
+        public static XYZ[] SortPoints(this Curve curve, params XYZ[] pts)
         {
             List<XYZ> lst = new List<XYZ>(pts);
             if (IsLine(curve))
@@ -784,7 +784,7 @@ namespace QUAVADOR.RevitUtils.Extends
         public static bool IsOnCurve(this Curve curve, XYZ pt, XyzOptions whereToZero)
         {
             XYZ ptV = pt.To2DPoint(whereToZero);
-            return curve.IsOnCurve(ptV, 0);
+            return curve.IsOnCurve(ptV, 0.0);
         }
 
         /// <summary>

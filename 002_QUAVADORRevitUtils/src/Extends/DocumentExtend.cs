@@ -4,7 +4,6 @@ using QUAVADOR.DotNetUtils;
 using QUAVADOR.DotNetUtils.Extend;
 using QUAVADOR.RevitAPI;
 using QUAVADOR.RevitUtils.MEP;
-using QUAVADOR.RevitUtils.WPF;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -7,7 +7,6 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using QUAVADOR.RevitAPI;
-using QUAVADOR.RevitUtils.Operations;
 using QUAVADOR.RevitUtils.WinForm;
 using View = Autodesk.Revit.DB.View;
 

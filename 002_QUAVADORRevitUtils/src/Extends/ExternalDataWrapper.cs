@@ -3,7 +3,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using QUAVADOR.RevitAPI;
-using QUAVADOR.RevitUtils.Operations;
 using Autodesk.Revit.UI.Selection;
 
 namespace QUAVADOR.RevitUtils.Extends

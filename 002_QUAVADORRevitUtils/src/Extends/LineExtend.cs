@@ -791,9 +791,9 @@ namespace QUAVADOR.RevitUtils.Extends
     
             // Angles within the protective tolerance of a multiple of 90° are snapped first; only
             // otherwise is a 45° step tried, so near-axis lines never turn diagonal.
-            if (!(dDuMod90.IsZero(0.0) || dDuMod90.IsEqual(duJiaoDu90, dProtectiveAngle)))
+            if (!(dDuMod90.IsZero(dProtectiveAngle) || dDuMod90.IsEqual(duJiaoDu90, dProtectiveAngle)))
             {
-                if (dDuMod45.IsZero(0.0) || dDuMod45.IsEqual(duJiaoDu45, dProtectiveAngle))
+                if (dDuMod45.IsZero(dProtectiveAngle) || dDuMod45.IsEqual(duJiaoDu45, dProtectiveAngle))
                 {
                     // The four diagonal directions are 45°, 135°, 225° and 315°; the first within
                     // tolerance replaces the measured angle.

@@ -36,9 +36,6 @@ namespace QUAVADOR.RevitUtils.Extends
             var angle = line.Direction.AngleTo(plane.Normal);
             if (angle.IsEqual(System.Math.PI / 2))
                 return null;
-            // This folds obtuse angles, which happen when the line points against the normal, so
-            // that Tan below works with the remaining part of the angle.
-            if (angle > System.Math.PI / 2) angle -= System.Math.PI / 2;
             var angle1 = plane.XVec.AngleOnPlaneTo(line.Direction, plane.Normal);
             var t = Transform.CreateRotationAtPoint(plane.Normal, angle1, plane.Origin);
             var v = t.OfVector(plane.XVec);
@@ -46,7 +43,9 @@ namespace QUAVADOR.RevitUtils.Extends
             // An unbound line has no start point, so its origin is used as the reference point.
             var pt1 = line.IsBound ? line.StartPoint() : line.Origin;
             var pt2 = plane.Project(pt1);
-            return pt2 - pt1.DistanceTo(pt2) * System.Math.Tan(angle) * v;
+            // The signed distance and the tangent of the full angle (negative when the line points
+            // against the normal) give the run along v on either side of the plane.
+            return pt2 - plane.Distance(pt1) * System.Math.Tan(angle) * v;
         }
 
         /// <summary>

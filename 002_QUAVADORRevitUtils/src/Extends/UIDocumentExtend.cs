@@ -7,6 +7,7 @@ namespace QUAVADOR.RevitUtils.Extends {
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Forms;
+    using View = Autodesk.Revit.DB.View;
 
     public static class UiDocumentExtend {
         public static IntPtr GetActiveViewHWND(this UIDocument uiDoc) {
