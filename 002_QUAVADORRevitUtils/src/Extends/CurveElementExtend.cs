@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Autodesk.Revit.DB;
 using QUAVADOR.DotNetUtils;
+using QUAVADOR.DotNetUtils.Extend;
 using BaseElementId = Autodesk.Revit.DB.ElementId;
 namespace QUAVADOR.RevitUtils.Extends
 {

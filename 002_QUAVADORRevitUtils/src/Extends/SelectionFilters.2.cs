@@ -440,7 +440,7 @@ namespace QUAVADOR.RevitUtils.Extends
             bool faminstance = fam != null;
             // The non-short-circuit & still leaves the && guard in place, so fam is dereferenced
             // only when faminstance is true.
-            if (((long)SelectionOption.CommonColumn & (long)_sOption) != 0 & faminstance && fam.IsAcColumn())
+            if (((long)SelectionOption.Column & (long)_sOption) != 0 & faminstance && fam.IsAcColumn())
                 return !_inverse;
             else if (((long)SelectionOption.StColumn & (long)_sOption) != 0 & faminstance && fam.IsStColumn())
                 return !_inverse;
@@ -452,7 +452,7 @@ namespace QUAVADOR.RevitUtils.Extends
                 return !_inverse;
             else if (((long)SelectionOption.Window & (long)_sOption) != 0 & faminstance && fam.IsWindow())
                 return !_inverse;
-            else if (((long)SelectionOption.StFoundation & (long)_sOption) != 0 & faminstance && fam.IsStFoundation())
+            else if (((long)SelectionOption.Foundation & (long)_sOption) != 0 & faminstance && fam.IsStFoundation())
                 return !_inverse;
             else if (((long)SelectionOption.StructuralFraming & (long)_sOption) != 0 & faminstance && fam.IsStructuralFraming())
                 return !_inverse;

@@ -280,6 +280,17 @@ namespace QUAVADOR.RevitUtils.ExtensibleStorage
         }
 
         /// <summary>
+        /// A Guid that always comes out the same for the same text: the MD5 hash of its UTF-8 bytes.
+        /// </summary>
+        public static Guid GetGuid(this string text)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+            {
+                return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text)));
+            }
+        }
+
+        /// <summary>
         /// 根据枚举类删除扩展数据
         /// </summary>
         /// <param name="element">构件</param>

@@ -198,6 +198,33 @@ namespace Autodesk.Revit.DB
             return LoadFamilySymbol(filename, symbolName, null, out symbol);
         }
 
+        /// <summary>
+        /// Loads a family file: the family is named after the file and has one type of that name.
+        /// False when the file is missing, or the family is already loaded and the options do not reload it.
+        /// </summary>
+        public bool LoadFamily(string filename, IFamilyLoadOptions familyLoadOptions, out Family family)
+        {
+            family = null;
+            if (string.IsNullOrEmpty(filename) || !File.Exists(filename)) return false;
+            var familyName = BaseName(filename);
+            var existing = Elements.OfType<Family>().FirstOrDefault(f => f.Name == familyName);
+            if (existing != null)
+            {
+                bool overwrite;
+                if (familyLoadOptions == null || !familyLoadOptions.OnFamilyFound(true, out overwrite)) return false;
+                family = existing;
+                return true;
+            }
+            family = AddElement(new Family { Name = familyName });
+            family.AddSymbol(AddElement(new FamilySymbol { Name = familyName }));
+            return true;
+        }
+
+        public bool LoadFamily(string filename, out Family family)
+        {
+            return LoadFamily(filename, null, out family);
+        }
+
         public void Regenerate() { }
 
         public void AutoJoinElements() { }
