@@ -205,6 +205,11 @@ namespace Autodesk.Revit.DB
         public Floor()
         {
             Builtin(BuiltInParameter.LEVEL_PARAM, ElementId.InvalidElementId);
+            Computed(BuiltInParameter.FLOOR_ATTR_THICKNESS_PARAM, ParameterType.Length, e =>
+            {
+                var t = ((Floor)e).FloorType;
+                return t != null ? t.LayersWidth : 0.0;
+            });
             Computed(BuiltInParameter.HOST_AREA_COMPUTED, ParameterType.Area, e =>
             {
                 XYZ min, max;

@@ -344,7 +344,9 @@ namespace Autodesk.Revit.DB
         internal ElementId CategoryId { get; private set; }
         public bool ShowGrandTotal { get; set; }
         public bool ShowGrandTotalTitle { get; set; }
-        internal int GetFieldCount() { return _fields.Count; }
+        public int GetFieldCount() { return _fields.Count; }
+
+        public ScheduleField GetField(int index) { return _fields[index]; }
 
         /// <summary>The parameters that elements of the schedule's category carry, one field each.</summary>
         public IList<SchedulableField> GetSchedulableFields()
