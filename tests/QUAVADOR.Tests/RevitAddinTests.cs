@@ -22,7 +22,7 @@ using ZENTANOR.MEP.RevitUtils.Windows;
 
 namespace QUAVADOR.Tests;
 
-/// <summary>002 add-in start (R1), modules by path (R3), saved/updater/changed handlers (R4), external-event requests (R5), messages (R7).</summary>
+/// <summary>002 add-in start (R1), modules by path (R3, view activation included), saved/updater/changed handlers (R4), external-event requests (R5), messages (R7).</summary>
 public class RevitAddinTests
 {
     // Handlers an add-in loaded in the host declares; the start-up finds them.
@@ -138,11 +138,21 @@ namespace Module
     }
 }";
 
-    static string BuildModule()
+    const string BeamModuleSource = @"
+namespace ZENTANOR.StructRebarDesign.Beam
+{
+    public class BeamViewActivated : QUAVADOR.RevitUtils.Commands.RegisterViewActivated.IViewActivated
     {
-        var path = Path.Combine(Path.GetTempPath(), "module-" + Guid.NewGuid().ToString("N") + ".dll");
+        public void Open() { System.AppDomain.CurrentDomain.SetData(""beam"", ""open""); }
+        public void ViewActivated() { System.AppDomain.CurrentDomain.SetData(""beam"", ""activated""); }
+    }
+}";
+
+    static string BuildModule(string path = null, string source = ModuleSource)
+    {
+        path = path ?? Path.Combine(Path.GetTempPath(), "module-" + Guid.NewGuid().ToString("N") + ".dll");
         var options = new CompilerParameters(new[] { "System.dll", typeof(Document).Assembly.Location, typeof(RegisterDockpaneApp).Assembly.Location }, path);
-        var result = new CSharpCodeProvider().CompileAssemblyFromSource(options, ModuleSource);
+        var result = new CSharpCodeProvider().CompileAssemblyFromSource(options, source);
         Assert.False(result.Errors.HasErrors, string.Join(Environment.NewLine, result.Errors.Cast<CompilerError>()));
         return path;
     }
@@ -173,6 +183,29 @@ namespace Module
         Assert.False(RegisterUpdaterTrigger.UnRegisterUpdater(host, missing, "Module.Updater"));
         // A class of the wrong kind fails the cast.
         Assert.False(RegisterDockpaneApp.RegisterApp(host, module, "Module.Rebar"));
+    }
+
+    [Fact]
+    public void ViewActivated_ForwardsToTheRebarModuleOnceItIsThere()
+    {
+        var folder = Path.Combine(AppBaseInfo.AppRunPath, "DLL");
+        var path = Path.Combine(folder, "ZENTANOR.StructRebarDesign.dll");
+        if (File.Exists(path)) File.Delete(path);
+        try
+        {
+            RegisterViewActivated.OnOpen();
+            Assert.Null(AppDomain.CurrentDomain.GetData("beam"));
+            Directory.CreateDirectory(folder);
+            BuildModule(path, BeamModuleSource);
+            RegisterViewActivated.OnOpen();
+            Assert.Equal("open", AppDomain.CurrentDomain.GetData("beam"));
+            RegisterViewActivated.OnViewActivated();
+            Assert.Equal("activated", AppDomain.CurrentDomain.GetData("beam"));
+        }
+        finally
+        {
+            File.Delete(path);
+        }
     }
 
     [Fact]
