@@ -25,7 +25,7 @@ namespace Autodesk.Revit.DB
             _coordinates = new List<XYZ>(coordinates);
         }
 
-        internal static PolyLine Create(IList<XYZ> coordinates) => new PolyLine(coordinates);
+        public static PolyLine Create(IList<XYZ> coordinates) => new PolyLine(coordinates);
 
         public IList<XYZ> GetCoordinates() => new List<XYZ>(_coordinates);
     }
