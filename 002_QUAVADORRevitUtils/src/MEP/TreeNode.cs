@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
+using QUAVADOR.RevitUtils.Extends;
 
 namespace QUAVADOR.RevitUtils.MEP
 {
