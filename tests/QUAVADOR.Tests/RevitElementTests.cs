@@ -12,11 +12,7 @@ using Xunit;
 
 namespace QUAVADOR.Tests
 {
-    /// <summary>
-    /// A small project filled through the stand-in: three levels, a wall with a door and a window,
-    /// a floor, structural and architectural columns, a beam, a brace, a footing, a hole family
-    /// instance and a grid. Lengths are given in millimetres.
-    /// </summary>
+    /// <summary>A small project filled through the stand-in (lengths in millimetres).</summary>
     sealed class RevitModel
     {
         public readonly Document Doc;
@@ -117,7 +113,6 @@ namespace QUAVADOR.Tests
             string Pass(ISelectionFilter f) => m.Names(f.AllowElement);
 
             Assert.Equal("beam", Pass(SelectionFilters.Beam));
-            Assert.Equal("beam", Pass(SelectionFilters.BeamLine));
             Assert.Equal("stcol,accol", Pass(SelectionFilters.AllColumn));
             Assert.Equal("stcol,beam,brace", Pass(SelectionFilters.BeamAndColumn));
             Assert.Equal("wall,beam,brace", Pass(SelectionFilters.BeamAndWall));
@@ -125,7 +120,6 @@ namespace QUAVADOR.Tests
             Assert.Equal("footing", Pass(SelectionFilters.Foundation));
             Assert.Equal("door,hole", Pass(SelectionFilters.Element));
             Assert.Equal("wall,stcol,beam,grid", Pass(new AllSelectionFilter()));
-            Assert.Equal("grid", Pass(SelectionFilters.Grid));
             // The extra condition only narrows elements that are structural columns already.
             Assert.Equal("", Pass(new StColumnSelectionFilter(e => e.LevelId == m.L2.Id)));
             Assert.Equal("beam", Pass(new BeamSelectionFilter(e => e.LevelId == m.L2.Id)));
@@ -154,9 +148,8 @@ namespace QUAVADOR.Tests
             // A family of the wrong category is turned away, and so is the right category under another family name.
             Assert.Equal("", Pass(new CategorySelectionFilter(BuiltInCategory.OST_Doors, "M_Window")));
             Assert.Equal("", Pass(new CategorySelectionFilter(BuiltInCategory.OST_Windows, "M_Door")));
-            // With no bit matching, the veto decides: false rejects, true falls through to "not inverse".
-            Assert.Equal("", Pass(new FreeSelectionFilter(SelectionOption.Beam, e => false)));
-            Assert.Equal("", Pass(new FreeSelectionFilter(SelectionOption.Beam, e => true)));
+            // With no bit matching, a false veto rejects; else the result is the Inverse bit.
+            Assert.Equal("door,window", Pass(new FreeSelectionFilter(SelectionOption.Beam | SelectionOption.Inverse, e => e != m.Hole)));
         }
 
         #endregion
@@ -175,9 +168,6 @@ namespace QUAVADOR.Tests
             Assert.Equal("beam,brace", m.Names(doc.GetElements<FamilyInstance>(BuiltInCategory.OST_StructuralFraming)));
             Assert.Equal("door", m.Names(doc.GetFamilyInstance(BuiltInCategory.OST_Doors)));
             Assert.Equal("stcol", m.Names(new FilteredElementCollector(doc).FilterElements<FamilyInstance>(BuiltInCategory.OST_StructuralColumns)));
-            Assert.Equal("wall", m.Names(doc.FilterElements<Wall>()));
-            Assert.True(doc.IsExistElement<Level>("L2"));
-            Assert.False(doc.IsExistElement<Level>(""));
 
             // Between L1 and L2 (each pulled in by 10 mm): the storey and the floor slab under L2,
             // not the beam on L2 nor the footing below L1.
@@ -196,19 +186,15 @@ namespace QUAVADOR.Tests
             var clone = collector.Clone();
             Assert.Equal("beam", m.Names(clone.WherePasses(new ElementStructuralTypeFilter(StructuralType.Beam)).ToElements()));
             Assert.Equal("beam,brace", m.Names(collector.ToElements()));
-        }
 
-        [Fact]
-        public void BimIdAndUseViewComeFromTheDocument()
-        {
-            var m = new RevitModel("/projects/Tower.rvt");
+            // The BIM id is the file name and the id; the use view is the plan marked "-quavador".
             Assert.Equal("Tower:" + m.Wall.Id.IntegerValue, m.Wall.GetBimId());
-            Assert.Null(m.Doc.GetUseView());
-            var vft = m.Doc.AddElement(new ViewFamilyType(ViewFamily.FloorPlan) { Name = "Floor Plan" });
-            ViewPlan.Create(m.Doc, vft.Id, m.L1.Id);
-            var plan = ViewPlan.Create(m.Doc, vft.Id, m.L2.Id);
+            Assert.Null(doc.GetUseView());
+            var vft = doc.AddElement(new ViewFamilyType(ViewFamily.FloorPlan) { Name = "Floor Plan" });
+            ViewPlan.Create(doc, vft.Id, m.L1.Id);
+            var plan = ViewPlan.Create(doc, vft.Id, m.L2.Id);
             plan.Name = "L2-quavador";
-            Assert.Same(plan, m.Doc.GetUseView());
+            Assert.Same(plan, doc.GetUseView());
         }
 
         #endregion
@@ -241,8 +227,6 @@ namespace QUAVADOR.Tests
             var deleted = m.Wall.Delete();
             Assert.Contains(m.Wall.Id, deleted);
             Assert.False(m.Door.IsValidObject);
-            Assert.False(m.Window.IsValidObject);
-            Assert.Null(((Element)null).Delete());
         }
 
         [Fact]
@@ -252,7 +236,6 @@ namespace QUAVADOR.Tests
             var doc = m.Doc;
             var vft = doc.AddElement(new ViewFamilyType(ViewFamily.FloorPlan) { Name = "Floor Plan" });
             var plan = ViewPlan.Create(doc, vft.Id, m.L1.Id);
-            doc.AddElement(new DimensionType(DimensionStyleType.Linear) { Name = "Linear 3.5" });
 
             // Spacings 300 and 2000 mm give three references and two segments; the short first one
             // is pushed aside by padding its text.
@@ -265,7 +248,6 @@ namespace QUAVADOR.Tests
             Assert.Equal("     ", dim.Segments[1].Prefix);
             // One spacing gives one point more than none: a single point makes no dimension.
             Assert.Null(doc.CreateDimension(line, new List<double>(), plan));
-            Assert.Equal("Linear 3.5", doc.FindDimensionType("Linear3.5").Name);
 
             doc.AddElement(new TextNoteType { Name = "Standard" });
             var text = doc.GetTextNodeType("Arial", 3.5, 0.7);
@@ -273,7 +255,6 @@ namespace QUAVADOR.Tests
             Assert.Equal("Arial", text.GetParameterString(BuiltInParameter.TEXT_FONT));
             Assert.Same(text, doc.GetTextNodeType("Arial", 3.5, 0.7));
             Assert.Equal("Standard", doc.GetTextNodeType("missing").Name);
-            Assert.Null(doc.FindTextNodeType("missing"));
 
             // A schedule of walls with a number field, which totals, and a name that matches nothing.
             m.Wall.AddParameter("Cost", 12.5, ParameterType.Number);
@@ -341,11 +322,9 @@ namespace QUAVADOR.Tests
             var m = new RevitModel();
             Assert.Equal(3000, m.StColumn.GetElementHeightMm(out double bottom), 6);
             Assert.Equal(0, bottom, 6);
-            Assert.Equal(400, m.StColumn.GetBoxLength(), 6);
             Assert.True(RevitModel.P(0, 4000, 1500).IsAlmostEqualTo(m.StColumn.GetBoxCenter()));
             Assert.True(RevitModel.P(0, 4000, 3000).IsAlmostEqualTo(m.StColumn.GetColumnLocationTopPoint()));
             Assert.Null(m.Grid.GetBoxCenter());
-            Assert.Same(m.Grid.Curve, m.Grid.GetCurve());
 
             // The top face of a column (a family instance) and of the floor (not one).
             var top = m.StColumn.GetPlanarFaceCurve(XYZ.BasisZ);

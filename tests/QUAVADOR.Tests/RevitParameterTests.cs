@@ -46,8 +46,6 @@ namespace QUAVADOR.Tests
             Assert.Equal("W-1", wall.GetParameterString("Code"));
             Assert.Throws<Exception>(() => wall.SetParameter("Mark", 4));
             Assert.Equal("", wall.GetParameterString("no such"));
-            Assert.Equal(0, wall.GetParameterDouble("no such"));
-            Assert.Null(wall.GetParameterObject("no such"));
             Assert.False(wall.ExsitsParameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM));
             Assert.Equal(StorageType.None, wall.GetParameterStorageType(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM));
 

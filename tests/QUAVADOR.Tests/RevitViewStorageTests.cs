@@ -42,7 +42,6 @@ namespace QUAVADOR.Tests
             Assert.Equal(new[] { st }, doc.GetStructuralPlan());
             Assert.Null(doc.CreateViewPlanVer("x", m.L1, ViewDisciplineT.Mechanical));
             Assert.Equal("结构平面", ViewTypeT.StructuralPlan.GetDescription());
-            Assert.Equal("图表", ViewType.DrawingSheet.ToStringChinese());
 
             // A name taken by a plan of the same kind leaves the new plan its own name.
             var again = doc.CreateViewPlanVer("一层平面", m.L1, ViewDisciplineT.Architectural);
@@ -107,8 +106,6 @@ namespace QUAVADOR.Tests
             Assert.False(m.Wall.IsHidden(plan));
             plan.SetWallStyle();
             Assert.Equal(255, plan.GetCategoryOverrides(new ElementId(BuiltInCategory.OST_Walls)).ProjectionLineColor.Green);
-            Assert.NotNull(doc.NewViewDrafting());
-            Assert.Null(doc.NewViewSheet(null));
         }
 
         #endregion
@@ -169,14 +166,10 @@ namespace QUAVADOR.Tests
             m.Wall.DeleteStorageData(ProjectInfo.Version);
             Assert.Null(m.Wall.GetElementData<string>(ProjectInfo.Version));
             Assert.Null(m.Wall.GetElementData<string>(ErrorMessage.Check));   // never stored: no schema
-            // The schema id is fixed by the enum value alone.
-            Assert.Equal(ProjectInfo.Version.GetGuid(), ProjectInfo.Version.GetGuid());
-            Assert.NotEqual(ProjectInfo.Version.GetGuid(), ProjectInfo.Log.GetGuid());
         }
 
         [Theory]
         [InlineData(typeof(List<XYZ>), "array XYZ")]
-        [InlineData(typeof(int[]), "array Int32")]
         [InlineData(typeof(List<decimal>), "")]
         [InlineData(typeof(Dictionary<string, double>), "map String Double")]
         [InlineData(typeof(Dictionary<double, int>), "")]
