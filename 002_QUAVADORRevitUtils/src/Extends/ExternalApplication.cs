@@ -69,8 +69,8 @@ namespace QUAVADOR.RevitUtils.Extends
             }
         }
         /// <summary>
-        /// Only Idling and the saved/updater handlers are unbound here; DocumentChanged stays attached. Shutdown handlers run
-        /// before the shared static data is disposed.
+        /// Only Idling and the saved/updater handlers are unbound here; DocumentChanged stays attached.
+        /// Shutdown handlers run before the shared static data is disposed.
         /// </summary>
         public virtual Result OnShutdown(UIControlledApplication application)
         {
