@@ -444,7 +444,7 @@ namespace QUAVADOR.RevitUtils
                     edgeArray.AddEdge(parallelEdge);
                     // Every member is marked so the later members of the same group do not create
                     // a duplicate group edge.
-                    isParallel.ForEach(e => map.SetHandled(e.Id, true));
+                    isParallel.ForEach(e => map.SetHandled(e, true));
                 }
             }
             return edgeArray;

@@ -66,7 +66,7 @@ namespace QUAVADOR.RevitUtils.MEP
 
             // Reuses the type with the exact name, otherwise duplicates the first type found under
             // that name. An empty list that is not null reaches list[0].
-            return list.FirstOrDefault(t => t.Name == conduitTypeName) ?? list[0].DuplicateT(conduitTypeName);
+            return list.FirstOrDefault(t => t.Name == conduitTypeName) ?? list[0].DuplicateT<ConduitType>(conduitTypeName);
         }
 
 
