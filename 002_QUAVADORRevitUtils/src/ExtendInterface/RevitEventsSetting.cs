@@ -43,7 +43,7 @@ namespace QUAVADOR.RevitUtils.ExtendInterface
                 foreach (var type in types)
                 {
                     if (!type.IsClass || type.IsAbstract || type.ContainsGenericParameters ||
-                        !contract.IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null)
+                        !IsContract(contract, type) || type.GetConstructor(Type.EmptyTypes) == null)
                     {
                         continue;
                     }
@@ -58,6 +58,21 @@ namespace QUAVADOR.RevitUtils.ExtendInterface
                 }
             }
             return handlers;
+        }
+
+        /// <summary>
+        /// A type whose fields cannot be loaded here (e.g. WPF types where WPF is missing) is no handler.
+        /// </summary>
+        private static bool IsContract(Type contract, Type type)
+        {
+            try
+            {
+                return contract.IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
     }
 }
