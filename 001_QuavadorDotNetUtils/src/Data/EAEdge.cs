@@ -83,28 +83,6 @@ namespace QUAVADOR.DotNetUtils.Data
                 item.Parent = m_Owner;
                 base.InsertItem(index, item);
             }
-
-            protected override void SetItem(int index, EAEdge<ED> item)
-            {
-                this[index].Parent = null;
-                item.Parent = m_Owner;
-                base.SetItem(index, item);
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                this[index].Parent = null;
-                base.RemoveItem(index);
-            }
-
-            protected override void ClearItems()
-            {
-                foreach (var item in this)
-                {
-                    item.Parent = null;
-                }
-                base.ClearItems();
-            }
         }
     }
 }

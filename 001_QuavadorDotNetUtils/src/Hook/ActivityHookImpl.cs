@@ -79,13 +79,5 @@ namespace QUAVADOR.DotNetUtils.Hook
 		protected virtual void OnMouseHover(EventArgs e) { MouseHover?.Invoke(this, e); }
 
 		protected virtual void OnMouseLeave(EventArgs e) { MouseLeave?.Invoke(this, e); }
-
-		protected virtual void OnKeyDown(KeyEventArgs e) { KeyDown?.Invoke(this, e); }
-
-		protected virtual void OnKeyPress(KeyPressEventArgs e) { KeyPress?.Invoke(this, e); }
-
-		protected virtual void OnKeyUp(KeyEventArgs e) { KeyUp?.Invoke(this, e); }
-
-		protected virtual void OnWndProc(MessageEventArgs e) { WndProc?.Invoke(this, e); }
 	}
 }

@@ -83,9 +83,8 @@ namespace QUAVADOR.RevitUtils.Extends
             catch
             {
                 // Any exception rolls back the transaction this method opened and is reported only
-                // as false. Nothing is rolled back when the caller owns the transaction, or when
-                // this method's own transaction could not start.
-                if (trans!=null && trans.GetStatus() == TransactionStatus.Started)trans.RollBack();
+                // as false. Nothing is rolled back when the caller owns the transaction.
+                if (trans!=null)trans.RollBack();
                 return false;
             }
             return true;

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 
 namespace QUAVADOR.DotNetUtils.Hook.Shared
 {
@@ -8,11 +7,5 @@ namespace QUAVADOR.DotNetUtils.Hook.Shared
 	/// </summary>
 	public class MessageEventArgs : EventArgs
 	{
-		public MessageEventArgs(Message message)
-		{
-			Message = message;
-		}
-
-		public Message Message { get; }
 	}
 }
