@@ -8,7 +8,7 @@ using Autodesk.Revit.DB.Events;
 namespace Autodesk.Revit.ApplicationServices
 {
     /// <summary>Which product of the family runs.</summary>
-    public enum ProductType { Unknown = 0, Revit = 1, MEP = 2, Architecture = 3, Structure = 4 }
+    public enum ProductType { Revit = 1, Structure = 4 }
 
     /// <summary>
     /// The running host application. Host hooks: the public constructor, Product, Documents and

@@ -6,8 +6,6 @@ namespace Autodesk.Revit.DB
     /// <summary>The id of an add-in.</summary>
     public class AddInId
     {
-        private readonly Guid _guid;
-        public AddInId(Guid val) { _guid = val; }
-        public Guid GetGUID() { return _guid; }
+        public AddInId(Guid val) { }
     }
 }

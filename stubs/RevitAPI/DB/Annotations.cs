@@ -48,17 +48,6 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        /// <summary>The measured length; null when the dimension has several segments.</summary>
-        public double? Value
-        {
-            get
-            {
-                if (NumberOfSegments > 0) return null;
-                var t = Positions();
-                return t.Count < 2 ? 0 : t[t.Count - 1] - t[0];
-            }
-        }
-
         private XYZ Point(double a, double b)
         {
             var d = _line.Direction.Normalize();
@@ -113,7 +102,6 @@ namespace Autodesk.Revit.DB
         private readonly List<DimensionSegment> _items = new List<DimensionSegment>();
         internal DimensionSegmentArray() { }
         internal void Add(DimensionSegment segment) { _items.Add(segment); }
-        public int Size { get { return _items.Count; } }
         public DimensionSegment this[int index] { get { return _items[index]; } }
         public System.Collections.IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
     }

@@ -70,14 +70,12 @@ namespace Autodesk.Revit.DB
     /// <summary>The projection or cut style of a category or subcategory.</summary>
     public class GraphicsStyle : Element
     {
-        internal GraphicsStyle(Category category, GraphicsStyleType type)
+        internal GraphicsStyle(Category category)
         {
             GraphicsStyleCategory = category;
-            GraphicsStyleType = type;
             Name = category.Name;
         }
 
         public Category GraphicsStyleCategory { get; private set; }
-        public GraphicsStyleType GraphicsStyleType { get; private set; }
     }
 }

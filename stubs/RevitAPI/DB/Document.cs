@@ -25,10 +25,7 @@ namespace Autodesk.Revit.DB
         internal List<Action> UndoLog;
         internal List<FailureMessageAccessor> PendingFailures;
         internal readonly List<ElementId> Added = new List<ElementId>();
-        internal readonly List<ElementId> ModifiedIds = new List<ElementId>();
-        internal readonly List<ElementId> Deleted = new List<ElementId>();
         internal Transaction OpenTransaction;
-        internal int OpenSubTransactions;
 
         /// <summary>
         /// Host hook: a new empty project document of the application, with the built-in
@@ -137,20 +134,9 @@ namespace Autodesk.Revit.DB
                 element.OnDeleting();
                 _elements.Remove(id.IntegerValue);
                 element.Detach();
-                Deleted.Add(id);
-                RecordUndo(() => { element.AttachTo(this, id); _elements[id.IntegerValue] = element; Deleted.Remove(id); });
+                RecordUndo(() => { element.AttachTo(this, id); _elements[id.IntegerValue] = element; });
             }
             return doomed.Select(e => e.Id).ToList();
-        }
-
-        public ICollection<ElementId> Delete(ICollection<ElementId> elementIds)
-        {
-            var all = new List<ElementId>();
-            foreach (var id in elementIds.ToList())
-            {
-                if (GetElement(id) != null) all.AddRange(Delete(id));
-            }
-            return all;
         }
 
         public Units GetUnits() { return _units.Copy(); }
@@ -193,11 +179,6 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
-        public bool LoadFamilySymbol(string filename, string symbolName, out FamilySymbol symbol)
-        {
-            return LoadFamilySymbol(filename, symbolName, null, out symbol);
-        }
-
         /// <summary>
         /// Loads a family file: the family is named after the file and has one type of that name.
         /// False when the file is missing, or the family is already loaded and the options do not reload it.
@@ -220,11 +201,6 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
-        public bool LoadFamily(string filename, out Family family)
-        {
-            return LoadFamily(filename, null, out family);
-        }
-
         public void Regenerate() { }
 
         public void AutoJoinElements() { }
@@ -236,11 +212,11 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
-        /// <summary>Host hook: raises DocumentChanged for the given changes.</summary>
+        /// <summary>Host hook: raises DocumentChanged for the given changes (only the added ids are read).</summary>
         public void RaiseDocumentChanged(ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted)
         {
             if (Application != null)
-                Application.Controlled.OnDocumentChanged(new DocumentChangedEventArgs(this, added, modified, deleted));
+                Application.Controlled.OnDocumentChanged(new DocumentChangedEventArgs(this, added));
         }
 
         /// <summary>Host hook: posts a warning in the open transaction; commit hands it to the failure preprocessor.</summary>
@@ -261,18 +237,9 @@ namespace Autodesk.Revit.DB
             if (UndoLog != null && undo != null) UndoLog.Add(undo);
         }
 
-        internal void RecordModified(Element element, Action undo)
-        {
-            if (element.Id != ElementId.InvalidElementId && !Added.Contains(element.Id) && !ModifiedIds.Contains(element.Id))
-                ModifiedIds.Add(element.Id);
-            RecordUndo(undo);
-        }
-
         internal void ClearChanges()
         {
             Added.Clear();
-            ModifiedIds.Clear();
-            Deleted.Clear();
         }
     }
 
@@ -312,7 +279,7 @@ namespace Autodesk.Revit.DB
             };
             foreach (var s in styles)
             {
-                lines.AddSubcategory(new Category(_doc, new ElementId(s.Item1), s.Item2, lines));
+                lines.AddSubcategory(new Category(_doc, new ElementId(s.Item1), s.Item2));
             }
         }
 
@@ -320,11 +287,6 @@ namespace Autodesk.Revit.DB
         {
             Category c;
             return _builtIn.TryGetValue((int)categoryId, out c) ? c : null;
-        }
-
-        public Category get_Item(string name)
-        {
-            return _builtIn.Values.FirstOrDefault(c => c.Name == name);
         }
 
         internal Category Find(ElementId id)
@@ -344,7 +306,7 @@ namespace Autodesk.Revit.DB
             if (parentCategory == null) throw new ArgumentNullException("parentCategory");
             if (string.IsNullOrEmpty(name) || parentCategory.SubCategories.Any(c => c.Name == name))
                 throw new ArgumentException("The name is empty or already used.");
-            var sub = new Category(_doc, _doc.NewId(), name, parentCategory);
+            var sub = new Category(_doc, _doc.NewId(), name);
             parentCategory.AddSubcategory(sub);
             _doc.RecordUndo(() => parentCategory.RemoveSubcategory(sub));
             return sub;
@@ -361,20 +323,18 @@ namespace Autodesk.Revit.DB
         private readonly Dictionary<GraphicsStyleType, GraphicsStyle> _styles = new Dictionary<GraphicsStyleType, GraphicsStyle>();
         private readonly Dictionary<GraphicsStyleType, int> _lineWeights = new Dictionary<GraphicsStyleType, int>();
 
-        internal Category(Document doc, BuiltInCategory bic, string name) : this(doc, new ElementId(bic), name, null) { }
+        internal Category(Document doc, BuiltInCategory bic, string name) : this(doc, new ElementId(bic), name) { }
 
-        internal Category(Document doc, ElementId id, string name, Category parent)
+        internal Category(Document doc, ElementId id, string name)
         {
             _doc = doc;
             Id = id;
             Name = name;
-            Parent = parent;
             LineColor = new Color(0, 0, 0);
         }
 
         public ElementId Id { get; private set; }
         public string Name { get; private set; }
-        public Category Parent { get; private set; }
         public Color LineColor { get; set; }
         internal IList<Category> SubCategories { get { return _subCategories; } }
 
@@ -404,7 +364,7 @@ namespace Autodesk.Revit.DB
                 if (_doc == null) return null;
                 var saved = _doc.UndoLog;
                 _doc.UndoLog = null;
-                style = _doc.AddElement(new GraphicsStyle(this, graphicsStyleType));
+                style = _doc.AddElement(new GraphicsStyle(this));
                 _doc.UndoLog = saved;
                 _styles[graphicsStyleType] = style;
             }
@@ -431,7 +391,6 @@ namespace Autodesk.Revit.DB
         private readonly List<Category> _items = new List<Category>();
         internal CategorySet() { }
 
-        public int Size { get { return _items.Count; } }
         public bool Contains(Category category) { return category != null && _items.Any(c => c.Id == category.Id); }
 
         public bool Insert(Category category)

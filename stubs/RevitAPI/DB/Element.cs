@@ -269,7 +269,7 @@ namespace Autodesk.Revit.DB
         {
             var lc = _location as LocationCurve;
             if (lc == null || !(this is FamilyInstance || this is Wall || this is Floor)) return null;
-            return new AnalyticalModel(this, new List<Curve> { lc.Curve });
+            return new AnalyticalModel(new List<Curve> { lc.Curve });
         }
 
         public GeometryObject GetGeometryObjectFromReference(Reference reference)
@@ -392,10 +392,10 @@ namespace Autodesk.Revit.DB
             return c;
         }
 
-        /// <summary>Marks the element modified and records how to undo the change.</summary>
+        /// <summary>Records how to undo a change of the element.</summary>
         internal void Modify(Action undo)
         {
-            if (Doc != null) Doc.RecordModified(this, undo);
+            if (Doc != null) Doc.RecordUndo(undo);
         }
 
         internal void AttachTo(Document doc, ElementId id)
@@ -501,8 +501,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Element> _items = new List<Element>();
         public ElementArray() { }
-        public int Size { get { return _items.Count; } }
-        public Element this[int index] { get { return _items[index]; } }
         public void Append(Element element) { _items.Add(element); }
         public IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
     }
@@ -534,7 +532,6 @@ namespace Autodesk.Revit.DB
         private readonly List<Reference> _items = new List<Reference>();
         public ReferenceArray() { }
         public int Size { get { return _items.Count; } }
-        public Reference get_Item(int index) { return _items[index]; }
         public void Append(Reference reference) { _items.Add(reference); }
         public IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
     }

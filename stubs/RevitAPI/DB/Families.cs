@@ -190,7 +190,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>Which copy of a shared family to keep.</summary>
-    public enum FamilySource { Family = 0, Project = 1 }
+    public enum FamilySource { Family = 0 }
 
     /// <summary>A parameter of a family document.</summary>
     public class FamilyParameter

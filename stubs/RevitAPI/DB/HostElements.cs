@@ -33,7 +33,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>What a layer of a compound structure does.</summary>
-    public enum MaterialFunctionAssignment { None = 0, Structure = 1, Substrate = 2, Insulation = 3, Finish1 = 4, Finish2 = 5, Membrane = 6, StructuralDeck = 7 }
+    public enum MaterialFunctionAssignment { Structure = 1 }
 
     /// <summary>One layer of a compound structure.</summary>
     public class CompoundStructureLayer
@@ -70,8 +70,6 @@ namespace Autodesk.Revit.DB
         {
             return _layers.Select(l => new CompoundStructureLayer(l.Width, l.Function, l.MaterialId)).ToList();
         }
-
-        public double GetWidth() { return _layers.Sum(l => l.Width); }
 
         public int GetFirstCoreLayerIndex()
         {

@@ -16,17 +16,15 @@ namespace Autodesk.Revit.DB
         private readonly Func<XYZ> _direction;
         private readonly List<Connector> _refs = new List<Connector>();
 
-        internal Connector(ConnectorManager manager, int id, Domain domain, ConnectorType type, Func<XYZ> origin, Func<XYZ> direction)
+        internal Connector(ConnectorManager manager, Domain domain, ConnectorType type, Func<XYZ> origin, Func<XYZ> direction)
         {
             ConnectorManager = manager;
-            Id = id;
             Domain = domain;
             ConnectorType = type;
             _origin = origin;
             _direction = direction;
         }
 
-        public int Id { get; private set; }
         public ConnectorManager ConnectorManager { get; private set; }
         public Element Owner { get { return ConnectorManager.Owner; } }
         public Domain Domain { get; private set; }
@@ -92,7 +90,7 @@ namespace Autodesk.Revit.DB
 
         internal Connector Add(Domain domain, ConnectorType type, Func<XYZ> origin, Func<XYZ> direction)
         {
-            var c = new Connector(this, Items.Count, domain, type, origin, direction);
+            var c = new Connector(this, domain, type, origin, direction);
             Items.Add(c);
             return c;
         }
@@ -103,8 +101,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Connector> _items;
         internal ConnectorSet(IEnumerable<Connector> items) { _items = items.ToList(); }
-
-        public int Size { get { return _items.Count; } }
         public ConnectorSetIterator ForwardIterator() { return new ConnectorSetIterator(_items); }
         public IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
     }
@@ -256,14 +252,7 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<RoutingCriterionBase> _criteria = new List<RoutingCriterionBase>();
 
-        public RoutingPreferenceRule(ElementId MEPPartId, string description)
-        {
-            this.MEPPartId = MEPPartId;
-            Description = description;
-        }
-
-        public ElementId MEPPartId { get; private set; }
-        public string Description { get; private set; }
+        public RoutingPreferenceRule(ElementId MEPPartId, string description) { }
 
         public void AddCriterion(RoutingCriterionBase criterion) { _criteria.Add(criterion); }
     }
@@ -274,16 +263,10 @@ namespace Autodesk.Revit.DB
     /// <summary>A rule applies to sizes in a range.</summary>
     public class PrimarySizeCriterion : RoutingCriterionBase
     {
-        private readonly double _minimumSize, _maximumSize;
-
-        private PrimarySizeCriterion(double minimumSize, double maximumSize)
-        {
-            _minimumSize = minimumSize;
-            _maximumSize = maximumSize;
-        }
+        private PrimarySizeCriterion() { }
 
         /// <summary>Every size.</summary>
-        public static PrimarySizeCriterion All() { return new PrimarySizeCriterion(0, double.MaxValue); }
+        public static PrimarySizeCriterion All() { return new PrimarySizeCriterion(); }
     }
 
     /// <summary>
@@ -305,17 +288,6 @@ namespace Autodesk.Revit.DB
         {
             foreach (Connector c in connectors)
                 if (!_seeds.Contains(c.Owner)) _seeds.Add(c.Owner);
-        }
-
-        /// <summary>The elements of the system: the added ones and everything connected to them.</summary>
-        public ElementSet Elements
-        {
-            get
-            {
-                var set = new ElementSet();
-                foreach (var e in Network()) set.Insert(e);
-                return set;
-            }
         }
 
         internal bool Holds(Element element) { return Network().Contains(element); }

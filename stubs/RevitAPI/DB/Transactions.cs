@@ -21,8 +21,6 @@ namespace Autodesk.Revit.DB
             Name = name;
         }
 
-        public Transaction(Document document) : this(document, null) { }
-
         public string Name { get; private set; }
 
         public TransactionStatus GetStatus() { return _status; }
@@ -40,12 +38,6 @@ namespace Autodesk.Revit.DB
             return _status;
         }
 
-        public TransactionStatus Start(string name)
-        {
-            Name = name;
-            return Start();
-        }
-
         public FailureHandlingOptions GetFailureHandlingOptions() { return _options; }
 
         public void SetFailureHandlingOptions(FailureHandlingOptions options) { _options = options ?? new FailureHandlingOptions(); }
@@ -55,23 +47,18 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Commit(FailureHandlingOptions options)
         {
             if (_status != TransactionStatus.Started) throw new InvalidOperationException("The transaction has not been started.");
-            if (_doc.OpenSubTransactions > 0) throw new InvalidOperationException("A sub-transaction is still open.");
             var failures = _doc.PendingFailures;
             if (failures.Count > 0 && options != null && options.Preprocessor != null)
             {
-                var accessor = new FailuresAccessor(_doc, failures);
+                var accessor = new FailuresAccessor(failures);
                 var result = options.Preprocessor.PreprocessFailures(accessor);
                 if (result == FailureProcessingResult.ProceedWithRollBack) return RollBack();
             }
             _doc.KeepWarnings(failures);
-            var log = _doc.UndoLog;
             var added = _doc.Added.ToList();
-            var modified = _doc.ModifiedIds.Where(id => _doc.GetElement(id) != null).ToList();
-            var deleted = _doc.Deleted.ToList();
             Close();
-            if (TransactionGroup.Open.ContainsKey(_doc)) TransactionGroup.Open[_doc].Log.AddRange(log);
             _status = TransactionStatus.Committed;
-            _doc.RaiseDocumentChanged(added, modified, deleted);
+            _doc.RaiseDocumentChanged(added, null, null);
             return _status;
         }
 
@@ -91,112 +78,10 @@ namespace Autodesk.Revit.DB
             _doc.UndoLog = null;
             _doc.PendingFailures = null;
             _doc.OpenTransaction = null;
-            _doc.OpenSubTransactions = 0;
             _doc.ClearChanges();
         }
 
         /// <summary>An open transaction is rolled back when disposed.</summary>
-        public void Dispose()
-        {
-            if (_status == TransactionStatus.Started) RollBack();
-        }
-    }
-
-    /// <summary>A part of an open transaction that can be rolled back on its own.</summary>
-    public class SubTransaction : IDisposable
-    {
-        private readonly Document _doc;
-        private TransactionStatus _status = TransactionStatus.Uninitialized;
-        private int _mark;
-
-        public SubTransaction(Document document) { _doc = document; }
-
-        public TransactionStatus GetStatus() { return _status; }
-
-        public TransactionStatus Start()
-        {
-            if (_doc.OpenTransaction == null) throw new InvalidOperationException("No transaction is open.");
-            _mark = _doc.UndoLog.Count;
-            _doc.OpenSubTransactions++;
-            _status = TransactionStatus.Started;
-            return _status;
-        }
-
-        public TransactionStatus Commit()
-        {
-            if (_status != TransactionStatus.Started) throw new InvalidOperationException("The sub-transaction has not been started.");
-            _doc.OpenSubTransactions--;
-            _status = TransactionStatus.Committed;
-            return _status;
-        }
-
-        public TransactionStatus RollBack()
-        {
-            if (_status != TransactionStatus.Started) throw new InvalidOperationException("The sub-transaction has not been started.");
-            var log = _doc.UndoLog;
-            var undo = log.Skip(_mark).ToList();
-            _doc.UndoLog = null;
-            for (int i = undo.Count - 1; i >= 0; i--) undo[i]();
-            log.RemoveRange(_mark, log.Count - _mark);
-            _doc.UndoLog = log;
-            _doc.OpenSubTransactions--;
-            _status = TransactionStatus.RolledBack;
-            return _status;
-        }
-
-        public void Dispose()
-        {
-            if (_status == TransactionStatus.Started) RollBack();
-        }
-    }
-
-    /// <summary>Groups transactions so that they can be rolled back together.</summary>
-    public class TransactionGroup : IDisposable
-    {
-        internal static readonly Dictionary<Document, TransactionGroup> Open = new Dictionary<Document, TransactionGroup>();
-        internal readonly List<Action> Log = new List<Action>();
-        private readonly Document _doc;
-        private TransactionStatus _status = TransactionStatus.Uninitialized;
-
-        public TransactionGroup(Document document, string name)
-        {
-            _doc = document;
-            Name = name;
-        }
-
-        public TransactionGroup(Document document) : this(document, null) { }
-
-        public string Name { get; private set; }
-
-        public TransactionStatus GetStatus() { return _status; }
-
-        public TransactionStatus Start()
-        {
-            if (Open.ContainsKey(_doc) || _doc.OpenTransaction != null) throw new InvalidOperationException("A transaction or group is already open.");
-            Open[_doc] = this;
-            _status = TransactionStatus.Started;
-            return _status;
-        }
-
-        public TransactionStatus Commit()
-        {
-            if (_status != TransactionStatus.Started) throw new InvalidOperationException("The group has not been started.");
-            Open.Remove(_doc);
-            _status = TransactionStatus.Committed;
-            return _status;
-        }
-
-        public TransactionStatus RollBack()
-        {
-            if (_status != TransactionStatus.Started) throw new InvalidOperationException("The group has not been started.");
-            if (_doc.OpenTransaction != null) throw new InvalidOperationException("A transaction is still open.");
-            for (int i = Log.Count - 1; i >= 0; i--) Log[i]();
-            Log.Clear();
-            Open.Remove(_doc);
-            _status = TransactionStatus.RolledBack;
-            return _status;
-        }
-
         public void Dispose()
         {
             if (_status == TransactionStatus.Started) RollBack();
@@ -225,12 +110,10 @@ namespace Autodesk.Revit.DB
     /// <summary>The failures posted in a transaction, as the preprocessor sees them.</summary>
     public class FailuresAccessor
     {
-        private readonly Document _doc;
         private readonly List<FailureMessageAccessor> _failures;
 
-        internal FailuresAccessor(Document doc, List<FailureMessageAccessor> failures)
+        internal FailuresAccessor(List<FailureMessageAccessor> failures)
         {
-            _doc = doc;
             _failures = failures;
         }
 

@@ -79,12 +79,6 @@ namespace Autodesk.Revit.DB
             _categoryOverrides[categoryId] = new OverrideGraphicSettings(overrideGraphicSettings);
         }
 
-        public OverrideGraphicSettings GetElementOverrides(ElementId elementId)
-        {
-            OverrideGraphicSettings o;
-            return _elementOverrides.TryGetValue(elementId, out o) ? new OverrideGraphicSettings(o) : new OverrideGraphicSettings();
-        }
-
         public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings)
         {
             _elementOverrides[elementId] = new OverrideGraphicSettings(overrideGraphicSettings);
@@ -188,19 +182,16 @@ namespace Autodesk.Revit.DB
             if (Math.Abs(upDirection.Normalize().DotProduct(forwardDirection.Normalize())) > 1e-6)
                 throw new ArgumentException("The up direction is not perpendicular to the forward direction.");
             EyePosition = eyePosition;
-            UpDirection = upDirection;
             ForwardDirection = forwardDirection;
         }
 
         internal XYZ EyePosition { get; private set; }
-        internal XYZ UpDirection { get; private set; }
         internal XYZ ForwardDirection { get; private set; }
     }
 
     /// <summary>A 3D view with an orientation and a section box.</summary>
     public class View3D : View
     {
-        private ViewOrientation3D _orientation;
         private BoundingBoxXYZ _sectionBox;
 
         internal View3D() : base(ViewType.ThreeD) { }
@@ -215,15 +206,12 @@ namespace Autodesk.Revit.DB
 
         public void SetOrientation(ViewOrientation3D newViewOrientation3D)
         {
-            _orientation = newViewOrientation3D;
             ViewDirection = newViewOrientation3D.ForwardDirection.Negate().Normalize();
             Origin = newViewOrientation3D.EyePosition;
         }
 
         /// <summary>Marks the orientation as saved with the view (nothing else to do in memory).</summary>
         public void SaveOrientation() { }
-
-        public BoundingBoxXYZ GetSectionBox() { return _sectionBox; }
 
         public void SetSectionBox(BoundingBoxXYZ boundingBoxXYZ)
         {
@@ -396,7 +384,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>How a schedule field shows totals.</summary>
-    public enum ScheduleFieldDisplayType { Standard = 0, Totals = 1, MinMax = 2, Max = 3, Min = 4 }
+    public enum ScheduleFieldDisplayType { Totals = 1 }
 
     /// <summary>A column of a schedule.</summary>
     public class ScheduleField
@@ -463,7 +451,6 @@ namespace Autodesk.Revit.DB
         }
 
         public void SetColumnWidth(int column, double width) { _widths[column] = width; }
-        public double GetColumnWidth(int column) { return _widths[column]; }
         public void SetCellText(int row, int column, string text) { _rows[row][column] = text; }
         public string GetCellText(int row, int column) { return _rows[row][column]; }
     }

@@ -88,7 +88,7 @@ namespace Autodesk.Revit.UI
     }
 
     /// <summary>Host commands an add-in can post.</summary>
-    public enum PostableCommand { ZoomToFit = 1, Default3DView = 2, TypeProperties = 3, Properties = 4, CloseInactiveViews = 5 }
+    public enum PostableCommand { ZoomToFit = 1 }
 
     /// <summary>The id of a host command.</summary>
     public class RevitCommandId
@@ -120,7 +120,7 @@ namespace Autodesk.Revit.UI
     }
 
     /// <summary>How the host took a raised external event.</summary>
-    public enum ExternalEventRequest { Accepted = 0, Pending = 1, Denied = 2, TimedOut = 3 }
+    public enum ExternalEventRequest { Accepted = 0, Pending = 1, Denied = 2 }
 
     /// <summary>An event whose handler the host runs at its next idle moment after Raise.</summary>
     public class ExternalEvent : IDisposable
@@ -167,7 +167,7 @@ namespace Autodesk.Revit.UI
     }
 
     /// <summary>The button a task dialog was closed with.</summary>
-    public enum TaskDialogResult { None = 0, Ok = 1, Cancel = 2, Retry = 4, Yes = 6, No = 7, Close = 8 }
+    public enum TaskDialogResult { Ok = 1, Close = 8 }
 
     /// <summary>A message box; Show prints the title and content to the console.</summary>
     public class TaskDialog

@@ -9,20 +9,16 @@ namespace Autodesk.Revit.DB.Events
     public class DocumentChangedEventArgs : EventArgs
     {
         private readonly Document _document;
-        private readonly ICollection<ElementId> _added, _modified, _deleted;
+        private readonly ICollection<ElementId> _added;
 
-        public DocumentChangedEventArgs(Document document, ICollection<ElementId> added, ICollection<ElementId> modified, ICollection<ElementId> deleted)
+        internal DocumentChangedEventArgs(Document document, ICollection<ElementId> added)
         {
             _document = document;
             _added = (added ?? new List<ElementId>()).ToList();
-            _modified = (modified ?? new List<ElementId>()).ToList();
-            _deleted = (deleted ?? new List<ElementId>()).ToList();
         }
 
         public Document GetDocument() { return _document; }
         public ICollection<ElementId> GetAddedElementIds() { return _added.ToList(); }
-        public ICollection<ElementId> GetModifiedElementIds() { return _modified.ToList(); }
-        public ICollection<ElementId> GetDeletedElementIds() { return _deleted.ToList(); }
     }
 
     /// <summary>A document was saved.</summary>

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB.ExtensibleStorage
 {
-    public enum AccessLevel { Public = 1, Vendor = 2, Application = 3 }
+    public enum AccessLevel { Public = 1 }
 
     public enum ContainerType { Simple = 0, Array = 1, Map = 2 }
 
@@ -16,15 +16,13 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         private static readonly Dictionary<Guid, Schema> Registry = new Dictionary<Guid, Schema>();
         private readonly List<Field> _fields = new List<Field>();
 
-        internal Schema(Guid guid, string name, IEnumerable<FieldBuilder> fields)
+        internal Schema(Guid guid, IEnumerable<FieldBuilder> fields)
         {
             GUID = guid;
-            SchemaName = name;
             foreach (var f in fields) _fields.Add(new Field(this, f));
         }
 
         public Guid GUID { get; private set; }
-        public string SchemaName { get; private set; }
 
         public static Schema Lookup(Guid guid)
         {
@@ -110,7 +108,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             if (string.IsNullOrEmpty(_name)) throw new InvalidOperationException("The schema has no name.");
             if (_fields.Any(f => f.NeedsUnit && f.UnitType == UnitType.UT_Undefined))
                 throw new InvalidOperationException("A floating-point field has no unit type.");
-            var schema = new Schema(_guid, _name, _fields);
+            var schema = new Schema(_guid, _fields);
             Schema.Register(schema);
             _finished = true;
             return schema;

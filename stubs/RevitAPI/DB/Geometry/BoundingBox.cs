@@ -11,8 +11,6 @@ namespace Autodesk.Revit.DB
 
     public class BoundingBoxUV
     {
-        public BoundingBoxUV() { }
-
         public BoundingBoxUV(double minU, double minV, double maxU, double maxV)
         {
             Min = new UV(minU, minV);

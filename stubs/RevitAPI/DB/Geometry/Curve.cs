@@ -66,13 +66,13 @@ namespace Autodesk.Revit.DB
         /// <summary>Shortest distance from the point to the curve (to its whole line or circle when unbound).</summary>
         public double Distance(XYZ point) => Project(point).Distance;
 
-        /// <summary>Nearest point of the curve, its raw parameter and its distance from the point.</summary>
+        /// <summary>Nearest point of the curve and its distance from the point.</summary>
         public IntersectionResult Project(XYZ point)
         {
             if (point == null) throw new ArgumentNullException(nameof(point));
             double p = ClosestParameter(point);
             XYZ q = EvaluateRaw(p);
-            return new IntersectionResult(q, p, q.DistanceTo(point));
+            return new IntersectionResult(q, q.DistanceTo(point));
         }
 
         /// <summary>

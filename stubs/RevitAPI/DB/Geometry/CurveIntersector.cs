@@ -13,28 +13,20 @@ namespace Autodesk.Revit.DB
         {
             results = null;
             if (a is Line la && b is Line lb) return LineLine(la, lb, out results);
-            if (a is Line l1 && b is Arc a1) return Points(LineArc(l1, a1), a, out results);
-            if (a is Arc a2 && b is Line l2) return Points(LineArc(l2, a2), a, out results);
+            if (a is Line l1 && b is Arc a1) return Points(LineArc(l1, a1), out results);
+            if (a is Arc a2 && b is Line l2) return Points(LineArc(l2, a2), out results);
             if (a is Arc x && b is Arc y) return ArcArc(x, y, out results);
             throw new NotSupportedException("Only lines and arcs can be intersected.");
         }
 
-        private static SetComparisonResult Points(List<XYZ> points, Curve self, out IntersectionResultArray results)
+        private static SetComparisonResult Points(List<XYZ> points, out IntersectionResultArray results)
         {
             results = null;
             if (points.Count == 0) return SetComparisonResult.Disjoint;
             results = new IntersectionResultArray();
             foreach (XYZ p in points)
-                results.Append(new IntersectionResult(p, ParameterOf(self, p), 0));
+                results.Append(new IntersectionResult(p, 0));
             return SetComparisonResult.Overlap;
-        }
-
-        private static double ParameterOf(Curve c, XYZ p)
-        {
-            if (c is Line l) return l.ParameterOf(p);
-            var arc = (Arc)c;
-            double t = arc.ParameterWithin(p, 1e-6);
-            return double.IsNaN(t) ? arc.AngleOf(p) : t;
         }
 
         private static bool OnLine(Line l, double t) =>
@@ -59,7 +51,7 @@ namespace Autodesk.Revit.DB
                 double o = w.DotProduct(d1);
                 double lo2 = b.RangeStart, hi2 = b.RangeEnd;
                 double bLo = sign > 0 ? o + lo2 : o - hi2, bHi = sign > 0 ? o + hi2 : o - lo2;
-                return Collinear(a.RangeStart, a.RangeEnd, bLo, bHi, t => a.EvaluateRaw(t), 0, out results);
+                return Collinear(a.RangeStart, a.RangeEnd, bLo, bHi, t => a.EvaluateRaw(t), out results);
             }
             // Skew lines do not meet.
             if (Math.Abs(w.DotProduct(c)) / Math.Sqrt(c2) > Tol) return SetComparisonResult.Disjoint;
@@ -67,12 +59,12 @@ namespace Autodesk.Revit.DB
             double s2 = w.CrossProduct(d1).DotProduct(c) / c2;
             if (!OnLine(a, s1) || !OnLine(b, s2)) return SetComparisonResult.Disjoint;
             results = new IntersectionResultArray();
-            results.Append(new IntersectionResult(a.EvaluateRaw(s1), s1, 0));
+            results.Append(new IntersectionResult(a.EvaluateRaw(s1), 0));
             return SetComparisonResult.Overlap;
         }
 
         /// <summary>Two ranges of one parameter along the same line (or angles on the same circle, not wrapping).</summary>
-        private static SetComparisonResult Collinear(double aLo, double aHi, double bLo, double bHi, Func<double, XYZ> at, double paramOffset,
+        private static SetComparisonResult Collinear(double aLo, double aHi, double bLo, double bHi, Func<double, XYZ> at,
             out IntersectionResultArray results)
         {
             results = null;
@@ -83,7 +75,7 @@ namespace Autodesk.Revit.DB
             if (hi - lo <= Tol)
             {
                 results = new IntersectionResultArray();
-                results.Append(new IntersectionResult(at(lo), lo + paramOffset, 0));
+                results.Append(new IntersectionResult(at(lo), 0));
                 return SetComparisonResult.Overlap;
             }
             if ((aLo >= bLo || sameLo) && (aHi <= bHi || sameHi)) return SetComparisonResult.Subset;
@@ -174,7 +166,7 @@ namespace Autodesk.Revit.DB
             var found = new List<XYZ>();
             foreach (XYZ q in pts)
                 if (OnArc(a, q) && OnArc(b, q)) found.Add(q);
-            return Points(found, a, out results);
+            return Points(found, out results);
         }
 
         /// <summary>Two arcs of one circle: compare their angular ranges, measured from the start of a and counterclockwise about a's normal.</summary>
@@ -197,8 +189,8 @@ namespace Autodesk.Revit.DB
             if (alpha > full - angTol) alpha = 0;
             Func<double, XYZ> at = t => a.EvaluateRaw(a0 + t);
             // b may wrap past a's start: compare with both copies of b's range.
-            var r1 = Collinear(0, spanA, alpha, alpha + spanB, at, a0, out var res1);
-            var r2 = Collinear(0, spanA, alpha - full, alpha - full + spanB, at, a0, out var res2);
+            var r1 = Collinear(0, spanA, alpha, alpha + spanB, at, out var res1);
+            var r2 = Collinear(0, spanA, alpha - full, alpha - full + spanB, at, out var res2);
             if (r1 == SetComparisonResult.Disjoint) { results = res2; return r2; }
             if (r2 == SetComparisonResult.Disjoint) { results = res1; return r1; }
             // Both copies touch a: b covers both ends of a (Subset) or meets a at two separate places.

@@ -133,7 +133,6 @@ namespace Autodesk.Revit.DB
         /// Vector area of the loop closed back to its start: the polygon through the curve ends (Newell's sum) plus each arc's
         /// circular segment, exactly. Its direction is the normal about which the loop runs counterclockwise, its length the area.
         /// </summary>
-        internal IList<Curve> Curves => _curves;
 
         internal XYZ AreaVector() => AreaVectorOf(_curves);
 

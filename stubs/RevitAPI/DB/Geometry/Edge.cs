@@ -17,8 +17,6 @@ namespace Autodesk.Revit.DB
         /// <summary>The edge's curve (a copy).</summary>
         public Curve AsCurve() => _curve.Clone();
 
-        internal Curve Curve => _curve;
-
         /// <summary>One edge per curve, in order.</summary>
         internal static EdgeArray ArrayOf(IEnumerable<Curve> curves)
         {
@@ -48,10 +46,6 @@ namespace Autodesk.Revit.DB
         private readonly List<EdgeArray> _loops = new List<EdgeArray>();
 
         public EdgeArrayArray() { }
-
-        public int Size => _loops.Count;
-
-        public EdgeArray this[int index] => _loops[index];
 
         internal void Append(EdgeArray loop) => _loops.Add(loop);
 

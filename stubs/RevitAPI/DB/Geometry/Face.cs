@@ -84,8 +84,6 @@ namespace Autodesk.Revit.DB
         internal XYZ XVector { get; }
         internal XYZ YVector { get; }
 
-        internal IList<IList<Curve>> Loops => _loops;
-
         /// <summary>The outer area minus the holes, exact for lines and arcs.</summary>
         public override double Area
         {
@@ -139,9 +137,8 @@ namespace Autodesk.Revit.DB
         {
             double h = (point - Origin).DotProduct(FaceNormal);
             XYZ foot = point - FaceNormal * h;
-            var uv = new UV((foot - Origin).DotProduct(XVector), (foot - Origin).DotProduct(YVector));
             if (!Contains(foot)) return null;
-            return new IntersectionResult(foot, uv, Math.Abs(h));
+            return new IntersectionResult(foot, Math.Abs(h));
         }
 
         /// <summary>Whether a point of the plane lies inside the outer loop and outside the holes (boundary counts as inside).</summary>
@@ -197,8 +194,6 @@ namespace Autodesk.Revit.DB
             _surface = surface;
         }
 
-        internal Revolution Surface => _surface;
-
         public override double Area => _surface.Area;
         public override XYZ Evaluate(UV params_) => _surface.Evaluate(params_.U, params_.V);
         public override BoundingBoxUV GetBoundingBox() => _surface.ParameterBox;
@@ -215,8 +210,6 @@ namespace Autodesk.Revit.DB
         {
             _surface = surface;
         }
-
-        internal Revolution Surface => _surface;
 
         public override double Area => _surface.Area;
         public override XYZ Evaluate(UV params_) => _surface.Evaluate(params_.U, params_.V);

@@ -5,12 +5,10 @@ namespace Autodesk.Revit.DB
     {
         public Frame(XYZ origin, XYZ basisX, XYZ basisY, XYZ basisZ)
         {
-            Origin = origin; BasisX = basisX; BasisY = basisY; BasisZ = basisZ;
+            Origin = origin; BasisZ = basisZ;
         }
 
         public XYZ Origin { get; }
-        public XYZ BasisX { get; }
-        public XYZ BasisY { get; }
         public XYZ BasisZ { get; }
     }
 }

@@ -21,17 +21,8 @@ namespace Autodesk.Revit.DB
 
     public class GeometryInstance : GeometryObject
     {
-        /// <summary>An instance of symbol geometry placed by the transform.</summary>
-        internal GeometryInstance(GeometryElement symbolGeometry, Transform transform)
-        {
-            SymbolGeometry = symbolGeometry;
-            Transform = transform ?? Transform.Identity;
-        }
-
         /// <summary>The symbol's geometry in its own coordinates.</summary>
         public GeometryElement SymbolGeometry { get; }
-
-        internal Transform Transform { get; }
     }
 
     public class Options
@@ -45,7 +36,6 @@ namespace Autodesk.Revit.DB
 
     public enum ViewDetailLevel
     {
-        Undefined,
         Coarse,
         Medium,
         Fine,

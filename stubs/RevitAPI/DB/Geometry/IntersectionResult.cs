@@ -6,22 +6,13 @@ namespace Autodesk.Revit.DB
 {
     public class IntersectionResult
     {
-        internal IntersectionResult(XYZ point, double parameter, double distance)
+        /// <summary>A point found by a projection or an intersection, and its distance from the projected point.</summary>
+        internal IntersectionResult(XYZ point, double distance)
         {
-            XYZPoint = point; Parameter = parameter; Distance = distance;
-        }
-
-        /// <summary>A face projection: the point, its (u, v) on the face and its distance from the projected point.</summary>
-        internal IntersectionResult(XYZ point, UV uv, double distance)
-        {
-            XYZPoint = point; UVPoint = uv; Distance = distance;
+            XYZPoint = point; Distance = distance;
         }
 
         public XYZ XYZPoint { get; }
-        /// <summary>Face parameters of the point (face projections only).</summary>
-        internal UV UVPoint { get; }
-        /// <summary>Raw curve parameter of the point.</summary>
-        public double Parameter { get; }
         /// <summary>Distance from the projected point (0 for intersections).</summary>
         public double Distance { get; }
     }
@@ -31,10 +22,6 @@ namespace Autodesk.Revit.DB
         private readonly List<IntersectionResult> _items = new List<IntersectionResult>();
 
         public IntersectionResultArray() { }
-
-        public int Size => _items.Count;
-
-        public IntersectionResult this[int index] => _items[index];
 
         internal void Append(IntersectionResult item) => _items.Add(item);
 

@@ -92,7 +92,7 @@ namespace Autodesk.Revit.DB
                 if (double.IsNaN(v)) return null;
             }
             XYZ q = Evaluate(u, v);
-            return new IntersectionResult(q, new UV(u, v), q.DistanceTo(point));
+            return new IntersectionResult(q, q.DistanceTo(point));
         }
 
         /// <summary>Surface points on a grid: the profile's tessellation turned in steps of at most 15°.</summary>

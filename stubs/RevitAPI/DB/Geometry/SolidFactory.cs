@@ -19,14 +19,6 @@ namespace Autodesk.Revit.DB
             return CreateExtrusion(new List<IList<Curve>> { loop }, XYZ.BasisZ, z1 - z0);
         }
 
-        /// <summary>CreateExtrusion of CurveLoops.</summary>
-        internal static Solid CreateExtrusion(IList<CurveLoop> profile, XYZ direction, double distance)
-        {
-            var loops = new List<IList<Curve>>();
-            foreach (CurveLoop l in profile) loops.Add(new List<Curve>(l.Curves));
-            return CreateExtrusion(loops, direction, distance);
-        }
-
         /// <summary>
         /// The planar profile (closed loops of lines and arcs; the largest is the outer boundary, the rest holes) swept along
         /// direction by distance. Faces: bottom, top, then one side face per profile curve (PlanarFace for a line,

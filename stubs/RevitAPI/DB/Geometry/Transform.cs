@@ -10,11 +10,6 @@ namespace Autodesk.Revit.DB
         private XYZ _basisZ = XYZ.BasisZ;
         private XYZ _origin = XYZ.Zero;
 
-        internal Transform(Transform source)
-        {
-            _basisX = source._basisX; _basisY = source._basisY; _basisZ = source._basisZ; _origin = source._origin;
-        }
-
         private Transform() { }
 
         public static Transform Identity => new Transform();
@@ -45,8 +40,6 @@ namespace Autodesk.Revit.DB
             return t;
         }
 
-        internal static Transform CreateRotation(XYZ axis, double angle) => CreateRotationAtPoint(axis, angle, XYZ.Zero);
-
         // Rodrigues' formula for a unit axis k.
         private static XYZ Rotate(XYZ v, XYZ k, double angle)
         {
@@ -57,18 +50,6 @@ namespace Autodesk.Revit.DB
         public XYZ OfPoint(XYZ point) => _origin + OfVector(point);
 
         public XYZ OfVector(XYZ vec) => _basisX * vec.X + _basisY * vec.Y + _basisZ * vec.Z;
-
-        /// <summary>Applies <paramref name="right"/> first, then this transform.</summary>
-        internal Transform Multiply(Transform right)
-        {
-            return new Transform
-            {
-                _basisX = OfVector(right._basisX),
-                _basisY = OfVector(right._basisY),
-                _basisZ = OfVector(right._basisZ),
-                _origin = OfPoint(right._origin),
-            };
-        }
 
         internal Transform Inverse
         {
@@ -89,9 +70,5 @@ namespace Autodesk.Revit.DB
                 return inv;
             }
         }
-
-        internal bool IsIdentity =>
-            _basisX.IsAlmostEqualTo(XYZ.BasisX) && _basisY.IsAlmostEqualTo(XYZ.BasisY) &&
-            _basisZ.IsAlmostEqualTo(XYZ.BasisZ) && _origin.IsAlmostEqualTo(XYZ.Zero);
     }
 }

@@ -6,8 +6,7 @@ namespace Autodesk.Revit.DB.Plumbing
     /// <summary>The kind of a piping system.</summary>
     public enum PipeSystemType
     {
-        UndefinedSystemType = 0, SupplyHydronic = 7, ReturnHydronic = 8, DomesticHotWater = 11, DomesticColdWater = 12,
-        Sanitary = 13, FireProtectWet = 19, OtherPipe = 24,
+        UndefinedSystemType = 0, DomesticHotWater = 11, DomesticColdWater = 12,
     }
 
     /// <summary>A pipe; its diameter is its RBS_PIPE_DIAMETER_PARAM.</summary>

@@ -6,23 +6,20 @@ using System.Linq;
 namespace Autodesk.Revit.DB.Structure
 {
     /// <summary>What a family instance carries in the structure.</summary>
-    public enum StructuralType { NonStructural = 0, Beam = 1, Brace = 2, Column = 3, Footing = 4, UnknownFraming = 5 }
+    public enum StructuralType { NonStructural = 0, Beam = 1, Brace = 2, Column = 3, Footing = 4 }
 
     /// <summary>Which analytical curves to read.</summary>
-    public enum AnalyticalCurveType { RigidLinkHead = 0, RawCurves = 1, ActiveCurves = 2, ApproximatedCurves = 3, BaseCurve = 4, RigidLinkTail = 5 }
+    public enum AnalyticalCurveType { ActiveCurves = 2 }
 
     /// <summary>The analytical model of a structural element: its curves.</summary>
     public class AnalyticalModel : Element
     {
         private readonly List<Curve> _curves;
 
-        internal AnalyticalModel(Element owner, IList<Curve> curves)
+        internal AnalyticalModel(IList<Curve> curves)
         {
             _curves = curves.ToList();
-            Owner = owner;
         }
-
-        internal Element Owner { get; private set; }
 
         public bool IsSingleCurve() { return _curves.Count == 1; }
 

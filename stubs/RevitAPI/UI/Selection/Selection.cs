@@ -7,18 +7,18 @@ using Autodesk.Revit.DB;
 namespace Autodesk.Revit.UI.Selection
 {
     /// <summary>What a pick takes.</summary>
-    public enum ObjectType { Nothing = 0, Element = 1, PointOnElement = 2, Edge = 3, Face = 4, LinkedElement = 5, Subelement = 6 }
+    public enum ObjectType { Element = 1, PointOnElement = 2, Edge = 3, Face = 4 }
 
     /// <summary>What a point pick snaps to (flags).</summary>
     [Flags]
     public enum ObjectSnapTypes
     {
-        None = 0, Endpoints = 1, Midpoints = 2, Nearest = 4, WorkPlaneGrid = 8, Intersections = 16, Centers = 32,
-        Perpendicular = 64, Tangents = 128, Quadrants = 256, Points = 512, CodePoints = 1024,
+        Endpoints = 1, Midpoints = 2, Nearest = 4, WorkPlaneGrid = 8, Intersections = 16, Centers = 32,
+        Perpendicular = 64, Tangents = 128, Quadrants = 256, Points = 512,
     }
 
     /// <summary>How a box pick selects.</summary>
-    public enum PickBoxStyle { Crossing = 0, Enclosing = 1, Directional = 2 }
+    public enum PickBoxStyle { Crossing = 0 }
 
     /// <summary>Decides which elements and references a pick accepts.</summary>
     public interface ISelectionFilter
@@ -123,11 +123,6 @@ namespace Autodesk.Revit.UI.Selection
         {
             var picked = Next<IEnumerable<Element>>(r => true);
             return picked.Where(e => e != null && e.Document == _doc && (selectionFilter == null || selectionFilter.AllowElement(e))).ToList();
-        }
-
-        public XYZ PickPoint(string statusPrompt)
-        {
-            return Next<XYZ>(p => true);
         }
 
         public XYZ PickPoint(ObjectSnapTypes snapSettings, string statusPrompt)
