@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit), written from the callers in 002_QUAVADORRevitUtils.
+// Stand-in for the host's API, written from the callers in 002.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,8 +7,8 @@ using Autodesk.Revit.DB.Events;
 
 namespace Autodesk.Revit.ApplicationServices
 {
-    /// <summary>Which product of the family runs.</summary>
-    public enum ProductType { Revit = 1, Structure = 4 }
+    /// <summary>Which product of the family runs; the code tells only the structural one apart.</summary>
+    public enum ProductType { Structure = 4 }
 
     /// <summary>
     /// The running host application. Host hooks: the public constructor, Product, Documents and
@@ -21,7 +21,6 @@ namespace Autodesk.Revit.ApplicationServices
         public Application()
         {
             Controlled = new ControlledApplication(this);
-            Product = ProductType.Revit;
             SharedParametersFilename = string.Empty;
         }
 

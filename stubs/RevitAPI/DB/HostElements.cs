@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit), written from the callers in 002_QUAVADORRevitUtils.
+// Stand-in for the host's API, written from the callers in 002.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -160,7 +160,7 @@ namespace Autodesk.Revit.DB
     {
         internal override BuiltInCategory DefaultCategory { get { return BuiltInCategory.OST_Walls; } }
 
-        /// <summary>Basic, curtain or stacked (settable by the host).</summary>
+        /// <summary>Whether the type is a curtain wall (settable by the host).</summary>
         public WallKind Kind { get; set; }
 
         public double Width { get { return LayersWidth; } }
@@ -176,12 +176,6 @@ namespace Autodesk.Revit.DB
     public class WallSweep : Element
     {
         private readonly List<ElementId> _hosts = new List<ElementId>();
-
-        public WallSweep()
-        {
-            Builtin(BuiltInParameter.WALL_SWEEP_LEVEL_PARAM, ElementId.InvalidElementId);
-            Builtin(BuiltInParameter.WALL_SWEEP_OFFSET_PARAM, 0.0);
-        }
 
         internal override BuiltInCategory DefaultCategory { get { return BuiltInCategory.OST_Cornices; } }
         internal override BuiltInParameter LevelParameter { get { return BuiltInParameter.WALL_SWEEP_LEVEL_PARAM; } }

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit), written from the callers in 002_QUAVADORRevitUtils.
+// Stand-in for the host's API, written from the callers in 002.
 namespace Autodesk.Revit.DB.Architecture
 {
     /// <summary>A room.</summary>
@@ -8,8 +8,5 @@ namespace Autodesk.Revit.DB.Architecture
     }
 
     /// <summary>A room tag type.</summary>
-    public class RoomTagType : FamilySymbol
-    {
-        public RoomTagType() { SetCategory(BuiltInCategory.OST_RoomTags); }
-    }
+    public class RoomTagType : FamilySymbol { }
 }

@@ -1,11 +1,11 @@
-// Stand-in for the host's API (Revit), written from the callers in 002_QUAVADORRevitUtils.
+// Stand-in for the host's API, written from the callers in 002.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Autodesk.Revit.DB.Events
 {
-    /// <summary>What a committed transaction (or the host) changed in a document.</summary>
+    /// <summary>The elements a committed transaction (or the host) added to a document.</summary>
     public class DocumentChangedEventArgs : EventArgs
     {
         private readonly Document _document;

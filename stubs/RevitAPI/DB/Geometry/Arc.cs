@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): a circular arc (bound) or full circle (unbound), written from the callers in 002.
+// Stand-in for the host's API: a circular arc (bound) or full circle (unbound), written from the callers in 002.
 using System;
 
 namespace Autodesk.Revit.DB
@@ -42,7 +42,7 @@ namespace Autodesk.Revit.DB
             if (x.GetLength() == 0 || y.GetLength() == 0 || Math.Abs(x.DotProduct(y)) > 1e-9)
                 throw new ArgumentException("The axes must be non-zero and perpendicular.");
             if (radius * (endAngle - startAngle) < Line.ShortCurveTolerance)
-                throw new ArgumentException("Curve length is too small for Revit's tolerance (as identified by Application.ShortCurveTolerance).");
+                throw new ArgumentException(Line.TooShortMessage);
             return new Arc(center, radius, x, y, true, startAngle, endAngle);
         }
 
@@ -61,7 +61,7 @@ namespace Autodesk.Revit.DB
             XYZ y = normal.CrossProduct(x).Normalize();
             double sweep = x.AngleOnPlaneTo(end1 - center, normal);
             if (r * sweep < Line.ShortCurveTolerance)
-                throw new ArgumentException("Curve length is too small for Revit's tolerance (as identified by Application.ShortCurveTolerance).");
+                throw new ArgumentException(Line.TooShortMessage);
             return new Arc(center, r, x, y, true, 0, sweep);
         }
 

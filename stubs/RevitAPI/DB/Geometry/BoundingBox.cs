@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): axis-aligned boxes and outlines, written from the callers in 002.
+// Stand-in for the host's API: axis-aligned boxes and outlines, written from the callers in 002.
 namespace Autodesk.Revit.DB
 {
     public class BoundingBoxXYZ

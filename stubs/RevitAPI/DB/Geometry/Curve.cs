@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): a parametric curve, bound to [start, end] or unbound, written from the callers in 002.
+// Stand-in for the host's API: a parametric curve, bound to [start, end] or unbound, written from the callers in 002.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): a plain list of curves, written from the callers in 002.
+// Stand-in for the host's API: a plain list of curves, written from the callers in 002.
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): the intersection math behind Curve.Intersect (line-line, line-arc, arc-arc), written from the callers in 002.
+// Stand-in for the host's API: the intersection math behind Curve.Intersect (line-line, line-arc, arc-arc), written from the callers in 002.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): an ordered chain of curves, closed or open, written from the callers in 002.
+// Stand-in for the host's API: an ordered chain of curves, closed or open, written from the callers in 002.
 using System;
 using System.Collections;
 using System.Collections.Generic;

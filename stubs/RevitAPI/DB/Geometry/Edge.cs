@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): B-rep edges and their arrays, written from the callers in 002.
+// Stand-in for the host's API: B-rep edges and their arrays, written from the callers in 002.
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): B-rep faces (general, planar, cylindrical, revolved) and their array, written from the callers in 002.
+// Stand-in for the host's API: B-rep faces (general, planar, cylindrical, revolved) and their array, written from the callers in 002.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): a coordinate frame (origin and three axes), written from the callers in 002.
+// Stand-in for the host's API: a coordinate frame (origin and three axes), written from the callers in 002.
 namespace Autodesk.Revit.DB
 {
     public class Frame

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): solid construction from profiles, written from the callers in 002.
+// Stand-in for the host's API: solid construction from profiles, written from the callers in 002.
 using System;
 using System.Collections.Generic;
 

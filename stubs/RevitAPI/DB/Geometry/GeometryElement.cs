@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): the geometry of an element, its instances, and the options it is read with; written from the callers in 002.
+// Stand-in for the host's API: the geometry of an element, its instances, and the options it is read with; written from the callers in 002.
 using System.Collections;
 using System.Collections.Generic;
 

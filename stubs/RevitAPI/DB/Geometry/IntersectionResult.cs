@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): results of projecting a point and of intersecting curves, written from the callers in 002.
+// Stand-in for the host's API: results of projecting a point and of intersecting curves, written from the callers in 002.
 using System.Collections;
 using System.Collections.Generic;
 

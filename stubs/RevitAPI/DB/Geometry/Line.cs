@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): a straight line, bound or unbound, written from the callers in 002.
+// Stand-in for the host's API: a straight line, bound or unbound, written from the callers in 002.
 using System;
 
 namespace Autodesk.Revit.DB
@@ -11,7 +11,7 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public const double ShortCurveTolerance = 0.00256;
 
-        internal const string TooShortMessage = "Curve length is too small for Revit's tolerance (as identified by Application.ShortCurveTolerance).";
+        internal const string TooShortMessage = "The curve is shorter than the short-curve tolerance (Application.ShortCurveTolerance).";
 
         private readonly XYZ _origin;
         private readonly XYZ _direction;

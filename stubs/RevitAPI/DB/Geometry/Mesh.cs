@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): triangle meshes and polylines, written from the callers in 002.
+// Stand-in for the host's API: triangle meshes and polylines, written from the callers in 002.
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): a plane given by origin and orthonormal X/Y axes, written from the callers in 002.
+// Stand-in for the host's API: a plane given by origin and orthonormal X/Y axes, written from the callers in 002.
 using System;
 
 namespace Autodesk.Revit.DB

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): the surface math of revolved and cylindrical faces, written from the callers in 002.
+// Stand-in for the host's API: the surface math of revolved and cylindrical faces, written from the callers in 002.
 using System;
 using System.Collections.Generic;
 

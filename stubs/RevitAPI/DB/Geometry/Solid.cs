@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): a B-rep solid (faces and edges), written from the callers in 002.
+// Stand-in for the host's API: a B-rep solid (faces and edges), written from the callers in 002.
 namespace Autodesk.Revit.DB
 {
     /// <summary>Made by SolidFactory (boxes, extrusions) and GeometryCreationUtilities (revolutions).</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): builders of solids for the stand-in's elements (boxes and extrusions), written from the callers in 002.
+// Stand-in for the host's API: builders of solids for the stand-in's elements (boxes and extrusions), written from the callers in 002.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): an affine transform (three basis vectors and an origin), written from the callers in 002.
+// Stand-in for the host's API: an affine transform (three basis vectors and an origin), written from the callers in 002.
 using System;
 
 namespace Autodesk.Revit.DB

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): a 2D surface parameter pair, written from the callers in 002.
+// Stand-in for the host's API: a 2D surface parameter pair, written from the callers in 002.
 namespace Autodesk.Revit.DB
 {
     public class UV

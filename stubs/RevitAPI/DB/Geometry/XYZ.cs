@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): a 3D point/vector, written from the callers in 002.
+// Stand-in for the host's API: a 3D point/vector, written from the callers in 002.
 using System;
 
 namespace Autodesk.Revit.DB
