@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit), written from the callers in 002_QUAVADORRevitUtils.
+// Stand-in for the host's API, written from the callers in 002.
 using System;
 
 namespace Autodesk.Revit.DB
@@ -6,8 +6,6 @@ namespace Autodesk.Revit.DB
     /// <summary>The id of an add-in.</summary>
     public class AddInId
     {
-        private readonly Guid _guid;
-        public AddInId(Guid val) { _guid = val; }
-        public Guid GetGUID() { return _guid; }
+        public AddInId(Guid val) { }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit), written from the callers in 002_QUAVADORRevitUtils.
+// Stand-in for the host's API, written from the callers in 002.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,17 +45,6 @@ namespace Autodesk.Revit.DB
                     }
                 }
                 return _segments;
-            }
-        }
-
-        /// <summary>The measured length; null when the dimension has several segments.</summary>
-        public double? Value
-        {
-            get
-            {
-                if (NumberOfSegments > 0) return null;
-                var t = Positions();
-                return t.Count < 2 ? 0 : t[t.Count - 1] - t[0];
             }
         }
 
@@ -113,7 +102,6 @@ namespace Autodesk.Revit.DB
         private readonly List<DimensionSegment> _items = new List<DimensionSegment>();
         internal DimensionSegmentArray() { }
         internal void Add(DimensionSegment segment) { _items.Add(segment); }
-        public int Size { get { return _items.Count; } }
         public DimensionSegment this[int index] { get { return _items[index]; } }
         public System.Collections.IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit), written from the callers in 002_QUAVADORRevitUtils.
+// Stand-in for the host's API, written from the callers in 002.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +33,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>What a layer of a compound structure does.</summary>
-    public enum MaterialFunctionAssignment { None = 0, Structure = 1, Substrate = 2, Insulation = 3, Finish1 = 4, Finish2 = 5, Membrane = 6, StructuralDeck = 7 }
+    public enum MaterialFunctionAssignment { Structure = 1 }
 
     /// <summary>One layer of a compound structure.</summary>
     public class CompoundStructureLayer
@@ -70,8 +70,6 @@ namespace Autodesk.Revit.DB
         {
             return _layers.Select(l => new CompoundStructureLayer(l.Width, l.Function, l.MaterialId)).ToList();
         }
-
-        public double GetWidth() { return _layers.Sum(l => l.Width); }
 
         public int GetFirstCoreLayerIndex()
         {
@@ -162,7 +160,7 @@ namespace Autodesk.Revit.DB
     {
         internal override BuiltInCategory DefaultCategory { get { return BuiltInCategory.OST_Walls; } }
 
-        /// <summary>Basic, curtain or stacked (settable by the host).</summary>
+        /// <summary>Whether the type is a curtain wall (settable by the host).</summary>
         public WallKind Kind { get; set; }
 
         public double Width { get { return LayersWidth; } }
@@ -178,12 +176,6 @@ namespace Autodesk.Revit.DB
     public class WallSweep : Element
     {
         private readonly List<ElementId> _hosts = new List<ElementId>();
-
-        public WallSweep()
-        {
-            Builtin(BuiltInParameter.WALL_SWEEP_LEVEL_PARAM, ElementId.InvalidElementId);
-            Builtin(BuiltInParameter.WALL_SWEEP_OFFSET_PARAM, 0.0);
-        }
 
         internal override BuiltInCategory DefaultCategory { get { return BuiltInCategory.OST_Cornices; } }
         internal override BuiltInParameter LevelParameter { get { return BuiltInParameter.WALL_SWEEP_LEVEL_PARAM; } }

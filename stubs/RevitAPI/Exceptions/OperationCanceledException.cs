@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit), written from the callers in 002_QUAVADORRevitUtils.
+// Stand-in for the host's API, written from the callers in 002.
 using System;
 
 namespace Autodesk.Revit.Exceptions
@@ -7,6 +7,5 @@ namespace Autodesk.Revit.Exceptions
     public class OperationCanceledException : Exception
     {
         public OperationCanceledException() : base("The user aborted the pick operation.") { }
-        public OperationCanceledException(string message) : base(message) { }
     }
 }

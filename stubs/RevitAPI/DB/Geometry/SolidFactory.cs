@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Revit): builders of solids for the stand-in's elements (boxes and extrusions), written from the callers in 002.
+// Stand-in for the host's API: builders of solids for the stand-in's elements (boxes and extrusions), written from the callers in 002.
 using System;
 using System.Collections.Generic;
 
@@ -17,14 +17,6 @@ namespace Autodesk.Revit.DB
             var loop = new List<Curve>();
             for (int i = 0; i < 4; i++) loop.Add(Line.CreateBound(p[i], p[(i + 1) % 4]));
             return CreateExtrusion(new List<IList<Curve>> { loop }, XYZ.BasisZ, z1 - z0);
-        }
-
-        /// <summary>CreateExtrusion of CurveLoops.</summary>
-        internal static Solid CreateExtrusion(IList<CurveLoop> profile, XYZ direction, double distance)
-        {
-            var loops = new List<IList<Curve>>();
-            foreach (CurveLoop l in profile) loops.Add(new List<Curve>(l.Curves));
-            return CreateExtrusion(loops, direction, distance);
         }
 
         /// <summary>
