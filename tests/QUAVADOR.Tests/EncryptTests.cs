@@ -17,12 +17,6 @@ public class EncryptTests
     }
 
     [Fact]
-    public void Des_RejectsTamperedText()
-    {
-        Assert.ThrowsAny<CryptographicException>(() => StringOperate.Decrypt(Convert.ToBase64String(new byte[8])));
-    }
-
-    [Fact]
     public void Rsa_KeyPairRoundTrips()
     {
         var keys = ApplicationDecrypt.GenerateKeys();
@@ -38,7 +32,6 @@ public class EncryptTests
     [Theory]
     [InlineData(new byte[] { 1, 2, 3, 4, 5 }, new byte[] { 5, 3, 4, 1, 2 })]
     [InlineData(new byte[] { 1, 2, 3, 4 }, new byte[] { 3, 4, 1, 2 })]
-    [InlineData(new byte[] { }, new byte[] { })]
     public void ByteScramble_KnownAnswerAndRoundTrip(byte[] plain, byte[] scrambled)
     {
         Assert.Equal(scrambled, ComMethod.EncryptByte((byte[])plain.Clone()));

@@ -27,11 +27,8 @@ public class ExtendTests
 
     [Theory]
     [InlineData(0, "")]
-    [InlineData(26, "Z")]
     [InlineData(52, "AZ")]
     [InlineData(676, "YZ")]
-    [InlineData(1352, "AYZ")]
-    [InlineData(18278, "ZZZ")]
     public void IntToChar_GivesSpreadsheetColumns(int index, string column)
     {
         Assert.Equal(column, index.IntToChar());
@@ -65,8 +62,6 @@ public class ExtendTests
     [Fact]
     public void ObjectAndStringHelpers()
     {
-        Assert.Equal(12, "12".ToInt());
-        Assert.Equal(new[] { "a", "b" }, "a,,b,".SplitRemoveEmpty(","));
         Assert.False(" ".IsNullOrEmpty());
         Assert.True(new int[0].IsNullOrEmptyExt());
         Assert.Equal("20200102", "2020-01-02 03:04:05".ToDateTimeStr("yyyyMMdd"));

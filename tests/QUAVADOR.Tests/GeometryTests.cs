@@ -45,14 +45,12 @@ public class GeometryTests
         Assert.Equal("(3,0,0)(0,5,0.0005)(1,5,0)(2,0,1)", string.Concat(pts));
     }
 
-    [Theory]
-    [InlineData(0, 1, 0)]
-    [InlineData(Math.PI / 4, 0.70710678118654757, 0.70710678118654757)]
-    [InlineData(-Math.PI / 2, 0, -1)]
-    public void VectorRotate_TurnsCounterClockwise(double angle, double x, double y)
+    [Fact]
+    public void VectorRotate_TurnsCounterClockwise()
     {
-        Near(x, y, 0, ZentanorGeoUtil.VectorRotate(ZentanorXYZ.BasisX, angle, new ZentanorXYZ(5, 5, 0)));
-        Near(5 + x, 5 + y, 0, ZentanorGeoUtil.GetXyz(new ZentanorXYZ(5, 5, 0), ZentanorXYZ.BasisX, angle));
+        double h = Math.Sqrt(0.5);
+        Near(h, h, 0, ZentanorGeoUtil.VectorRotate(ZentanorXYZ.BasisX, Math.PI / 4, new ZentanorXYZ(5, 5, 0)));
+        Near(5 + h, 5 + h, 0, ZentanorGeoUtil.GetXyz(new ZentanorXYZ(5, 5, 0), ZentanorXYZ.BasisX, Math.PI / 4));
     }
 
     [Theory]

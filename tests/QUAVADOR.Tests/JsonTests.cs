@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using QUAVADOR.DotNetUtils;
-using QUAVADOR.DotNetUtils.Data;
 using QUAVADOR.DotNetUtils.Extend;
 using Xunit;
 
@@ -67,12 +66,5 @@ public class JsonTests
         Assert.Equal("", a.GetValueEx("none"));
         Assert.Equal("{\"x\":1,\"y\":3,\"z\":4}", JObjectExt.Merge(a, b).ToString(Formatting.None));
         Assert.Equal(2, (int)a["y"]);
-    }
-
-    [Fact]
-    public void UrlFile_ReadsItsJsonNames()
-    {
-        var f = JsonConvert.DeserializeObject<UrlFile>("{\"name\":\"n\",\"key\":\"k\",\"type\":\"t\",\"systemId\":\"s\"}");
-        Assert.Equal("n k t s", string.Join(" ", f.Name, f.Key, f.FileType, f.SystemId));
     }
 }

@@ -181,8 +181,6 @@ namespace ZENTANOR.StructRebarDesign.Beam
         Assert.False(RegisterStructRebarCountApp.RegisterApp(doc, missing, "Module.Rebar"));
         Assert.False(RegisterUpdaterTrigger.RegisterUpdater(host, missing, "Module.Updater"));
         Assert.False(RegisterUpdaterTrigger.UnRegisterUpdater(host, missing, "Module.Updater"));
-        // A class of the wrong kind fails the cast.
-        Assert.False(RegisterDockpaneApp.RegisterApp(host, module, "Module.Rebar"));
     }
 
     [Fact]

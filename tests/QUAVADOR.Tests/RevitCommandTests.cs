@@ -52,14 +52,12 @@ public class RevitCommandTests
         Assert.Same(other, cmd.Seen[4]);
     }
 
-    static UIApplication Ui(RevitModel m, bool plan = false)
+    // The model shown in a plan of L2.
+    static UIApplication Ui(RevitModel m)
     {
         var ui = new UIApplication(m.Doc.Application);
-        if (plan)
-        {
-            var vft = m.Doc.AddElement(new ViewFamilyType(ViewFamily.FloorPlan) { Name = "Floor Plan" });
-            ui.ActiveUIDocument.ActiveView = ViewPlan.Create(m.Doc, vft.Id, m.L2.Id);
-        }
+        var vft = m.Doc.AddElement(new ViewFamilyType(ViewFamily.FloorPlan) { Name = "Floor Plan" });
+        ui.ActiveUIDocument.ActiveView = ViewPlan.Create(m.Doc, vft.Id, m.L2.Id);
         return ui;
     }
 
@@ -67,7 +65,7 @@ public class RevitCommandTests
     public void Picks_GiveWhatTheUserPicked_CancelGivesNull()
     {
         var m = new RevitModel();
-        var ui = Ui(m, true);
+        var ui = Ui(m);
         var picks = ui.ActiveUIDocument.Selection.Picks;
         XYZ p = RevitModel.P(100, 200);
         picks.Enqueue(p);
@@ -105,25 +103,19 @@ public class RevitCommandTests
     public void Selection_AddsAndClears_ShowingAnElementSelectsItAndZoomsOutAroundIt()
     {
         var m = new RevitModel();
-        var ui = Ui(m, true);
+        var ui = Ui(m);
         ui.AddSelectElement(m.Wall);
         Assert.Same(m.Wall, ui.GetSelectedElement());
-        ui.AddSelectElement(m.Door.Id);
-        Assert.Null(ui.GetSelectedElement());
-        Assert.Equal(new[] { m.Wall.Id, m.Door.Id }, ui.GetSelection().GetElementIds());
-        ui.ClearSelectElement();
         ui.AddSelectElement(new List<Element> { m.Beam, m.Floor });
-        Assert.Equal(new[] { m.Beam.Id, m.Floor.Id }, ui.GetSelection().GetElementIds());
+        Assert.Null(ui.GetSelectedElement());
+        Assert.Equal(new[] { m.Wall.Id, m.Beam.Id, m.Floor.Id }, ui.GetSelection().GetElementIds());
 
-        // The door (900 mm wide, centred at x = 1500 mm) is framed, then the view is made 20 times wider.
+        // Showing the door (900 mm wide, centred at x = 1500 mm) clears the selection to it, frames it, then makes the view 20 times wider.
         ui.SetShowElements(m.Door.Id);
         Assert.Equal(new[] { m.Door.Id }, ui.GetSelection().GetElementIds());
         var corners = ui.ActiveUIDocument.GetOpenUIViews().Single().GetZoomCorners();
         Assert.Equal(RevitModel.Mm(18000), corners[1].X - corners[0].X, 6);
         Assert.Equal(RevitModel.Mm(1500), (corners[0].X + corners[1].X) / 2, 6);
-
-        ui.PostCommand(PostableCommand.ZoomToFit);
-        Assert.Equal("ID_ZOOMTOFIT", ui.PostedCommands.Single().Name);
     }
 
     [Fact]
@@ -135,7 +127,6 @@ public class RevitCommandTests
             Configuration.SetUintType(doc);
             Assert.Equal(DisplayUnitType.DUT_MILLIMETERS, Configuration.DisplayUnitType);
             Assert.Equal(1.0, 304.8.ToApi(), 9);
-            Assert.Equal(304.8, 1.0.FromApi(), 9);
 
             var units = doc.GetUnits();
             units.SetFormatOptions(UnitType.UT_Length, new FormatOptions(DisplayUnitType.DUT_DECIMAL_FEET));

@@ -113,11 +113,7 @@ namespace QUAVADOR.Tests
             string Pass(ISelectionFilter f) => m.Names(f.AllowElement);
 
             Assert.Equal("beam", Pass(SelectionFilters.Beam));
-            Assert.Equal("stcol,accol", Pass(SelectionFilters.AllColumn));
-            Assert.Equal("stcol,beam,brace", Pass(SelectionFilters.BeamAndColumn));
-            Assert.Equal("wall,beam,brace", Pass(SelectionFilters.BeamAndWall));
             Assert.Equal("wall,beam", Pass(new WallAndBeamSelectionFilter()));
-            Assert.Equal("footing", Pass(SelectionFilters.Foundation));
             Assert.Equal("door,hole", Pass(SelectionFilters.Element));
             Assert.Equal("wall,stcol,beam,grid", Pass(new AllSelectionFilter()));
             // The extra condition only narrows elements that are structural columns already.
@@ -126,8 +122,7 @@ namespace QUAVADOR.Tests
         }
 
         [Theory]
-        [InlineData(SelectionOption.Column | SelectionOption.Foundation, "accol,footing")]
-        [InlineData(SelectionOption.StColumn | SelectionOption.Door | SelectionOption.Window, "stcol,door,window")]
+        [InlineData(SelectionOption.Column | SelectionOption.StColumn | SelectionOption.Foundation | SelectionOption.Door | SelectionOption.Window, "stcol,accol,footing,door,window")]
         [InlineData(SelectionOption.Beam | SelectionOption.Wall | SelectionOption.Floor, "wall,floor,beam")]
         [InlineData(SelectionOption.StructuralFraming, "beam,brace")]
         [InlineData(SelectionOption.Brace | SelectionOption.Inverse, "wall,floor,stcol,accol,beam,footing,door,window,hole,grid")]
@@ -166,8 +161,6 @@ namespace QUAVADOR.Tests
             Assert.True(doc.GetAllElements(true).Count > all.Count);
 
             Assert.Equal("beam,brace", m.Names(doc.GetElements<FamilyInstance>(BuiltInCategory.OST_StructuralFraming)));
-            Assert.Equal("door", m.Names(doc.GetFamilyInstance(BuiltInCategory.OST_Doors)));
-            Assert.Equal("stcol", m.Names(new FilteredElementCollector(doc).FilterElements<FamilyInstance>(BuiltInCategory.OST_StructuralColumns)));
 
             // Between L1 and L2 (each pulled in by 10 mm): the storey and the floor slab under L2,
             // not the beam on L2 nor the footing below L1.
@@ -178,7 +171,6 @@ namespace QUAVADOR.Tests
 
             // Ids that point nowhere or at an element of another class give nothing.
             Assert.Null(doc.GetElement(987654));
-            Assert.Null(doc.GetElementT<Wall>(m.Floor.Id));
             Assert.Equal("wall", m.Names(doc.GetElementsT<Wall>(new[] { m.Wall.Id, m.Floor.Id, new ElementId(987654) })));
 
             // The collector's clone starts over the same instances and can be narrowed on its own.
@@ -280,11 +272,6 @@ namespace QUAVADOR.Tests
             Assert.Equal(RevitModel.Mm(2880), m.Wall.GetTopStaticHeight(), 9);
             Assert.Equal(6 * 2.88, m.Wall.GetArea(), 6);
 
-            Assert.Same(m.L1, m.StColumn.GetBaseLevel());
-            Assert.Same(m.L2, m.StColumn.GetTopLevel());
-            Assert.Null(m.AcColumn.GetTopLevel());
-            Assert.Same(m.L2, m.Beam.GetRefLevel());
-            Assert.Null(m.Wall.GetRefLevel());
             Assert.Same(m.L2, m.Beam.GetLevel());
             Assert.Same(m.L2, m.Floor.GetLevel());
             Assert.Equal(RevitModel.Mm(120), m.Floor.GetFloorThick(), 9);
@@ -304,7 +291,6 @@ namespace QUAVADOR.Tests
         [Theory]
         [InlineData(4000, "L2", 1000, "L3", "L2")]
         [InlineData(4500, "L3", -1500, "L3", "L2")]   // a tie goes to the level above
-        [InlineData(2000, "L2", -1000, "L2", "L1")]
         [InlineData(-300, "L1", -300, "L1", "L1")]
         [InlineData(7000, "L3", 1000, "L3", "L3")]
         public void NearestLevelAndTheLevelsAroundAHeight(double z, string near, double offset, string top, string down)

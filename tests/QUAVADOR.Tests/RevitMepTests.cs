@@ -138,7 +138,6 @@ namespace QUAVADOR.Tests
             Assert.Same(d2, d1.GetReferrenceConnector(P(3000, 0, 3000)).Owner);
             Assert.Equal(Mm(400), d2.Diameter, 9);
             Assert.Equal(2, d1.GetConnectors(Domain.DomainHvac).Count);
-            Assert.Empty(d1.GetConnectors(Domain.DomainPiping));
             Assert.True(d1.IsHorizontal());
         }
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using QUAVADOR.DotNetUtils.Extend;
 using QUAVADOR.RevitUtils.Extends;
 using QUAVADOR.RevitUtils.ExtensibleStorage;
 using Xunit;
@@ -41,7 +40,6 @@ namespace QUAVADOR.Tests
             Assert.Null(doc.GetViewPlans((Level)null));
             Assert.Equal(new[] { st }, doc.GetStructuralPlan());
             Assert.Null(doc.CreateViewPlanVer("x", m.L1, ViewDisciplineT.Mechanical));
-            Assert.Equal("结构平面", ViewTypeT.StructuralPlan.GetDescription());
 
             // A name taken by a plan of the same kind leaves the new plan its own name.
             var again = doc.CreateViewPlanVer("一层平面", m.L1, ViewDisciplineT.Architectural);

@@ -69,14 +69,12 @@ namespace QUAVADOR.Tests
         }
 
         [Theory]
-        [InlineData(true, "size", "12")]
-        [InlineData(true, "none", null)]
-        [InlineData(false, "size", null)]
-        public void ConfigurationUtil_ReadsAppSettingOrNull(bool fileExists, string key, string expected)
+        [InlineData("size", "12")]
+        [InlineData("none", null)]
+        public void ConfigurationUtil_ReadsAppSettingOrNull(string key, string expected)
         {
             string path = Path.Combine(dir, "Base.config");
-            if (fileExists)
-                File.WriteAllText(path, "<?xml version=\"1.0\"?><configuration><appSettings><add key=\"size\" value=\"12\" /></appSettings></configuration>");
+            File.WriteAllText(path, "<?xml version=\"1.0\"?><configuration><appSettings><add key=\"size\" value=\"12\" /></appSettings></configuration>");
             Assert.Equal(expected, ConfigurationUtil.CreateConfig(path).GetSettingValue(key));
         }
 

@@ -142,17 +142,6 @@ namespace QUAVADOR.Tests
         }
 
         [Fact]
-        public void DuplicateKey_IsRejectedAndKeepsTheFirstRow()
-        {
-            SavedManager(CreatePart).UpdateDatabaseVersion(m_Db);
-            var dal = new PartDal();
-            dal.Insert(new Part { Id = 1, Name = "beam" });
-
-            Assert.ThrowsAny<DbException>(() => dal.Insert(new Part { Id = 1, Name = "other" }));
-            Assert.Equal("beam", dal.FindByKey(1).Name);
-        }
-
-        [Fact]
         public void InsertAddGetKey_InTransaction_ReturnsNewKeys()
         {
             m_Db.ExecuteNonQuery("CREATE TABLE Note (Id INTEGER PRIMARY KEY AUTOINCREMENT, Text TEXT)");

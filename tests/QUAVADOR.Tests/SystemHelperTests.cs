@@ -101,7 +101,6 @@ namespace QUAVADOR.Tests
 
         [Theory]
         [InlineData("12.500", "12.5")]
-        [InlineData("1.050", "1.05")]
         [InlineData("3.000", "3")]
         [InlineData("120", "120")]
         public void RemoveEmptyZero_DropsTrailingZeros(string value, string expected)

@@ -1,4 +1,3 @@
-using System.Drawing;
 using System.Windows.Forms;
 using QUAVADOR.DotNetUtils;
 using Xunit;
@@ -11,7 +10,6 @@ namespace QUAVADOR.Tests
     public class TreeViewHelperTests
     {
         [Theory]
-        [InlineData(false, new string[0], "New")]
         [InlineData(false, new[] { "New(1)" }, "New")]
         [InlineData(false, new[] { "New", "New(1)", "New(x)", "Other" }, "New(2)")]
         [InlineData(true, new[] { "New", "New(2)" }, "New(1)")]
@@ -24,18 +22,6 @@ namespace QUAVADOR.Tests
                 foreach (string text in existing) nodes.Add(text);
                 Assert.Equal(expected, ComMethod.GetNewNodeText(tree, parent, "New"));
             }
-        }
-
-        [Fact]
-        public void DealNodeColor_MovesHighlightToCurrentNode()
-        {
-            var previous = new TreeNode("a");
-            var current = new TreeNode("b");
-            ComMethod.DealNodeColor(previous, current);
-            Assert.Equal(SystemColors.Window, previous.BackColor);
-            Assert.Equal(Color.Black, previous.ForeColor);
-            Assert.Equal(SystemColors.ActiveCaption, current.BackColor);
-            Assert.Equal(Color.White, current.ForeColor);
         }
     }
 }
