@@ -7,7 +7,7 @@ namespace QUAVADOR.Tests
     public class MessagesTests
     {
         [Fact]
-        public void Question_ShowsBoxAndIsTrueForYes()
+        public void Question_TrueOnlyForYes()
         {
             bool result = false;
             string caption = Dialogs.AnswerNext(DialogResult.Yes, () => result = MessageShowBase.Question("go on?"));

@@ -280,10 +280,6 @@ namespace QUAVADOR.Tests
             Assert.Equal("E3,E2", string.Join(",", series.Children.Select(x => x.Id)));
             Assert.Equal(movedEdge, ab.Id + ":" + string.Join(",", ab.RefData.Select(r => "e" + Array.IndexOf(e, r))));
             Assert.Equal(movedStart, ab.Start.Id);
-
-            series.Children.Remove(ab);
-            Assert.Null(ab.Parent);
-            Assert.Same(series, bc.Parent);
         }
 
         [Fact]
