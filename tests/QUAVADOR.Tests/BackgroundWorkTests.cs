@@ -112,6 +112,8 @@ public class BackgroundWorkTests
     public void TimeoutCallback_FiresFromTheWindowsMessageLoop()
     {
         int calls = 0;
+        // Mono starts a Forms timer only on a thread that has its message queue already, as a UI thread has.
+        System.Windows.Forms.Application.DoEvents();
         var cb = new TimeoutCallback(v => calls++, 20, null);
         for (int i = 0; i < 200 && !cb.Disposable; i++)
         {

@@ -265,7 +265,9 @@ namespace ZENTANOR.StructRebarDesign.Beam
         for (int i = 0; i < 50 && !log.Contains(mark); i++)
         {
             System.Threading.Thread.Sleep(100);
-            log = File.Exists(SystemLogger.Default.LogFileName) ? File.ReadAllText(SystemLogger.Default.LogFileName) : "";
+            // Read under the logger's write lock: it opens the file unshared.
+            lock (SystemLogger.Default.SyncWriteObject)
+                log = File.Exists(SystemLogger.Default.LogFileName) ? File.ReadAllText(SystemLogger.Default.LogFileName) : "";
         }
         Assert.Contains("InvalidOperationException: " + mark, log);
     }

@@ -28,7 +28,11 @@ public class SystemLoggerTests : IDisposable
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
     }
 
-    private string Text(string file) => File.Exists(file) ? File.ReadAllText(file) : "";
+    // Read under the logger's write lock: it opens the file unshared, so a read at the same time fails one side.
+    private string Text(string file)
+    {
+        lock (logger.SyncWriteObject) return File.Exists(file) ? File.ReadAllText(file) : "";
+    }
 
     [Fact]
     public void Write_AppendsTimestampedLinesAndMakesTheFolder()
