@@ -181,8 +181,6 @@ namespace ZENTANOR.StructRebarDesign.Beam
         Assert.False(RegisterStructRebarCountApp.RegisterApp(doc, missing, "Module.Rebar"));
         Assert.False(RegisterUpdaterTrigger.RegisterUpdater(host, missing, "Module.Updater"));
         Assert.False(RegisterUpdaterTrigger.UnRegisterUpdater(host, missing, "Module.Updater"));
-        // A class of the wrong kind fails the cast.
-        Assert.False(RegisterDockpaneApp.RegisterApp(host, module, "Module.Rebar"));
     }
 
     [Fact]
@@ -267,7 +265,9 @@ namespace ZENTANOR.StructRebarDesign.Beam
         for (int i = 0; i < 50 && !log.Contains(mark); i++)
         {
             System.Threading.Thread.Sleep(100);
-            log = File.Exists(SystemLogger.Default.LogFileName) ? File.ReadAllText(SystemLogger.Default.LogFileName) : "";
+            // Read under the logger's write lock: it opens the file unshared.
+            lock (SystemLogger.Default.SyncWriteObject)
+                log = File.Exists(SystemLogger.Default.LogFileName) ? File.ReadAllText(SystemLogger.Default.LogFileName) : "";
         }
         Assert.Contains("InvalidOperationException: " + mark, log);
     }

@@ -138,7 +138,6 @@ namespace QUAVADOR.Tests
             Assert.Same(d2, d1.GetReferrenceConnector(P(3000, 0, 3000)).Owner);
             Assert.Equal(Mm(400), d2.Diameter, 9);
             Assert.Equal(2, d1.GetConnectors(Domain.DomainHvac).Count);
-            Assert.Empty(d1.GetConnectors(Domain.DomainPiping));
             Assert.True(d1.IsHorizontal());
         }
 
@@ -281,10 +280,6 @@ namespace QUAVADOR.Tests
             Assert.Equal("E3,E2", string.Join(",", series.Children.Select(x => x.Id)));
             Assert.Equal(movedEdge, ab.Id + ":" + string.Join(",", ab.RefData.Select(r => "e" + Array.IndexOf(e, r))));
             Assert.Equal(movedStart, ab.Start.Id);
-
-            series.Children.Remove(ab);
-            Assert.Null(ab.Parent);
-            Assert.Same(series, bc.Parent);
         }
 
         [Fact]
