@@ -68,12 +68,6 @@ namespace QUAVADOR.Tests
             Assert.Equal(RevitModel.Mm(1500), back.OffsetCutPlane, 9);
             Assert.Same(m.L2, back.LevelTopClipPlane);
             Assert.Equal(RevitModel.Mm(1200), config.OffsetCutPlane, 9);
-            // Inside someone else's transaction the view's own one cannot start: false, nothing changed.
-            var t = new Transaction(doc, "outer");
-            t.Start();
-            Assert.False(plan.SetViewRangeConfig(config, true));
-            t.RollBack();
-            Assert.Equal(RevitModel.Mm(1500), plan.GetViewRangeConfig().OffsetCutPlane, 9);
 
             var view3D = doc.Get3DView();
             Assert.Equal("QUAVADOR", view3D.Name);

@@ -82,13 +82,10 @@ namespace Autodesk.Revit.UI
             if (commandId == null) throw new ArgumentNullException("commandId");
             Application.PostedCommands.Add(commandId);
         }
-
-        /// <summary>Host hook: the commands posted so far in this application.</summary>
-        public IList<RevitCommandId> PostedCommands { get { return Application.PostedCommands; } }
     }
 
     /// <summary>Host commands an add-in can post.</summary>
-    public enum PostableCommand { ZoomToFit = 1 }
+    public enum PostableCommand { }
 
     /// <summary>The id of a host command.</summary>
     public class RevitCommandId
