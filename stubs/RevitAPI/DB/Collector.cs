@@ -113,6 +113,13 @@ namespace Autodesk.Revit.DB
         internal abstract bool Test(Element element);
 
         internal static bool Box(Element e, out XYZ min, out XYZ max) { return e.TryGetBox(out min, out max); }
+
+        /// <summary>True when p lies in the box lo..hi widened by t on every side.</summary>
+        internal static bool Within(XYZ p, XYZ lo, XYZ hi, double t)
+        {
+            return p.X >= lo.X - t && p.Y >= lo.Y - t && p.Z >= lo.Z - t
+                && p.X <= hi.X + t && p.Y <= hi.Y + t && p.Z <= hi.Z + t;
+        }
     }
 
     /// <summary>Elements of a class or of a class derived from it.</summary>
@@ -190,11 +197,8 @@ namespace Autodesk.Revit.DB
         {
             XYZ min, max;
             if (!Box(element, out min, out max)) return false;
-            var a = _outline.MinimumPoint;
-            var b = _outline.MaximumPoint;
-            double t = _tolerance;
-            return min.X >= a.X - t && min.Y >= a.Y - t && min.Z >= a.Z - t
-                && max.X <= b.X + t && max.Y <= b.Y + t && max.Z <= b.Z + t;
+            return Within(min, _outline.MinimumPoint, _outline.MaximumPoint, _tolerance)
+                && Within(max, _outline.MinimumPoint, _outline.MaximumPoint, _tolerance);
         }
     }
 
@@ -213,11 +217,7 @@ namespace Autodesk.Revit.DB
         internal override bool Test(Element element)
         {
             XYZ min, max;
-            if (!Box(element, out min, out max)) return false;
-            var p = _point;
-            double t = _tolerance;
-            return p.X >= min.X - t && p.Y >= min.Y - t && p.Z >= min.Z - t
-                && p.X <= max.X + t && p.Y <= max.Y + t && p.Z <= max.Z + t;
+            return Box(element, out min, out max) && Within(_point, min, max, _tolerance);
         }
     }
 

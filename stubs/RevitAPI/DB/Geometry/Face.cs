@@ -184,12 +184,12 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    /// <summary>A piece of a cylinder: a line parallel to the axis swept about it.</summary>
-    public class CylindricalFace : Face
+    /// <summary>A face swept about an axis: its area, points and projection come from the surface of revolution.</summary>
+    public abstract class SurfaceOfRevolutionFace : Face
     {
         private readonly Revolution _surface;
 
-        internal CylindricalFace(Revolution surface, EdgeArrayArray edgeLoops) : base(edgeLoops)
+        internal SurfaceOfRevolutionFace(Revolution surface, EdgeArrayArray edgeLoops) : base(edgeLoops)
         {
             _surface = surface;
         }
@@ -201,21 +201,16 @@ namespace Autodesk.Revit.DB
         public override Mesh Triangulate() => new Mesh(Distinct(_surface.GridPoints()));
     }
 
-    /// <summary>Any other profile curve swept about an axis (e.g. a sphere's half circle).</summary>
-    internal sealed class RevolvedFace : Face
+    /// <summary>A piece of a cylinder: a line parallel to the axis swept about it.</summary>
+    public class CylindricalFace : SurfaceOfRevolutionFace
     {
-        private readonly Revolution _surface;
+        internal CylindricalFace(Revolution surface, EdgeArrayArray edgeLoops) : base(surface, edgeLoops) { }
+    }
 
-        internal RevolvedFace(Revolution surface, EdgeArrayArray edgeLoops) : base(edgeLoops)
-        {
-            _surface = surface;
-        }
-
-        public override double Area => _surface.Area;
-        public override XYZ Evaluate(UV params_) => _surface.Evaluate(params_.U, params_.V);
-        public override BoundingBoxUV GetBoundingBox() => _surface.ParameterBox;
-        public override IntersectionResult Project(XYZ point) => _surface.Project(point);
-        public override Mesh Triangulate() => new Mesh(Distinct(_surface.GridPoints()));
+    /// <summary>Any other profile curve swept about an axis (e.g. a sphere's half circle).</summary>
+    internal sealed class RevolvedFace : SurfaceOfRevolutionFace
+    {
+        internal RevolvedFace(Revolution surface, EdgeArrayArray edgeLoops) : base(surface, edgeLoops) { }
     }
 
     public class FaceArray : IEnumerable
