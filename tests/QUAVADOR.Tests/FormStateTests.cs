@@ -17,6 +17,7 @@ namespace QUAVADOR.Tests
             public CheckBox Chk = new CheckBox { Name = "chk" };
             public TabControl Tabs = new TabControl { Name = "tabs" };
             public DataGridView Grid = new DataGridView { Name = "grid", AllowUserToAddRows = false };
+            public TableLayoutImages Pics = new TableLayoutImages { Name = "tliPics" };
 
             public StateForm()
             {
@@ -27,7 +28,7 @@ namespace QUAVADOR.Tests
                 Tabs.TabPages.Add("p2");
                 Grid.Columns.Add("c1", "c1");
                 Grid.Columns.Add("c2", "c2");
-                Controls.AddRange(new Control[] { Txt, Cbo, Chk, Tabs, Grid });
+                Controls.AddRange(new Control[] { Txt, Cbo, Chk, Tabs, Grid, Pics });
             }
 
             // The form's own data load, as a subclass of BaseForm does it.
@@ -47,6 +48,7 @@ namespace QUAVADOR.Tests
             first.Chk.Checked = true;
             first.Tabs.SelectedIndex = 1;
             first.Grid.Rows.Add("x", "y");
+            first.Pics.SelectedKey = "pic2";
             first.Location = new Point(150, 90);
             first.Size = new Size(420, 330);
             first.Close();
@@ -63,6 +65,7 @@ namespace QUAVADOR.Tests
                 Assert.True(second.Chk.Checked);
                 Assert.Equal(1, second.Tabs.SelectedIndex);
                 Assert.Equal("y", second.Grid[1, 0].Value);
+                Assert.Equal("pic2", second.Pics.SelectedKey);
                 // The position is put back only on the screen of the process main window, which
                 // Mono does not report (MainWindowHandle is 0), so only its saving is checked above.
                 Assert.Equal(new Size(420, 330), second.Size);

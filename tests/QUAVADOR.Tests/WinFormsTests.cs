@@ -61,6 +61,24 @@ namespace QUAVADOR.Tests
             }
         }
 
+        [Fact]
+        public void MultiEditor_ReloadFromAStartIndex_KeepsTheRowsBeforeIt()
+        {
+            using (var form = new Form { Size = new Size(400, 300) })
+            {
+                var editor = new MultiEditor { Size = new Size(300, 200) };
+                form.Controls.Add(editor);
+                form.Show();
+                editor.LoadEditorItems(new TextItem("Length"), new TextItem("Count"), new TextItem("Width"), new TextItem("Height"));
+                var kept = editor.Controls.Cast<Control>().Take(4).Select(c => c.Location).ToArray();
+
+                editor.LoadEditorItems(new MultiEditorItem[] { new TextItem("Depth") }, 2, null);
+                Assert.Equal(new[] { "Length", "Count", "Depth" }, editor.EditorItems.Select(i => i.Label));
+                Assert.Equal(kept, editor.Controls.Cast<Control>().Take(4).Select(c => c.Location));
+                form.Close();
+            }
+        }
+
         [Theory]
         [InlineData("", 'a', true)]
         [InlineData("1", '5', false)]

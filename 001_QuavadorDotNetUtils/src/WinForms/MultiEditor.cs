@@ -304,7 +304,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
             if (intStartIndex > 0 && intStartIndex < Items.Count)
             {
                 //清除ctrols
-                for (int i = Controls.Count - 2; i >= 0; i -= 2)
+                for (int i = Items.Count - 1; i >= intStartIndex; i--)
                 {
                     int lblIndex = i * 2;
                     int ctrlIndex = i * 2 + 1;
@@ -349,7 +349,8 @@ namespace QUAVADOR.DotNetUtils.WinForms
         {
             int intColumnLableMinWidth = 0;
             int intColumnLableWidth = 0;
-            MultiEditorItem[] items = EditorItems;
+            // Rows already in Controls (a label and an editor each) stay; only the items after them are laid out.
+            MultiEditorItem[] items = EditorItems.Skip(this.Controls.Count / 2).ToArray();
             using (var g = this.CreateGraphics())
             {
                 intColumnLableMinWidth = Items.ItemMinLableWidth;

@@ -5,7 +5,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
     /// <summary>
     /// A table of images; FormDataProvide saves and restores the key of the selected one.
     /// </summary>
-    public class TableLayoutImages : TableLayoutPanel
+    public class TableLayoutImages : UserControl
     {
         public string SelectedKey { get; set; }
     }
