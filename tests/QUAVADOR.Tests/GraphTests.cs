@@ -45,6 +45,7 @@ namespace QUAVADOR.Tests
 
         [Theory]
         [InlineData(new[] { "AB", "BC", "BD" }, 3)]        // a branch at B stops the series
+        [InlineData(new[] { "BC", "BD", "AB" }, 3)]        // ... whichever edge the walk starts from
         [InlineData(new[] { "AB", "BC", "CA" }, 1)]        // a cycle closes into one series, not a loop forever
         [InlineData(new[] { "AB", "AB", "BC" }, 1)]        // parallel pair, then series with BC
         public void Reduction_StopsWhereTheGraphBranches(string[] edges, int topLevel)

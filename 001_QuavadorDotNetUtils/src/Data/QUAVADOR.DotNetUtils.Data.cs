@@ -375,10 +375,10 @@ namespace QUAVADOR.DotNetUtils.Data
                     bool isDirection = index != 0;
                     var chains = fs.GetEdges(handleId, isDirection);
                     // Walk away from the seed edge only while the current vertex has exactly one
-                    // edge on that side, so the chain stops at any branch or join. Stopping on an
+                    // edge on each side, so the chain stops at any branch or join. Stopping on an
                     // edge that is already handled or already on the path keeps a cycle from
                     // looping forever and keeps an edge out of two series groups.
-                    while (chains.Count == 1)
+                    while (chains.Count == 1 && fs.GetEdges(handleId, !isDirection).Count == 1)
                     {
                         var tempEdge = chains[0];
                         if (tempEdge == null || map.GetHandled(tempEdge) || path.Any(d => d.Id == tempEdge.Id))

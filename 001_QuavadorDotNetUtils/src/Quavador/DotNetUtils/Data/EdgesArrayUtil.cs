@@ -99,10 +99,10 @@ namespace QUAVADOR.DotNetUtils.Data
                     var isPre = j == 0 ? false : true;
                     var tempedges = fs.GetEdges(g, isPre);
 
-                    // The walk goes on only while exactly one edge is found at the current vertex.
+                    // The walk goes on only while the current vertex has exactly one edge on each side.
                     // It stops at a handled edge or one already in the chain, so a cycle cannot
                     // loop forever.
-                    while (tempedges.Count == 1)
+                    while (tempedges.Count == 1 && fs.GetEdges(g, !isPre).Count == 1)
                     {
                         var tempEdge = tempedges[0];
                         if (tempEdge == null || map.GetHandled(tempEdge) || seriesEdges.Any(d => d.Id == tempEdge.Id))
