@@ -129,11 +129,12 @@ public class RevitCommandTests
             Assert.Equal(1.0, 304.8.ToApi(), 9);
 
             var units = doc.GetUnits();
-            units.SetFormatOptions(UnitType.UT_Length, new FormatOptions(DisplayUnitType.DUT_DECIMAL_FEET));
+            units.SetFormatOptions(UnitType.UT_Length, new FormatOptions(DisplayUnitType.DUT_METERS));
             doc.SetUnits(units);
             Configuration.SetUintType(doc);
-            Assert.Equal(DisplayUnitType.DUT_DECIMAL_FEET, Configuration.DisplayUnitType);
-            Assert.Equal(3.0, 3.0.ToApi(), 9);
+            Assert.Equal(DisplayUnitType.DUT_METERS, Configuration.DisplayUnitType);
+            Assert.Equal(8.2021, 2.5.ToApi(), 4);
+            Assert.Equal(3.048, 10.0.FromApi(), 9);
         }
         finally
         {

@@ -267,6 +267,16 @@ namespace QUAVADOR.Tests
         }
 
         [Fact]
+        public void InnerOffsetOfADShapeShrinksTheArcAndMovesTheDiameterIn()
+        {
+            var d = new List<Curve> { A(P(10, 0), P(-10, 0), P(0, 10)), L(-10, 0, 10, 0) }.ToCurveArray();
+            List<Curve> inner = d.GetInnerOffset(0, 1, 1);
+            Assert.Equal(9, ((Arc)inner[0]).Radius, 6);
+            Near(P(-10, 1), inner[1].StartPoint());
+            Near(P(10, 1), inner[1].EndPoint());
+        }
+
+        [Fact]
         public void LoopsAreFoundAmongMixedCurvesAndRunHeadToTail()
         {
             var curves = Square(0, 1).Concat(Square(5, 6)).ToList();

@@ -139,6 +139,11 @@ namespace QUAVADOR.Tests
             Assert.Equal(Mm(400), d2.Diameter, 9);
             Assert.Equal(2, d1.GetConnectors(Domain.DomainHvac).Count);
             Assert.True(d1.IsHorizontal());
+
+            // Rolled about its own centre line, the duct's cross-section follows.
+            Assert.True(d1.GetCurveNormal().IsAlmostEqualTo(-XYZ.BasisZ));
+            d1.SetCurveNormal(XYZ.BasisY);
+            Assert.True(d1.GetCurveNormal().IsAlmostEqualTo(XYZ.BasisY));
         }
 
         [Theory]

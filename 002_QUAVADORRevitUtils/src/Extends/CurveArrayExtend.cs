@@ -452,7 +452,7 @@ namespace QUAVADOR.RevitUtils.Extends
                 Curve curve = ca[i];
                 // Arcs are offset with the opposite sign, because a positive offset on an arc
                 // moves along its own normal, not toward the same side as a line.
-                curve = (curve is Arc) ? curve.Offset(-offset) : curve.Offset(offset);
+                curve = (curve is Arc) ? (curve as Arc).Offset(-offset) : curve.Offset(offset);
                 listCurve.Add(curve);
             }
 

@@ -13,7 +13,7 @@ namespace QUAVADOR.RevitUtils.Extends
         /// </summary>
         public static double ToApi(this double value)
         {
-            return value / UnitsPerInternal(Configuration.DisplayUnitType);
+            return UnitUtils.ConvertToInternalUnits(value, Configuration.DisplayUnitType);
         }
 
         /// <summary>
@@ -25,28 +25,11 @@ namespace QUAVADOR.RevitUtils.Extends
         }
 
         /// <summary>
-        /// Internal units to the given display unit; units with no factor here (feet, general
-        /// numbers) keep the value.
+        /// Internal units to the given display unit, converted by the host's UnitUtils.
         /// </summary>
         public static double FromApi(this double value, DisplayUnitType displayUnit)
         {
-            return value * UnitsPerInternal(displayUnit);
-        }
-
-        /// <summary>
-        /// How many display units make one internal unit.
-        /// </summary>
-        static double UnitsPerInternal(DisplayUnitType displayUnit)
-        {
-            switch (displayUnit)
-            {
-                case DisplayUnitType.DUT_MILLIMETERS:
-                    return 304.8;
-                case DisplayUnitType.DUT_SQUARE_METERS:
-                    return 0.3048 * 0.3048;
-                default:
-                    return 1;
-            }
+            return UnitUtils.ConvertFromInternalUnits(value, displayUnit);
         }
     }
 }

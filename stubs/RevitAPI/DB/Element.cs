@@ -324,7 +324,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Moves the host-set extent with the element (translation, rotation or mirror).</summary>
-        internal void TransformBox(Transform transform)
+        internal virtual void TransformBox(Transform transform)
         {
             if (_boxMin == null) return;
             XYZ oldMin = _boxMin, oldMax = _boxMax;

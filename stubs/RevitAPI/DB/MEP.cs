@@ -31,20 +31,31 @@ namespace Autodesk.Revit.DB
         public ConnectorType ConnectorType { get; private set; }
         public XYZ Origin { get { return _origin(); } }
 
-        /// <summary>The connector's frame: origin at the connector, BasisZ pointing out of the element.</summary>
+        /// <summary>
+        /// The connector's frame: origin at the connector, BasisZ pointing out of the element. BasisY is the
+        /// cross-section axis of a turned MEP curve, else the one of a level BasisX.
+        /// </summary>
         public Transform CoordinateSystem
         {
             get
             {
                 var z = _direction().Normalize();
-                var x = Math.Abs(z.Z) > 0.999 ? XYZ.BasisX : XYZ.BasisZ.CrossProduct(z).Normalize();
+                var curve = Owner as MEPCurve;
+                var y = curve != null && curve.SectionAxis != null ? curve.SectionAxis : LevelBasisY(z);
                 var t = Transform.Identity;
                 t.BasisZ = z;
-                t.BasisX = x;
-                t.BasisY = z.CrossProduct(x);
+                t.BasisX = y.CrossProduct(z);
+                t.BasisY = y;
                 t.Origin = Origin;
                 return t;
             }
+        }
+
+        /// <summary>BasisY of a frame facing z whose BasisX is level (Z × z, or BasisX when z is vertical).</summary>
+        internal static XYZ LevelBasisY(XYZ z)
+        {
+            var x = Math.Abs(z.Z) > 0.999 ? XYZ.BasisX : XYZ.BasisZ.CrossProduct(z).Normalize();
+            return z.CrossProduct(x);
         }
 
         public bool IsConnected { get { return _refs.Count > 0; } }
@@ -128,6 +139,7 @@ namespace Autodesk.Revit.DB
     {
         private ConnectorManager _connectors;
         private double _size;
+        private XYZ _sectionAxis;
 
         internal MEPCurve(Domain domain)
         {
@@ -144,6 +156,22 @@ namespace Autodesk.Revit.DB
         private XYZ Direction() { var c = Curve; return c == null ? XYZ.BasisX : (c.GetEndPoint(1) - c.GetEndPoint(0)).Normalize(); }
 
         public ConnectorManager ConnectorManager { get { return _connectors; } }
+
+        /// <summary>The cross-section's axis, BasisY of both end connectors; null while it is the start connector's level one.</summary>
+        internal XYZ SectionAxis { get { return _sectionAxis; } }
+
+        /// <summary>Turns the cross-section with the element, after its location was transformed.</summary>
+        internal override void TransformBox(Transform transform)
+        {
+            base.TransformBox(transform);
+            var d = Direction();
+            // The direction before the transform: a move, turn or mirror, whose inverse is its transpose.
+            var before = new XYZ(transform.BasisX.DotProduct(d), transform.BasisY.DotProduct(d), transform.BasisZ.DotProduct(d));
+            var axis = transform.OfVector(_sectionAxis ?? Connector.LevelBasisY(-before));
+            var old = _sectionAxis;
+            Modify(() => _sectionAxis = old);
+            _sectionAxis = axis.IsAlmostEqualTo(Connector.LevelBasisY(-d)) ? null : axis;
+        }
 
         /// <summary>The diameter (settable; pipes keep it in RBS_PIPE_DIAMETER_PARAM).</summary>
         public virtual double Diameter
