@@ -513,7 +513,7 @@ namespace QUAVADOR.DotNetUtils
         /// <returns></returns>
         public static int GetOSBit()
         {
-            return IntPtr.Size * 8;
+            return Environment.Is64BitOperatingSystem ? 64 : 32;
         }
 
         /// <summary>
