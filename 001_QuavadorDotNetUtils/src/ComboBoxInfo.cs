@@ -12,7 +12,7 @@ namespace QUAVADOR.DotNetUtils
         public int cbSize;
         public RECT rcItem;
         public RECT rcButton;
-        public IntPtr stateButton;
+        public int stateButton;
         public IntPtr hwndCombo;
         public IntPtr hwndEdit;
         public IntPtr hwndList;
