@@ -84,6 +84,10 @@ namespace QUAVADOR.DotNetUtils.Component
             // so a run can still begin just as Stop is called.
             if (m_IsCanceled)
             {
+                lock (m_SyncObject)
+                {
+                    ((TimerCallbackState)state).AllowContinue = true;
+                }
                 return;
             }
             TimerCallbackState _state = state as TimerCallbackState;
