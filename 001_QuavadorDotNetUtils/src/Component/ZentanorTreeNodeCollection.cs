@@ -209,7 +209,10 @@ namespace QUAVADOR.DotNetUtils.Component
             }
             set
             {
+                ZentanorTreeNode item = m_Items[index];
                 m_Items[index] = value;
+                item.Parent = null;
+                value.Parent = m_Owner;
             }
         }
 
