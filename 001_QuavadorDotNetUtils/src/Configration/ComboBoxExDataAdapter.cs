@@ -28,7 +28,7 @@ namespace QUAVADOR.DotNetUtils.Configration
             var box = control as ComboBoxEx;
             if (box.DropDownStyle == ComboBoxStyle.DropDownList)
             {
-                return box.SelectedItem.ToString();
+                return box.SelectedItem == null ? string.Empty : box.SelectedItem.ToString();
             }
             return box.Text.Trim();
         }
@@ -73,7 +73,7 @@ namespace QUAVADOR.DotNetUtils.Configration
                 return false;
             }
 
-            box.Text = value.ToString();
+            box.Text = value == null ? string.Empty : value.ToString();
             return true;
         }
 
