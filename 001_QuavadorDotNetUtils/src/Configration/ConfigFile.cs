@@ -88,7 +88,7 @@ namespace QUAVADOR.DotNetUtils.Configration
         /// </summary>
         public void Flush()
         {
-            this.SaveConfigItems();
+            this.SaveConfigItemsSync(null);
         }
 
         /// <summary>
