@@ -75,9 +75,9 @@ namespace QUAVADOR.DotNetUtils.Configration
                 return false;
             }
 
-            if (dataGridView.Rows.Count == 0)
+            if (dataGridView.Rows.Count < values.GetLength(0))
             {
-                dataGridView.Rows.Add(values.GetLength(0));
+                dataGridView.Rows.Add(values.GetLength(0) - dataGridView.Rows.Count);
             }
             for (int r = 0; r < dataGridView.Rows.Count; r++)
             {
