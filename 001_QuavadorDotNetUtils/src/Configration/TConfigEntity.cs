@@ -89,9 +89,9 @@ namespace QUAVADOR.DotNetUtils.Configration
             if (value == null) return null;
             // The format is one type digit, a separator, then the value: "2|3.5" gives type code 2
             // and value "3.5". Only the first character is read as the code, so a code above 9
-            // cannot be parsed back. A text of length 2 or less, such as an empty string saved as
-            // a digit and "|", gives null.
-            if (value.Length <= 2) return null;
+            // cannot be parsed back. A text shorter than 2 gives null; a digit and "|" alone gives
+            // an empty value.
+            if (value.Length < 2) return null;
             try
             {
                 var type = (TStoreTypes)Convert.ToInt32(value.Substring(0, 1));
