@@ -114,6 +114,7 @@ namespace QUAVADOR.DotNetUtils.Configration
             var dic = new Dictionary<int, string>();
             foreach (var item in __Items)
             {
+                if (item.Value == null) continue;
                 // Keys are stored as their integer value, which the constructor casts back to
                 // TConfigNames.
                 dic.Add(item.Key.ToInt(), item.Value.ToString());
