@@ -47,7 +47,7 @@ namespace QUAVADOR.DotNetUtils.Data
             description = null;
             if (this.m_CacheInfos.TryGetValue(messageCode, out description))
             {
-                return true;
+                return !ObjectExtend.IsNullOrEmpty(description);
             }
 
             var messageMapItem = this.FirstOrDefault(m => m.IsMatch(messageCode));
