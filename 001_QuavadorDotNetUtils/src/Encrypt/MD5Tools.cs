@@ -22,7 +22,7 @@ namespace QUAVADOR.DotNetUtils.Encrypt
                 if (!File.Exists(fileName)) return null;
                 // FileMode.Open with the default share mode fails if another process holds the
                 // file open for writing. The catch block reports this as a message to the user.
-                var file = new FileStream(fileName, FileMode.Open);
+                var file = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                 var md5 = new MD5CryptoServiceProvider();
                 var retVal = md5.ComputeHash(file);
                 // If hashing throws, the stream is never closed, because Close is not in a finally
@@ -50,7 +50,7 @@ namespace QUAVADOR.DotNetUtils.Encrypt
             try
             {
                 if (!File.Exists(fileName)) return null;
-                var file = new FileStream(fileName, FileMode.Open);
+                var file = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                 var md5 = new MD5CryptoServiceProvider();
                 var retVal = md5.ComputeHash(file);
                 file.Close();
