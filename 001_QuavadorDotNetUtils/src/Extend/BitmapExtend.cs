@@ -42,10 +42,12 @@ namespace QUAVADOR.DotNetUtils.Extend
         public static BitmapSource ChangeBitmapToBitmapSource(this System.Drawing.Bitmap bmp)
         {
             BitmapSource img;
+            IntPtr hBitmap = IntPtr.Zero;
             try
             {
                 // Any failure yields null instead of an exception, including a null bitmap.
-                img = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bmp.GetHbitmap(),
+                hBitmap = bmp.GetHbitmap();
+                img = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
                                  IntPtr.Zero,
                                  System.Windows.Int32Rect.Empty,
                                  System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
@@ -53,6 +55,13 @@ namespace QUAVADOR.DotNetUtils.Extend
             catch
             {
                 img = null;
+            }
+            finally
+            {
+                if (hBitmap != IntPtr.Zero)
+                {
+                    DeleteObject(hBitmap);
+                }
             }
             return img;
         }
