@@ -96,14 +96,14 @@ namespace QUAVADOR.DotNetUtils.Extend
         /// <returns></returns>
         public static object ChangeType(object value, Type targetType)
         {
-            // For Nullable<T> the value is converted straight to T; a null value goes to
-            // Convert.ChangeType, which returns null for reference-free conversion targets.
+            // For Nullable<T> a null value stays null and any other value is converted to T.
             if (targetType.IsGenericType && targetType.GetGenericTypeDefinition() == typeof(Nullable<>))
             {
                 //处理可空类型
+                if (value == null) return null;
                 var nullConverter = new NullableConverter(targetType);
                 var forType = nullConverter.UnderlyingType;
-                return Convert.ChangeType(value, forType);
+                return ChangeType(value, forType);
             }
 
             // A null value for a generic target yields a default-constructed instance instead of
