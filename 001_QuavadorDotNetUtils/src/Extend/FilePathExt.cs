@@ -29,10 +29,10 @@ namespace QUAVADOR.DotNetUtils.Extend
         /// <returns></returns>
         public static bool Is000File(this string name, string referName)
         {
-            // referName is placed in the pattern unescaped, so regex characters in it, such as a
-            // dot, act as pattern syntax; the match is not anchored, so referName may sit anywhere
+            // referName is escaped before it is placed in the pattern, so regex characters in it,
+            // such as a dot, match literally; the match is not anchored, so referName may sit anywhere
             // in the name.
-            Regex rxOpsn = new Regex($@"{referName}" + @"\.\d{4}\.rvt");
+            Regex rxOpsn = new Regex($@"{Regex.Escape(referName)}" + @"\.\d{4}\.rvt");
             return rxOpsn.IsMatch(name);
         }
 
