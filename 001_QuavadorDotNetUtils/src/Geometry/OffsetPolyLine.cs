@@ -355,11 +355,11 @@ namespace QUAVADOR.DotNetUtils.Geometry
             {
                 mathSwap2D(p3, p4);
             }
-            if (p1[1] > p2[1])
+            if (p1[0] == p2[0] && p1[1] > p2[1])
             {
                 mathSwap2D(p1, p2);
             }
-            if (p3[1] > p4[1])
+            if (p3[0] == p4[0] && p3[1] > p4[1])
             {
                 mathSwap2D(p3, p4);
             }
@@ -373,35 +373,35 @@ namespace QUAVADOR.DotNetUtils.Geometry
                 return 1;
             else if (ret12_3 == 0 && ret12_4 == 0)
             {
-                if (p3[0] > p2[0] || p1[0] > p4[0] || p3[1] > p2[1] || p1[1] > p4[1])
+                if (p3[0] > p2[0] || p1[0] > p4[0] || Math.Min(p3[1], p4[1]) > Math.Max(p1[1], p2[1]) || Math.Min(p1[1], p2[1]) > Math.Max(p3[1], p4[1]))
                     return -1;
                 else
                     return 0;
             }
             else if (ret12_3 == 0)
             {
-                if (p1[0] <= p3[0] && p3[0] <= p2[0] && p1[1] <= p3[1] && p3[1] <= p2[1])
+                if (p1[0] <= p3[0] && p3[0] <= p2[0] && Math.Min(p1[1], p2[1]) <= p3[1] && p3[1] <= Math.Max(p1[1], p2[1]))
                     return 0;
                 else
                     return -1;
             }
             else if (ret12_4 == 0)
             {
-                if (p1[0] <= p4[0] && p4[0] <= p2[0] && p1[1] <= p4[1] && p4[1] <= p2[1])
+                if (p1[0] <= p4[0] && p4[0] <= p2[0] && Math.Min(p1[1], p2[1]) <= p4[1] && p4[1] <= Math.Max(p1[1], p2[1]))
                     return 0;
                 else
                     return -1;
             }
             else if (ret34_1 == 0)
             {
-                if (p3[0] <= p1[0] && p1[0] <= p4[0] && p3[1] <= p1[1] && p1[1] <= p4[1])
+                if (p3[0] <= p1[0] && p1[0] <= p4[0] && Math.Min(p3[1], p4[1]) <= p1[1] && p1[1] <= Math.Max(p3[1], p4[1]))
                     return 0;
                 else
                     return -1;
             }
             else if (ret34_2 == 0)
             {
-                if (p3[0] <= p2[0] && p2[0] <= p4[0] && p3[1] <= p2[1] && p2[1] <= p4[1])
+                if (p3[0] <= p2[0] && p2[0] <= p4[0] && Math.Min(p3[1], p4[1]) <= p2[1] && p2[1] <= Math.Max(p3[1], p4[1]))
                     return 0;
                 else
                     return -1;
