@@ -151,7 +151,8 @@ namespace QUAVADOR.DotNetUtils.Geometry
 
         public override int GetHashCode()
         {
-            return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode();
+            // Equality is tolerant and not transitive, so every point must share one hash code.
+            return 0;
         }
 
         /// <summary>
