@@ -66,7 +66,13 @@ namespace QUAVADOR.DotNetUtils
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (_Key == null ? 0 : _Key.GetHashCode());
+                hash = hash * 31 + (_Value == null ? 0 : _Value.GetHashCode());
+                return hash;
+            }
         }
         public override string ToString()
         {
