@@ -988,9 +988,8 @@ namespace QUAVADOR.DotNetUtils
                 for (int i = 0; i < rprocess.Length; i++)
                 {
                     System.Diagnostics.Process processThis = rprocess[i];
-                    // TimeSpan.Minutes is only the minutes part (0-59), not total minutes, so 1
-                    // hour 5 minutes matches 5.
-                    if (processThis.TotalProcessorTime.Minutes == intCpuMinutes)
+                    // Whole minutes of total CPU time are compared, so 1 hour 5 minutes matches 65.
+                    if ((int)processThis.TotalProcessorTime.TotalMinutes == intCpuMinutes)
                     {
                         processThis.Kill();
                         blnResult = true;
@@ -1051,9 +1050,9 @@ namespace QUAVADOR.DotNetUtils
         public static int Random(int intMaxValue)
         {
             Random ro = new Random(Guid.NewGuid().GetHashCode());
-            // The lower bound is int.MinValue, so results can be negative; intMaxValue itself is
+            // The lower bound is 0, so results are never negative; intMaxValue itself is
             // never returned.
-            return ro.Next(int.MinValue, intMaxValue);
+            return ro.Next(0, intMaxValue);
         }
         /// <summary>
         /// 产生一个intMinValue和intMaxValue之间的随机数
@@ -1213,8 +1212,8 @@ namespace QUAVADOR.DotNetUtils
             {
                 SystemLogger.Default.Write("Ping " + MachineIP + ex.ToString());
                 // A failure during the ping, such as an unresolvable name, is logged and counted
-                // as online.
-                return true;
+                // as offline.
+                return false;
             }
             SystemLogger.Default.Write("现在不能ping通机器：" + MachineIP);
             return false;
