@@ -240,7 +240,7 @@ namespace Quavador.Framework.DB
         /// <returns>返回IDataReader</returns>
         public IDataReader ExecuteReader(string commandText, DbTransaction transaction, params DbParameter[] commandParameters)
         {
-            return CommonExecute<IDataReader>(cmd => cmd.ExecuteReader(CommandBehavior.CloseConnection), commandText, transaction, commandParameters);
+            return CommonExecute<IDataReader>(cmd => cmd.ExecuteReader(), commandText, transaction, commandParameters);
         }
 
         /// <summary>
