@@ -54,7 +54,7 @@ namespace QUAVADOR.DotNetUtils
                     }
 
                     string folder = Path.GetDirectoryName(fileName);
-                    if (!Directory.Exists(folder))
+                    if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))
                     {
                         Directory.CreateDirectory(folder);
                     }
@@ -185,7 +185,7 @@ namespace QUAVADOR.DotNetUtils
             ThreadTimeoutCallback timeout = new ThreadTimeoutCallback(
                 new TimeoutCallbackHandler(values =>
                 {
-                    string fileName = values[0].ToString();
+                    string fileName = values[0] as string;
                     string content = values[1].ToString();
                     Write(fileName, content);
                 }),
