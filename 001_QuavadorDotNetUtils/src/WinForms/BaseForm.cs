@@ -98,7 +98,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
             var dict = LoadConfigFrom();
             if (dict != null)
             {
-                if (dict.ContainsKey(FormLocationKey))
+                if (dict.ContainsKey(FormLocationKey) && dict[FormLocationKey] is int[])
                 {
                     // Stored as int[] {x, y}. It is applied only when the point lies on the screen
                     // holding the process main window, and never if there is no main window
