@@ -434,6 +434,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
                 // The next row advances by the label height, not the editor height. A taller
                 // editor can therefore overlap the next row.
                 nCtrlY = ctrl.Location.Y + lbl.Height + nYOffset;
+                me.ValueChanged -= new EventHandler(EditorItem_ValueChanged);
                 me.ValueChanged += new EventHandler(EditorItem_ValueChanged);
 
             }
