@@ -158,7 +158,8 @@ namespace QUAVADOR.DotNetUtils.WinForms
 
         protected override void OnGotFocus(System.EventArgs e)
         {
-            // Base is not called, so the whole text is selected on every focus.
+            base.OnGotFocus(e);
+            // The whole text is selected on every focus.
             Select();
             SelectAll();
         }
@@ -184,6 +185,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
             int iKeyAsc = Convert.ToInt32(e.KeyChar);
             int iCurPos = this.SelectionStart;
             ValidNumeric(e, iKeyAsc, iCurPos);
+            base.OnKeyPress(e);
         }
         #endregion
         #region 虚函数_失焦事件初始化
