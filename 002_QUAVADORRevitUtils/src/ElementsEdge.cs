@@ -331,7 +331,7 @@ namespace QUAVADOR.RevitUtils
             {
                 foreach (var item in Children)
                 {
-                    item.Reverse();
+                    item.ReverseDeep();
                 }
             }
         }
@@ -341,8 +341,8 @@ namespace QUAVADOR.RevitUtils
         /// </summary>
         public void ReverseDeep()
         {
-            // The flag is set for the duration of the call and is read by each child's Reverse, so
-            // the whole subtree flips; finally resets it even if a child throws.
+            // The flag is set for the duration of the call and makes Reverse deep-reverse each child,
+            // so the whole subtree flips; finally resets it even if a child throws.
             try
             {
                 m_IsReverseDeep = true;
