@@ -306,6 +306,8 @@ namespace QUAVADOR.RevitUtils.Extends
                     startAngle = startAngleRef;
                     endAngle = endAngleRef;
                 }
+                else
+                    return null;
             }
             // The angles are wrapped into one turn, then the start is pulled back a turn whenever
             // it is not below the end, so the sweep runs forward.
@@ -428,6 +430,8 @@ namespace QUAVADOR.RevitUtils.Extends
                     startAngle = startAngle_Arc1;
                     endAngle = endAngle_Arc1;
                 }
+                else
+                    return null;
             }
             startAngle = startAngle % (2 * Math.PI);
             endAngle = endAngle % (2 * Math.PI);
