@@ -903,7 +903,7 @@ namespace QUAVADOR.RevitUtils.Extends
 
         public static List<Material> GetMaterials(this Element instance)
         {
-            var re = instance.GetMaterialIds(true);
+            var re = instance.GetMaterialIds(false);
             return re.Select(elementId => instance.Document.GetElement(elementId) as Material).ToList();
         }
 
