@@ -217,7 +217,7 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 if (tf != null)
                 {
-                    return RevitApiBaseDll.NewPlane(defFace.FaceNormal,defFace.Origin.TransformPoint(tf));
+                    return RevitApiBaseDll.NewPlane(tf.OfVector(defFace.FaceNormal),defFace.Origin.TransformPoint(tf));
                 }
                 else return RevitApiBaseDll.NewPlane(defFace.FaceNormal,defFace.Origin);
             }
