@@ -46,9 +46,9 @@ namespace QUAVADOR.RevitUtils.Extends
         /// <returns></returns>
         public static double GetOffSet(this Floor floor)
         {
-            // Floors use the roof level offset parameter for their height offset from the level;
+            // Floors use the height-above-level parameter for their height offset from the level;
             // the value is in feet.
-            return floor.GetParameterDouble(BuiltInParameter.ROOF_LEVEL_OFFSET_PARAM);
+            return floor.GetParameterDouble(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM);
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace QUAVADOR.RevitUtils.Extends
         /// <param name="offset"></param>
         public static void SetFloorOffSet(this Floor floor, double offset)
         {
-            floor.SetParameter(BuiltInParameter.ROOF_LEVEL_OFFSET_PARAM, offset);
+            floor.SetParameter(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM, offset);
         }
 
         /// <summary>

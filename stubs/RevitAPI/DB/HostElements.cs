@@ -197,6 +197,7 @@ namespace Autodesk.Revit.DB
         public Floor()
         {
             Builtin(BuiltInParameter.LEVEL_PARAM, ElementId.InvalidElementId);
+            Builtin(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM, 0.0);
             Computed(BuiltInParameter.FLOOR_ATTR_THICKNESS_PARAM, ParameterType.Length, e =>
             {
                 var t = ((Floor)e).FloorType;
