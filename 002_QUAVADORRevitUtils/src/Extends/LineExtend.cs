@@ -225,7 +225,12 @@ namespace QUAVADOR.RevitUtils.Extends
         public static bool IsEqual2(this Line line1, Line line2, bool useDirection = false, double tolerance = 0.0)
         {
             // Both lines are flattened to Z = 0 first; a vertical line flattens to null.
-            return NewZ(line1, 0.0).IsEqual(NewZ(line2, 0.0), useDirection, tolerance);
+            Line flat1 = NewZ(line1, 0.0);
+            Line flat2 = NewZ(line2, 0.0);
+            if (null == flat1 || null == flat2)
+                return null == flat1 && null == flat2 &&
+                    line1.StartPoint().NewZ(0.0).IsEqual(line2.StartPoint().NewZ(0.0), tolerance);
+            return flat1.IsEqual(flat2, useDirection, tolerance);
         }
 
         /// <summary>
