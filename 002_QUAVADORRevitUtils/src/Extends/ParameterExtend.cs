@@ -354,9 +354,9 @@ namespace QUAVADOR.RevitUtils.Extends
                         StorageType parameterType = para.StorageType;
                         if (parameterType == StorageType.String)
                         {
-                            // SetValueString parses the text as the user would type it, rather
-                            // than storing it raw as Set(string) does.
-                            para.SetValueString(value);
+                            // Set(string) stores the text raw, since display-text parsing does
+                            // not apply to text parameters.
+                            para.Set(value);
 
                             blnResult = true;
                         }
