@@ -868,9 +868,9 @@ namespace QUAVADOR.RevitUtils.Extends
                 List<AnalyticalModel> ams = doc.FilterElements<AnalyticalModel>();
                 if (ams != null && ams.Count > 0)
                 {
-                    // Drops from the list the models that are already hidden and cannot be hidden,
+                    // Drops from the list the models that are already hidden or cannot be hidden,
                     // so HideElements receives only the rest.
-                    ams.RemoveAll(p => (p.IsHidden(view) && (!p.CanBeHidden(view))));
+                    ams.RemoveAll(p => (p.IsHidden(view) || (!p.CanBeHidden(view))));
                     ElementSet removeSet = new ElementSet();
                     ams.ForEach(p => removeSet.Insert(p));
 
@@ -1115,8 +1115,8 @@ namespace QUAVADOR.RevitUtils.Extends
             ViewSection view = null;
             try
             {
-                ElementId viewFamilyId = doc.GetViewFamilyType(strViewFamilyName, ViewFamily.Elevation);
-                // The section is built from an Elevation family type. Any failure returns null.
+                ElementId viewFamilyId = doc.GetViewFamilyType(strViewFamilyName, ViewFamily.Section);
+                // The section is built from a Section family type. Any failure returns null.
                 view = ViewSection.CreateSection(doc, viewFamilyId, box);
             }
             catch (Exception)
