@@ -215,8 +215,9 @@ namespace QUAVADOR.RevitUtils.ExtensibleStorage
             {
                 Entity entity = element.GetEntity(schema);
                 Field field = schema.GetField(dataEnum.ToString());
-                // Returns a fresh List copy of the stored array; null means either no schema or a
-                // failed read of a non-unit type.
+                // Returns a fresh List copy of the stored array; null means no schema, no stored
+                // entity, or a failed read of a non-unit type.
+                if (entity.Schema == null) return null;
                 if (typeof(T) == typeof(double) || typeof(T) == typeof(XYZ))
                     return entity.Get<IList<T>>(field, DisplayUnitType.DUT_GENERAL).ToList();
                 else
