@@ -100,7 +100,9 @@ namespace QUAVADOR.RevitUtils.ExtensibleStorage
             contentType = null;
             // Looks the interface up by full name, so IList<T> is found on any class that
             // implements it, and string or non-list types give false.
-            var interfaceType = type.GetInterface( typeof(IList<>).FullName);
+            var interfaceType = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IList<>)
+                ? type
+                : type.GetInterface( typeof(IList<>).FullName);
             if (interfaceType == null)
             {
                 return false;
@@ -131,7 +133,9 @@ namespace QUAVADOR.RevitUtils.ExtensibleStorage
             outValueTYpe = null;
             // The key must be an allowed key type and the value an allowed content type; both out
             // types stay null when this fails.
-            var interfaceType = type.GetInterface(typeof(IDictionary<,>).FullName);
+            var interfaceType = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IDictionary<,>)
+                ? type
+                : type.GetInterface(typeof(IDictionary<,>).FullName);
             if (interfaceType == null)
             {
                 return false;
