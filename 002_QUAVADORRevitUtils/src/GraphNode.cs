@@ -60,6 +60,10 @@ namespace QUAVADOR.RevitUtils
 
             protected override void SetItem(int index, N item)
             {
+                if (this[index] != null)
+                {
+                    this[index].Parent = null;
+                }
                 base.SetItem(index, item);
                 item.Parent = m_Parent;
             }
