@@ -100,7 +100,7 @@ namespace QUAVADOR.RevitUtils.MEP
             // The result is null when no connector lies at the point.
             Connector connector0 = conduit.GetConnector(point);
 
-            if (connector0.IsConnected)
+            if (connector0 != null && connector0.IsConnected)
             {
                 foreach (Connector connector1 in connector0.AllRefs.GetList())
                 {
