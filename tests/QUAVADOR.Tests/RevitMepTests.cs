@@ -230,7 +230,7 @@ namespace QUAVADOR.Tests
             Assert.Equal("X,P0,T1,P1,T2,P3,E1,P2,P4,Y", n.Names(found.Select(r => r.Current)));
             var p2 = found.Single(r => r.Current == n.P2);
             Assert.Same(n.E1, p2.ParentElement.Current);
-            Assert.Equal("T1,E1", n.Names(p2.Children.Select(c => c.Current)));
+            Assert.Equal("T1", n.Names(p2.Children.Select(c => c.Current)));
             Assert.All(p2.Children, c => Assert.Empty(c.Children));
 
             // Pruning keeps only the branches that end where the condition holds; no condition keeps the node alone.

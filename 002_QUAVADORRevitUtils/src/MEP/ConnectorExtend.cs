@@ -76,7 +76,7 @@ namespace QUAVADOR.RevitUtils.MEP
                             var ele = connector1.Owner;
                             // Any other element type, such as a fitting that is not a family
                             // instance, ends the walk along that branch.
-                            if (!ele.Id.IsEqual(element.Current.Id) && (ele is Pipe || ele is FamilyInstance))
+                            if (!ele.Id.IsEqual(element.Current.Id) && (element.ParentElement == null || !ele.Id.IsEqual(element.ParentElement.Current.Id)) && (ele is Pipe || ele is FamilyInstance))
                             {
                                 ReferenceElement ele2 = new ReferenceElement(ele) { ParentElement = element };
                                 // The child is attached to the tree before recursing. If recursion
