@@ -41,7 +41,7 @@ namespace QUAVADOR.RevitUtils.MEP
             var treeNode = new ElementTreeNode() { Current = element };
             // The start element is marked as visited first so the trace never walks back into it.
             var handleredIds = new List<int>() { element.Id.IntegerValue };
-            treeNode.CreateElementTree(endCondition, handleredIds, connector);
+            treeNode.CreateElementTree(endCondition, handleredIds, connector, connector != null ? connector.Domain : Domain.DomainPiping);
             return treeNode.CreateElementsTree();
         }
 
