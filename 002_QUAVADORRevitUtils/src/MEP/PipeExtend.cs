@@ -52,6 +52,7 @@ namespace QUAVADOR.RevitUtils.MEP
         {
             // MEPSystem can be null for a pipe that is not assigned to a system.
             var mepSystem = pipe.MEPSystem;
+            if (mepSystem == null) return null;
             var type = mepSystem.GetTypeId();
             return pipe.Document.GetElement(type) as DB.Plumbing.PipingSystemType;
         }
