@@ -206,10 +206,16 @@ namespace QUAVADOR.RevitUtils
         public int Compare(Grid x, Grid y)
         {
             int compareResult = 0;
-            // An x with start and end Y exactly equal (no tolerance) counts as horizontal and is
-            // ordered by Y. Every other grid is ordered by start X. Only x's direction is checked,
-            // not y's.
-            if (x.Curve.StartPoint().Y == x.Curve.EndPoint().Y)
+            // A grid with start and end Y exactly equal (no tolerance) counts as horizontal and is
+            // ordered by Y. Every other grid is ordered by start X. Grids of different direction
+            // are ordered with non-horizontal grids first.
+            bool xHorizontal = x.Curve.StartPoint().Y == x.Curve.EndPoint().Y;
+            bool yHorizontal = y.Curve.StartPoint().Y == y.Curve.EndPoint().Y;
+            if (xHorizontal != yHorizontal)
+            {
+                return xHorizontal ? 1 : -1;
+            }
+            if (xHorizontal)
             {
                 if (x.Curve.StartPoint().Y > y.Curve.StartPoint().Y)
                 {
