@@ -118,7 +118,7 @@ namespace QUAVADOR.RevitUtils.MEP
         public static Connector GetReferrenceConnector(this MEPCurve mepCurve, XYZ point)
         {
             var connector = mepCurve.GetConnector(point);
-            if (connector.IsConnected)
+            if (connector != null && connector.IsConnected)
             {
                 foreach (Connector conn in connector.AllRefs.GetList())
                 {

@@ -129,12 +129,12 @@ namespace QUAVADOR.RevitUtils.MEP
 
         /// <summary>
         /// Returns the first non-logical connector on another element joined at the point. The
-        /// point must match a connector, or conn is null and this throws.
+        /// point must match a connector, or the result is null.
         /// </summary>
         public static DB.Connector GetReferrenceConnector(this DB.Plumbing.Pipe pipe, DB.XYZ point)
         {
             DB.Connector conn = pipe.GetConnector(point);
-            if (conn.IsConnected)
+            if (conn != null && conn.IsConnected)
             {
                 foreach (var item in conn.AllRefs.GetList())
                 {
