@@ -28,7 +28,7 @@ namespace QUAVADOR.DotNetUtils.Configration
             var box = control as ComboBox;
             if (box.DropDownStyle == ComboBoxStyle.DropDownList)
             {
-                return box.SelectedItem.ToString();
+                return box.SelectedItem == null ? string.Empty : box.SelectedItem.ToString();
             }
             string strValue = box.Text;
             for (int i = 0; i < box.Items.Count; i++)
