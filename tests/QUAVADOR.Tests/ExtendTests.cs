@@ -53,6 +53,8 @@ public class ExtendTests
         Assert.Equal(Color.Red, EnumExtends.ChangeType("", typeof(Color)));
         Assert.Equal(Color.Blue, EnumExtends.ChangeType(" Blue ", typeof(Color)));
         Assert.Equal(Color.Blue, EnumExtends.ChangeType(1, typeof(Color)));
+        Assert.Equal(Color.Blue, EnumExtends.ChangeType(1, typeof(Color?)));
+        Assert.Null(EnumExtends.ChangeType(null, typeof(int?)));
 
         Type made = EnumExtends.CreateEnum("Shade", new Dictionary<int, string> { { 0, "Light" }, { 1, "Dark" } });
         Assert.Equal(new[] { "Light", "Dark" }, Enum.GetNames(made));

@@ -56,5 +56,6 @@ public class FileTests : IDisposable
         Assert.False("plan.rvt".Is000File());
         Assert.True("x/plan.0042.rvt".Is000File("plan"));
         Assert.False("x/plan.0042.rfa".Is000File("plan"));
+        Assert.True("x/plan(2).0042.rvt".Is000File("plan(2)"));
     }
 }

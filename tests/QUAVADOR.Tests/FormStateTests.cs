@@ -14,6 +14,8 @@ namespace QUAVADOR.Tests
         {
             public TextBox Txt = new TextBox { Name = "txt" };
             public ComboBox Cbo = new ComboBox { Name = "cbo", DropDownStyle = ComboBoxStyle.DropDownList };
+            // A drop-down list left with nothing selected.
+            public ComboBox Unpicked = new ComboBox { Name = "cboUnpicked", DropDownStyle = ComboBoxStyle.DropDownList };
             public CheckBox Chk = new CheckBox { Name = "chk" };
             public TabControl Tabs = new TabControl { Name = "tabs" };
             public DataGridView Grid = new DataGridView { Name = "grid", AllowUserToAddRows = false };
@@ -24,11 +26,12 @@ namespace QUAVADOR.Tests
                 FormBorderStyle = FormBorderStyle.Sizable;
                 StartPosition = FormStartPosition.Manual;
                 Cbo.Items.AddRange(new object[] { "a", "b", "c" });
+                Unpicked.Items.AddRange(new object[] { "x", "y" });
                 Tabs.TabPages.Add("p1");
                 Tabs.TabPages.Add("p2");
                 Grid.Columns.Add("c1", "c1");
                 Grid.Columns.Add("c2", "c2");
-                Controls.AddRange(new Control[] { Txt, Cbo, Chk, Tabs, Grid, Pics });
+                Controls.AddRange(new Control[] { Txt, Cbo, Unpicked, Chk, Tabs, Grid, Pics });
             }
 
             // The form's own data load, as a subclass of BaseForm does it.
@@ -62,6 +65,7 @@ namespace QUAVADOR.Tests
             {
                 Assert.Equal("hello", second.Txt.Text);
                 Assert.Equal("b", second.Cbo.SelectedItem);
+                Assert.Null(second.Unpicked.SelectedItem);
                 Assert.True(second.Chk.Checked);
                 Assert.Equal(1, second.Tabs.SelectedIndex);
                 Assert.Equal("y", second.Grid[1, 0].Value);

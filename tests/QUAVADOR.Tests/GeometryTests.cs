@@ -39,6 +39,8 @@ public class GeometryTests
         Assert.True(new ZentanorXYZ(1, 2, 3) == new ZentanorXYZ(1.0005, 2, 3));
         Assert.False(new ZentanorXYZ(1, 2, 3) == new ZentanorXYZ(1.002, 2, 3));
         Assert.False(new ZentanorVector(1, 0, 0) == new ZentanorVector(1.0000001, 0, 0));
+        // Points that are equal share a hash code, so a hashed set holds one of them.
+        Assert.Single(new HashSet<ZentanorXYZ> { new ZentanorXYZ(1, 2, 3), new ZentanorXYZ(1.0005, 2, 3) });
 
         var pts = new List<ZentanorXYZ> { new ZentanorXYZ(2, 0, 1), new ZentanorXYZ(1, 5, 0), new ZentanorXYZ(0, 5, 0.0005), new ZentanorXYZ(3, 0, 0) };
         pts.Sort(new ZentanorXYZComparer());
@@ -100,6 +102,9 @@ public class GeometryTests
         Assert.True(OffsetPolyLine.mathIsInsidePoint2D(new[] { 5.0, 5 }, 4, sq));
         Assert.False(OffsetPolyLine.mathIsInsidePoint2D(new[] { 15.0, 5 }, 4, sq));
         Assert.False(OffsetPolyLine.mathIsInsidePoint2D(new[] { 10.0, 5 }, 4, sq, false));
+        // A point on an edge that falls as x grows is on the outline too.
+        var diamond = new double[,] { { 5, 0 }, { 10, 5 }, { 5, 10 }, { 0, 5 } };
+        Assert.True(OffsetPolyLine.mathIsInsidePoint2D(new[] { 7.5, 7.5 }, 4, diamond));
     }
 
     [Fact]

@@ -279,12 +279,15 @@ namespace QUAVADOR.Tests
             var bc = new ElementsEdge(new List<Element> { e[2] }) { Id = "E3", Start = b, End = c };
             var series = new ElementsEdge(new List<Element>()) { Start = a, End = c, EdgeType = EdgeType.Series };
             series.Children.AddRange(new[] { ab, bc });
+            var inner = new ElementsEdge(new List<Element> { e[0] }) { Id = "E4", Start = a, End = b };
+            ab.Children.Add(inner);
 
             if (deep) series.ReverseDeep(); else series.Reverse();
             Assert.Equal("C", series.Start.Id);
             Assert.Equal("E3,E2", string.Join(",", series.Children.Select(x => x.Id)));
             Assert.Equal(movedEdge, ab.Id + ":" + string.Join(",", ab.RefData.Select(r => "e" + Array.IndexOf(e, r))));
             Assert.Equal(movedStart, ab.Start.Id);
+            Assert.Equal(movedStart, inner.Start.Id);   // a grandchild turns with its parent
         }
 
         [Fact]

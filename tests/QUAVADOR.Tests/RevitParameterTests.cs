@@ -36,6 +36,8 @@ namespace QUAVADOR.Tests
             Assert.True(wall.SetParameter("Mark", "A"));
             Assert.Equal(3, wall.GetParameterObject("Count"));
             Assert.Equal("A", wall.GetParameterString("Mark"));
+            Assert.True(wall.SetParameterValue("Mark", "B"));
+            Assert.Equal("B", wall.GetParameterString("Mark"));
             Assert.True(wall.SetParameterMm(BuiltInParameter.WALL_BASE_OFFSET, -50));
             Assert.Equal(-50, wall.GetParameterDoubleMm(BuiltInParameter.WALL_BASE_OFFSET));
             Assert.Equal(new Dictionary<string, double> { { "Width", 250 } }, wall.GetGeometryParameters());
@@ -141,6 +143,7 @@ namespace QUAVADOR.Tests
             Assert.Same(wide, doc.GetFamilySymbol(BuiltInCategory.OST_Doors, "Door-Single", new[] { "900", "1200x2100" }));
             Assert.Same(wide, doc.GetFamilySymbol("Doors", "Door-Single", new[] { "900", "1200x2100" }));
             Assert.Null(doc.GetFamilySymbol(BuiltInCategory.OST_Windows, "Door-Single", "1200x2100"));
+            Assert.Null(doc.GetFamilySymbol(BuiltInCategory.OST_Doors, "Door-Single", new[] { "600" }));
             Assert.Null(doc.LoadFamilySymbolExt(Path.Combine(_dir, "missing.rfa")));
 
             // Only types that have instances, each once.

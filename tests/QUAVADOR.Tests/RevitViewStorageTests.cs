@@ -19,7 +19,7 @@ namespace QUAVADOR.Tests
         {
             var m = new RevitModel();
             foreach (var (vf, name) in new[] { (ViewFamily.FloorPlan, "楼层平面"), (ViewFamily.StructuralPlan, "结构平面"),
-                (ViewFamily.ThreeDimensional, "三维视图"), (ViewFamily.Elevation, "立面"), (ViewFamily.Drafting, "绘图视图") })
+                (ViewFamily.ThreeDimensional, "三维视图"), (ViewFamily.Elevation, "立面"), (ViewFamily.Section, "剖面"), (ViewFamily.Drafting, "绘图视图") })
                 m.Doc.AddElement(new ViewFamilyType(vf) { Name = name });
             return m;
         }
@@ -79,6 +79,7 @@ namespace QUAVADOR.Tests
             Assert.Equal("Part", doc.GetPartThreeDView(box, "Part").Name);
             Assert.Equal("Part1", doc.GetPartThreeDView(box, "Part").Name);
             Assert.Null(doc.GetPartThreeDView(box, "Part", false));
+            Assert.Equal(ViewType.Section, doc.NewViewSection(box).ViewType);
 
             // Three points make a closed outline of three lines, two points a single line.
             plan.DrawDetailCurve(PolyLine.Create(new[] { RevitModel.P(0, 0), RevitModel.P(1000, 0), RevitModel.P(0, 1000) }));
@@ -162,6 +163,7 @@ namespace QUAVADOR.Tests
 
         [Theory]
         [InlineData(typeof(List<XYZ>), "array XYZ")]
+        [InlineData(typeof(IList<int>), "array Int32")]   // the type GetFileType gives an array field
         [InlineData(typeof(List<decimal>), "")]
         [InlineData(typeof(Dictionary<string, double>), "map String Double")]
         [InlineData(typeof(Dictionary<double, int>), "")]

@@ -78,6 +78,12 @@ namespace QUAVADOR.Tests
             Assert.Equal(expected, ConfigurationUtil.CreateConfig(path).GetSettingValue(key));
         }
 
+        [Fact]
+        public void TConfigEntity_EmptyTextSurvivesItsStringForm()
+        {
+            Assert.Equal("", TConfigEntity.Parse(new TConfigEntity("").ToString()).Value);
+        }
+
         [Theory]
         [InlineData(true, "disk full")]
         [InlineData(false, null)]
@@ -89,6 +95,7 @@ namespace QUAVADOR.Tests
             loaded.Load();
             Assert.Equal(expected, loaded.Map("E01"));
             Assert.Null(loaded.Map("E02"));
+            Assert.Null(loaded.Map("E02"));   // asked again, from the cache
         }
 
         [Fact]

@@ -152,6 +152,11 @@ namespace QUAVADOR.Tests
                 Convert.ToInt64(dal.InsertAddGetKey(new Note { Text = "a" }, trans)),
                 Convert.ToInt64(dal.InsertAddGetKey(new Note { Text = "b" }, trans))
             };
+            // Closing a reader read inside the transaction leaves its connection open for the commit.
+            using (var reader = m_Db.ExecuteReader("SELECT Text FROM Note", trans))
+            {
+                Assert.True(reader.Read());
+            }
             trans.Commit();
             trans.Connection?.Dispose();
 

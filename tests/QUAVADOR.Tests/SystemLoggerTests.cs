@@ -60,6 +60,18 @@ public class SystemLoggerTests : IDisposable
     }
 
     [Fact]
+    public void Write_ToABareFileName_WritesInTheWorkingFolder()
+    {
+        string name = "log" + Guid.NewGuid().ToString("N") + ".log";
+        try
+        {
+            Assert.True(logger.Write(name, "here"));
+            Assert.Contains("here", Text(name));
+        }
+        finally { File.Delete(name); }
+    }
+
+    [Fact]
     public void Write_ReportsFailureThroughLastError()
     {
         Directory.CreateDirectory(dir);
