@@ -22,7 +22,7 @@ using ZENTANOR.MEP.RevitUtils.Windows;
 
 namespace QUAVADOR.Tests;
 
-/// <summary>002 add-in start (R1), modules by path (R3, view activation included), saved/updater/changed handlers (R4), external-event requests (R5), messages (R7).</summary>
+/// <summary>002 add-in start, modules by path (view activation included), saved/updater/changed handlers, external-event requests, messages.</summary>
 public class RevitAddinTests
 {
     // Handlers an add-in loaded in the host declares; the start-up finds them.
@@ -258,7 +258,7 @@ namespace ZENTANOR.StructRebarDesign.Beam
     [Fact]
     public void Messages_DebugShowOnlyLogsTheException()
     {
-        string mark = "i8-" + Guid.NewGuid().ToString("N");
+        string mark = "mark-" + Guid.NewGuid().ToString("N");
         string shown = Printed(() => Assert.Equal(TaskDialogResult.Ok, MessageShow.Show(new InvalidOperationException(mark), true)));
         Assert.Equal("", shown);
         string log = "";

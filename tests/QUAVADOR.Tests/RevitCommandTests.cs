@@ -10,7 +10,7 @@ using Xunit;
 
 namespace QUAVADOR.Tests;
 
-/// <summary>002 command base (R2), picking, selection and zoom (R9), units (R24).</summary>
+/// <summary>002 command base, picking, selection and zoom, units.</summary>
 public class RevitCommandTests
 {
     class ProbeCommand : ExternalCommand

@@ -101,10 +101,10 @@ namespace QUAVADOR.Tests
         public string Names(IEnumerable<Element> elements) => Names(e => elements.Any(x => x.Id == e.Id));
     }
 
-    /// <summary>002 elements: selection filters (R8), queries (R10), editing and annotation (R11), per-category helpers (R14).</summary>
+    /// <summary>002 elements: selection filters, queries, editing and annotation, per-category helpers.</summary>
     public class RevitElementTests
     {
-        #region R8 selection filters
+        #region selection filters
 
         [Fact]
         public void SelectionFiltersPassTheirCategories()
@@ -149,7 +149,7 @@ namespace QUAVADOR.Tests
 
         #endregion
 
-        #region R10 element queries
+        #region element queries
 
         [Fact]
         public void QueriesFindElementsByClassCategoryLevelAndPoint()
@@ -191,7 +191,7 @@ namespace QUAVADOR.Tests
 
         #endregion
 
-        #region R11 editing and annotation
+        #region editing and annotation
 
         [Fact]
         public void CopyMoveRotateAndDeleteCarryHostedElements()
@@ -260,7 +260,7 @@ namespace QUAVADOR.Tests
 
         #endregion
 
-        #region R14 per-category helpers
+        #region per-category helpers
 
         [Fact]
         public void LevelsOfWallsColumnsBeamsAndFloors()

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace QUAVADOR.Tests
 {
-    /// <summary>002 geometry: curves (R18), curve loops and polygons (R19), comparers (R20), solids (R21).</summary>
+    /// <summary>002 geometry: curves, curve loops and polygons, comparers, solids.</summary>
     public class RevitGeometryTests
     {
         static RevitGeometryTests()
@@ -50,7 +50,7 @@ namespace QUAVADOR.Tests
                 Near(curves[i].EndPoint(), curves[(i + 1) % curves.Count].StartPoint());
         }
 
-        #region R18 curve geometry
+        #region curve geometry
 
         [Fact]
         public void CrossingLinesMeetAtTheCrossing_ShortSegmentsOnlyWhenExtended()
@@ -213,7 +213,7 @@ namespace QUAVADOR.Tests
 
         #endregion
 
-        #region R19 curve loops and polygons
+        #region curve loops and polygons
 
         [Theory]
         [InlineData(2, 4, true)]     // inside
@@ -366,7 +366,7 @@ namespace QUAVADOR.Tests
 
         #endregion
 
-        #region R20 comparers
+        #region comparers
 
         [Fact]
         public void FreeEndsOrderLeftToRightThenTopToBottom()
@@ -415,7 +415,7 @@ namespace QUAVADOR.Tests
 
         #endregion
 
-        #region R21 solids
+        #region solids
 
         [Fact]
         public void SphereHasTheVolumeOfItsRadius()

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace QUAVADOR.Tests
 {
-    /// <summary>002 MEP: pipes and ducts, their joins and systems (R22); walking a connected network (R23).</summary>
+    /// <summary>002 MEP: pipes and ducts, their joins and systems; walking a connected network.</summary>
     public class RevitMepTests
     {
         private readonly Document _doc;
@@ -83,7 +83,7 @@ namespace QUAVADOR.Tests
             return n;
         }
 
-        #region R22 pipes, ducts, joins and systems
+        #region pipes, ducts, joins and systems
 
         [Fact]
         public void PipesAndDuctsAreCreatedJoinedAndReadBackWithTheirSystems()
@@ -161,7 +161,7 @@ namespace QUAVADOR.Tests
 
         #endregion
 
-        #region R23 network traversal and graphs
+        #region network traversal and graphs
 
         [Fact]
         public void NetworkIsWalkedIntoRoutesPathsTreesAndASeriesParallelGraph()

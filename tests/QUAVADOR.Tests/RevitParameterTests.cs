@@ -9,16 +9,16 @@ using Xunit;
 
 namespace QUAVADOR.Tests
 {
-    /// <summary>002 parameters and shared parameters (R12), families and types (R13).</summary>
+    /// <summary>002 parameters and shared parameters, families and types.</summary>
     public class RevitParameterTests : IDisposable
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "i9params-" + Guid.NewGuid().ToString("N"));
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "params-" + Guid.NewGuid().ToString("N"));
 
         public RevitParameterTests() { Directory.CreateDirectory(_dir); }
 
         public void Dispose() { Directory.Delete(_dir, true); }
 
-        #region R12 parameters and shared parameters
+        #region parameters and shared parameters
 
         [Fact]
         public void ParametersAreSetByNameAndIdAndReadBackInMillimetres()
@@ -114,7 +114,7 @@ namespace QUAVADOR.Tests
 
         #endregion
 
-        #region R13 families and types
+        #region families and types
 
         private string FamilyFile(string name)
         {

@@ -10,10 +10,10 @@ using Xunit;
 
 namespace QUAVADOR.Tests
 {
-    /// <summary>002 views (R15), transactions without warnings (R16), extensible storage (R17).</summary>
+    /// <summary>002 views, transactions without warnings, extensible storage.</summary>
     public class RevitViewStorageTests
     {
-        #region R15 views
+        #region views
 
         static RevitModel WithViewTypes()
         {
@@ -103,7 +103,7 @@ namespace QUAVADOR.Tests
 
         #endregion
 
-        #region R16 transactions without warnings
+        #region transactions without warnings
 
         static readonly FailureDefinitionId Overlap = new FailureDefinitionId(new Guid("11111111-0000-0000-0000-000000000001"));
         static readonly FailureDefinitionId Join = new FailureDefinitionId(new Guid("11111111-0000-0000-0000-000000000002"));
@@ -130,7 +130,7 @@ namespace QUAVADOR.Tests
 
         #endregion
 
-        #region R17 extensible storage
+        #region extensible storage
 
         [Fact]
         public void DataIsStoredOnElementsUnderTheEnumsSchemas()

@@ -12,7 +12,7 @@ namespace QUAVADOR.Tests
 {
     public class SettingsTests : IDisposable
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "i3settings_" + Guid.NewGuid().ToString("N"));
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "settings_" + Guid.NewGuid().ToString("N"));
 
         public SettingsTests() { Directory.CreateDirectory(dir); }
 
@@ -55,7 +55,7 @@ namespace QUAVADOR.Tests
         [Fact]
         public void AppConfig_ObjectSurvivesReloadFromFile()
         {
-            string key = "i3test_" + Guid.NewGuid().ToString("N");
+            string key = "test_" + Guid.NewGuid().ToString("N");
             Assert.True(AppConfig.Default.SetObjectT(key, new List<string> { "x", "y" }));
             try
             {

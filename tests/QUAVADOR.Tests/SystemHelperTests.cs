@@ -144,7 +144,7 @@ namespace QUAVADOR.Tests
         public void KillProcess_ByMemory_KillsOnlyAboveLimit(long memory, bool killed)
         {
             // A copy of sleep under a name of its own, so only this process matches.
-            string name = "q6" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string name = "sleep" + Guid.NewGuid().ToString("N").Substring(0, 8);
             string exe = Path.Combine(dir, name);
             File.Copy("/bin/sleep", exe);
             Process.Start("chmod", "+x " + exe).WaitForExit();
