@@ -911,8 +911,8 @@ namespace QUAVADOR.RevitUtils.Extends
         public static int GetInterCrossStyle(this Line line, Line line2, double dTol = 0)
         {
             int iCrossStyle = 0;
-            // dTol is passed as the isToUnBound flag here, so any nonzero tolerance makes the test
-            // run on unbounded copies of the lines.
+            // A double picks CurveExtend's overload, which takes dTol as its tolerance; the lines
+            // stay bounded.
             XYZ ptInt = line.GetIntersection(line2, dTol);
             if (null != ptInt)
             {
