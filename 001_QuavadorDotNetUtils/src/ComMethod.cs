@@ -330,16 +330,16 @@ namespace QUAVADOR.DotNetUtils
                 StringBuilder sb = new StringBuilder("".PadLeft(1024));
                 uint length = 1024u;
                 uint type = 0;
-                IntPtr zero;
-                zero = new IntPtr(0);
-                if (Wow64DisableWow64FsRedirection(ref zero))//关闭32位地址空间重定向
+                IntPtr oldRedirectionValue;
+                oldRedirectionValue = new IntPtr(0);
+                if (Wow64DisableWow64FsRedirection(ref oldRedirectionValue))//关闭32位地址空间重定向
                 {
                     RegOpenKeyEx(hKeyValue, subKeyName, 0, samDesired, out hKey);
                     RegDisableReflectionKey(hKey);//关闭64位注册表访问重定向 
                     RegQueryValueEx(hKey, keyName, 0, out type, sb, ref length);
                     RegEnableReflectionKey(hKey);//打开64位注册表访问重定向 
                 }
-                Wow64RevertWow64FsRedirection(zero);//打开32位地址空间重定向  
+                Wow64RevertWow64FsRedirection(oldRedirectionValue);//打开32位地址空间重定向  
 
                 return sb.ToString().Trim();
             }

@@ -38,9 +38,9 @@ namespace QUAVADOR.DotNetUtils
             MemoryStream ms = new MemoryStream();
             // Level 9 is the highest deflate compression level; the Decompress methods read this
             // format back.
-            Deflater deter = new Deflater(9);
+            Deflater deflater = new Deflater(9);
             // Internal buffer of 1024 * 64 * 100 = 6,553,600 bytes.
-            DeflaterOutputStream zos = new DeflaterOutputStream(ms, deter, 1024 * 64 * 100);
+            DeflaterOutputStream zos = new DeflaterOutputStream(ms, deflater, 1024 * 64 * 100);
             zos.Write(buffer, 0, buffer.Length);
             // Finish writes the remaining compressed data and trailer without closing ms, which is
             // still returned.
@@ -60,8 +60,8 @@ namespace QUAVADOR.DotNetUtils
         {
             using (MemoryStream ms = new MemoryStream())
             {
-                Deflater deter = new Deflater(9);                
-                DeflaterOutputStream zos = new DeflaterOutputStream(ms, deter);
+                Deflater deflater = new Deflater(9);                
+                DeflaterOutputStream zos = new DeflaterOutputStream(ms, deflater);
                 zos.Write(buffer, 0, buffer.Length);
                 // Finish must come before ToArray, or the trailing compressed bytes are missing
                 // from the Base64 text.
@@ -81,8 +81,8 @@ namespace QUAVADOR.DotNetUtils
 		{
 			using (MemoryStream ms = new MemoryStream())
 			{
-				Deflater deter = new Deflater(9);
-				DeflaterOutputStream zos = new DeflaterOutputStream(ms, deter, 1024 * 64 * 100);
+				Deflater deflater = new Deflater(9);
+				DeflaterOutputStream zos = new DeflaterOutputStream(ms, deflater, 1024 * 64 * 100);
 				zos.Write(buffer, 0, buffer.Length);
 				zos.Finish();
                 var bytes = ms.ToArray();
@@ -124,9 +124,9 @@ namespace QUAVADOR.DotNetUtils
             }
             // FileMode.Create overwrites an existing target; FileShare.None blocks other opens
             // until the archive is written.
-            using (Stream sourceStream = File.Open(strTargetFile, FileMode.Create, FileAccess.Write, FileShare.None))
+            using (Stream targetStream = File.Open(strTargetFile, FileMode.Create, FileAccess.Write, FileShare.None))
             {
-                using (ZipOutputStream zipOutStream = new ZipOutputStream(sourceStream))
+                using (ZipOutputStream zipOutStream = new ZipOutputStream(targetStream))
                 {
                     zipOutStream.SetLevel(9);
                     byte[] buffer = new byte[BUFFERSIZE];
@@ -197,9 +197,9 @@ namespace QUAVADOR.DotNetUtils
             }
             Crc32 crc = new Crc32();
 
-            using (Stream sourceStream = File.Open(strTargetFile, FileMode.Create, FileAccess.Write, FileShare.None))
+            using (Stream targetStream = File.Open(strTargetFile, FileMode.Create, FileAccess.Write, FileShare.None))
             {
-                using (ZipOutputStream zipOutStream = new ZipOutputStream(sourceStream))
+                using (ZipOutputStream zipOutStream = new ZipOutputStream(targetStream))
                 {
                     zipOutStream.SetLevel(9);
                     QUAVADOR.DotNetUtils.WinForms.ProgressStatus progress = null;
@@ -254,9 +254,9 @@ namespace QUAVADOR.DotNetUtils
         {
             Crc32 crc = new Crc32();
 
-            using (Stream sourceStream = File.Open(strTargetFile, FileMode.Create, FileAccess.Write, FileShare.None))
+            using (Stream targetStream = File.Open(strTargetFile, FileMode.Create, FileAccess.Write, FileShare.None))
             {
-                using (ZipOutputStream zipOutStream = new ZipOutputStream(sourceStream))
+                using (ZipOutputStream zipOutStream = new ZipOutputStream(targetStream))
                 {
                     zipOutStream.SetLevel(9);
                     // One buffer is reused for every file in the list.

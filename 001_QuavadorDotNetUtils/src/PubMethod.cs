@@ -312,19 +312,19 @@ namespace QUAVADOR.DotNetUtils
         public static void ExtendLastCol(DataGridView grid)
         {
             if (grid.Columns.Count == 0) return;
-            int intTwinWidth = 0;
+            int intTotalWidth = 0;
             foreach (DataGridViewColumn col in grid.Columns)
             {
-                intTwinWidth += col.Width;
+                intTotalWidth += col.Width;
             }
             // The last column grows only when the columns are narrower than the grid; it never
             // shrinks.
-            if (grid.Width > intTwinWidth)
+            if (grid.Width > intTotalWidth)
             {
                 DataGridViewColumn lastCol = grid.Columns[grid.Columns.Count - 1];
                 // Takes up the free width minus the row header, e.g. grid 500, columns 300 in
                 // total, last 100, header 40 gives 500-300+100-40 = 260.
-                lastCol.Width = grid.Width - intTwinWidth + lastCol.Width - grid.RowHeadersWidth;
+                lastCol.Width = grid.Width - intTotalWidth + lastCol.Width - grid.RowHeadersWidth;
             }
         }
         #endregion
@@ -957,12 +957,12 @@ namespace QUAVADOR.DotNetUtils
         {
             try
             {
-                System.Diagnostics.Process[] rurProcess = System.Diagnostics.Process.GetProcessesByName(ProName);
-                if (rurProcess.Length > 0)
+                System.Diagnostics.Process[] rprocess = System.Diagnostics.Process.GetProcessesByName(ProName);
+                if (rprocess.Length > 0)
                 {
-                    for (int i = 0; i < rurProcess.Length; i++)
+                    for (int i = 0; i < rprocess.Length; i++)
                     {
-                        rurProcess[i].Kill();
+                        rprocess[i].Kill();
                         // Waits a second after each kill, so the call blocks for about one second
                         // per matching process.
                         System.Threading.Thread.Sleep(1000);
