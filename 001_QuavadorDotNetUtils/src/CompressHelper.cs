@@ -66,8 +66,7 @@ namespace QUAVADOR.DotNetUtils
                 // Finish must come before ToArray, or the trailing compressed bytes are missing
                 // from the Base64 text.
                 zos.Finish();
-                string base64 = Convert.ToBase64String(ms.ToArray());
-                return base64;
+                return Convert.ToBase64String(ms.ToArray());
             }
         }
 
@@ -85,8 +84,7 @@ namespace QUAVADOR.DotNetUtils
 				DeflaterOutputStream zos = new DeflaterOutputStream(ms, deflater, 1024 * 64 * 100);
 				zos.Write(buffer, 0, buffer.Length);
 				zos.Finish();
-                var bytes = ms.ToArray();
-				return bytes;
+				return ms.ToArray();
 			}
 		}
 

@@ -20,10 +20,9 @@ namespace QUAVADOR.DotNetUtils
 		/// <returns>CRC32哈希值</returns>
 		public static string ComputeCRC32(string fileName)
 		{
-			string checkStr = string.Empty;
 			if (!File.Exists(fileName))
 			{
-				return checkStr;
+				return string.Empty;
 			}
 			// FileShare.Read still lets other processes read the file while it is hashed.
 			using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
@@ -130,10 +129,9 @@ namespace QUAVADOR.DotNetUtils
 		/// <returns></returns>
 		public static string ComputeMD5(string fileName)
 		{
-			string checkStr = string.Empty;
 			if (!File.Exists(fileName))
 			{
-				return checkStr;
+				return string.Empty;
 			}
 			using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
@@ -156,10 +154,9 @@ namespace QUAVADOR.DotNetUtils
 		/// <returns></returns>
 		public static string ComputeSHA1(string fileName)
 		{
-			string checkStr = string.Empty;
 			if (!File.Exists(fileName))
 			{
-				return checkStr;
+				return string.Empty;
 			}
 			using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{

@@ -260,13 +260,12 @@ namespace QUAVADOR.DotNetUtils
         /// <version version=“0.1” date=“5/18/2007”>
         public static bool CheckMobileValidity(string Value)
         {
-            string Str = Value;
             Regex reg = new Regex(@"^\d{11}$");
             if (reg.Match(Value).Success == false)
             {
                 return false;
             }
-            if (Str.Substring(0, 1) != "1")
+            if (Value.Substring(0, 1) != "1")
             {
                 return false;
             }

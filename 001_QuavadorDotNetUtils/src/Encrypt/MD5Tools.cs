@@ -55,8 +55,7 @@ namespace QUAVADOR.DotNetUtils.Encrypt
                 var retVal = md5.ComputeHash(file);
                 file.Close();
                 // Base64 of the 16-byte hash is 24 characters long, ending in "==".
-                var result = Convert.ToBase64String(retVal);
-                return result.ToString();
+                return Convert.ToBase64String(retVal);
             }
             catch (Exception)
             {
