@@ -24,10 +24,10 @@ namespace QUAVADOR.DotNetUtils
 
         #region DLL调用 
         [DllImport("Advapi32.dll", EntryPoint = "RegDisableReflectionKey", CharSet = CharSet.Auto, SetLastError = true)]
-        public static extern long RegDisableReflectionKey(IntPtr hKey);//关闭64位注册表访问重定向  
+        public static extern long RegDisableReflectionKey(IntPtr hKey);//关闭64位注册表反射  
 
         [DllImport("Advapi32.dll", EntryPoint = "RegEnableReflectionKey", CharSet = CharSet.Auto, SetLastError = true)]
-        public static extern long RegEnableReflectionKey(IntPtr hKey);//打开64位注册表访问重定向  
+        public static extern long RegEnableReflectionKey(IntPtr hKey);//打开64位注册表反射  
 
         [DllImport("Advapi32.dll", EntryPoint = "RegOpenKeyEx", CharSet = CharSet.Auto, SetLastError = true)]
         public static extern uint RegOpenKeyEx(UIntPtr hKey, string lpSubKey, uint ulOptions,
@@ -38,10 +38,10 @@ namespace QUAVADOR.DotNetUtils
         out uint lpType, System.Text.StringBuilder lpData, ref uint lpcbData);
 
         [DllImport("Kernel32.dll", EntryPoint = "Wow64DisableWow64FsRedirection", CharSet = CharSet.Auto, SetLastError = true)]
-        public static extern bool Wow64DisableWow64FsRedirection(ref IntPtr ptr);//关闭32位地址空间重定向  
+        public static extern bool Wow64DisableWow64FsRedirection(ref IntPtr ptr);//关闭文件系统重定向  
 
         [DllImport("Kernel32.dll", EntryPoint = "Wow64RevertWow64FsRedirection", CharSet = CharSet.Auto, SetLastError = true)]
-        public static extern bool Wow64RevertWow64FsRedirection(IntPtr ptr);//打开32位地址空间重定向  
+        public static extern bool Wow64RevertWow64FsRedirection(IntPtr ptr);//打开文件系统重定向  
         #endregion
 
 
@@ -312,7 +312,7 @@ namespace QUAVADOR.DotNetUtils
         /// 在64位系统中，获取64位应用程序的注册表项
         /// </summary>
         /// <param name="parentKeyName">父节点名称(如：HKEY_CLASSES_ROOT)</param>
-        /// <param name="subKeyName">父节点名称(如：SNSSObjsPlugin.SNSSObjs.1\CLSID)</param>
+        /// <param name="subKeyName">子键路径(如：SNSSObjsPlugin.SNSSObjs.1\CLSID)</param>
         /// <param name="keyName">所要获取的节点名称(如：@1)</param>
         /// <returns></returns>
         public static string Get64BitReg(string parentKeyName, string subKeyName, string keyName)
@@ -332,14 +332,14 @@ namespace QUAVADOR.DotNetUtils
                 uint type = 0;
                 IntPtr oldRedirectionValue;
                 oldRedirectionValue = new IntPtr(0);
-                if (Wow64DisableWow64FsRedirection(ref oldRedirectionValue))//关闭32位地址空间重定向
+                if (Wow64DisableWow64FsRedirection(ref oldRedirectionValue))//关闭文件系统重定向
                 {
                     RegOpenKeyEx(hKeyValue, subKeyName, 0, samDesired, out hKey);
-                    RegDisableReflectionKey(hKey);//关闭64位注册表访问重定向 
+                    RegDisableReflectionKey(hKey);//关闭64位注册表反射 
                     RegQueryValueEx(hKey, keyName, 0, out type, sb, ref length);
-                    RegEnableReflectionKey(hKey);//打开64位注册表访问重定向 
+                    RegEnableReflectionKey(hKey);//打开64位注册表反射 
                 }
-                Wow64RevertWow64FsRedirection(oldRedirectionValue);//打开32位地址空间重定向  
+                Wow64RevertWow64FsRedirection(oldRedirectionValue);//打开文件系统重定向  
 
                 return sb.ToString().Trim();
             }

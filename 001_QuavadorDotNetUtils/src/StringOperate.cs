@@ -47,8 +47,8 @@ namespace QUAVADOR.DotNetUtils
             return true;
         }
         /// <summary>
-        /// 验证目录名称是否有效(非空时"/\:*?"<>|"不能包含任何一个，如果包"."，则不能作为前缀)
-        /// "*?/<>\|:"<null>
+        /// 验证目录名称是否有效(非空时"/\:*?%"<>|"不能包含任何一个，如果包"."，则不能作为前缀)
+        /// "*?/<>\|:%"<null>
         /// </summary>
         /// <param name="strValue">名称</param>
         /// <returns>如果有效则返回True，否则返回False</returns>
