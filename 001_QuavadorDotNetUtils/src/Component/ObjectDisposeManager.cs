@@ -12,7 +12,7 @@ namespace QUAVADOR.DotNetUtils.Component
     public sealed class ObjectDisposeManager : IDisposable
     {
         private List<DisposeableObject> listObjects = new List<DisposeableObject>(100);
-        public object SyncObject = new object();   //用于线程对lock(ObjectLockManager.SyncObject)的竞争
+        public object SyncObject = new object();   //用于线程对lock(ObjectDisposeManager.SyncObject)的竞争
 
         /// <summary>
         /// 释放线程

@@ -18,7 +18,7 @@ namespace QUAVADOR.DotNetUtils.Component
         /// The lock is static while the list is per instance, so all ObjectManager instances share
         /// one lock.
         /// </summary>
-        private static object SyncObject = new object();   //用于线程对lock(ObjectLockManager.SyncObject)的竞争
+        private static object SyncObject = new object();   //用于线程对lock(ObjectManager.SyncObject)的竞争
 
         /// <summary>
         /// 释放线程

@@ -43,8 +43,8 @@ namespace QUAVADOR.DotNetUtils.Component
             m_Tag = tag;
             if (nodes != null)
             {
-                // The collection is created with this node as owner; parent links are presumably
-                // set by ZentanorTreeNodeCollection.Add.
+                // The collection is created with this node as owner; parent links are set by
+                // ZentanorTreeNodeCollection.Add.
                 ZentanorTreeNodeCollection listNodes = this.Nodes;
                 for (int i = 0; i < nodes.Length; i++)
                 {

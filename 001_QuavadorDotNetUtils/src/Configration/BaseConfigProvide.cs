@@ -9,7 +9,7 @@ namespace QUAVADOR.DotNetUtils.Configration
     #endregion
 
     /// <summary>
-    ///     这是所有配置类的基类, 它实现了从文件系统中读写配置的底层操作, 用户使用时, 只需要实现 UpdateConfig() 与 SaveConfig() 两个函数即可, 前者在LoadConfig()中被调用, 后者在Save()中被调用.
+    ///     这是所有配置类的基类, 它实现了从文件系统中读写配置的底层操作, 用户使用时, 只需要重写 LoadConfig() 与 SaveConfig() 两个函数即可, 前者中调用 LoadConfigFrom() 读取配置, 后者中调用 SaveConfigTo() 保存配置.
     /// </summary>
     public class BaseConfigProvide : IConfigProvide
     {
@@ -17,7 +17,7 @@ namespace QUAVADOR.DotNetUtils.Configration
         private string m_ConfigName = "";
 
         /// <summary>
-        ///     调用此函数可以加载配置, 它会被派生类重写同时在其中调用 UpdateConfig() 接口
+        ///     调用此函数可以加载配置, 它会被派生类重写同时在其中调用 LoadConfigFrom() 读取配置
         ///     该函数不一定要在主窗口启动时调用, 只要在需要时调用即可
         /// </summary>
         /// <returns></returns>
@@ -96,7 +96,7 @@ namespace QUAVADOR.DotNetUtils.Configration
 
         /// <summary>
         ///     修改或读取一个配置的名称，例如 "Main::MainForm::Main" 
-        ///     该名称将会作为一个标识，从注册表中保存 读取对应的信息
+        ///     该名称将会作为一个标识，从 ConfigSupport 配置文件中保存/读取对应的信息
         /// </summary>
         public virtual string ConfigName
         {

@@ -449,7 +449,9 @@ namespace QUAVADOR.DotNetUtils.Configration
                         combo.Items.Clear();
                         // The saved value is split on commas, and when there is more than one part
                         // the first part is dropped: "a,b,c" fills the list with b and c. The
-                        // whole saved value is then applied as the selection.
+                        // whole saved value is passed to ApplyControlData, whose ComboBox adapter
+                        // uses only its first part as the selection (the ComboBoxEx adapter uses
+                        // the whole value).
                         var list = obj.ToString().SplitRemoveEmpty(",").ToList();
                         if (list.Count > 1)
                             list.RemoveAt(0);

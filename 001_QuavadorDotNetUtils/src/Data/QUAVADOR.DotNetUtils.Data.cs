@@ -125,7 +125,8 @@ namespace QUAVADOR.DotNetUtils.Data
         public virtual E AddEdge(V start, V end, E edge)
         {
             // Both vertices are added as new vertices on every call, each with a new Id.
-            // SimpleGraph's override merges them into a matching existing vertex instead.
+            // SimpleGraph's AddVertex override merges them into a matching existing vertex
+            // instead.
             var startVertex = AddVertex(start);
             if (startVertex == null)
             {

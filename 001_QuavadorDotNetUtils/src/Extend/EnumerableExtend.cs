@@ -13,7 +13,7 @@ namespace QUAVADOR.DotNetUtils.Extend
 
         public static object[] GetArrary(this IEnumerable items)
         {
-            // Boxes each element into an object array.
+            // Copies the elements into an object array.
             return (from object item in items select item as object).ToArray();
         }
 

@@ -23,7 +23,7 @@ namespace QUAVADOR.DotNetUtils.Extend
             var re = "";
             if (jObject.TryGetValue(key, out var tup))
             {
-                // A missing key gives the empty string, but a key whose token is null gives null.
+                // A missing key and a key whose value is JSON null both give the empty string.
                 re = tup?.ToString();
             }
 

@@ -41,7 +41,7 @@ namespace QUAVADOR.DotNetUtils.Extend
             List<T> tmpL = null;
             // Leftover items fewer than half a block, rounded up, are added to the last block;
             // otherwise they form their own block. For example, 10 items in blocks of 4 give
-            // [4][6], because 2 is not below 2, and 9 items give [4][5].
+            // [4][4][2], because 2 is not below 2, and 9 items give [4][5].
             if (leftNum < (int)Math.Ceiling(blcokNum / 2d))
             {
                 //小于 1/2 合并到 上一个list中
