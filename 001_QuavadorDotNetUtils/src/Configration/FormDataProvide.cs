@@ -65,12 +65,12 @@ namespace QUAVADOR.DotNetUtils.Configration
                 // restore correctly.
                 if (value != null) { strValue = value.ToString(); }
 
-                IControlDataAdapter retValue;
+                IControlDataAdapter retAdapter;
                 // A control that implements IControlDataAdapter handles its own data. The first
                 // matching branch wins, so a derived type must be tested before its base type.
-                if ((retValue = control as IControlDataAdapter) != null)
+                if ((retAdapter = control as IControlDataAdapter) != null)
                 {
-                    return retValue.SetCtrlData(control, value);
+                    return retAdapter.SetCtrlData(control, value);
                 }
                 else if (control is ColorTextBoxControl)
                 {

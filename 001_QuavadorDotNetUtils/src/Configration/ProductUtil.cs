@@ -8,7 +8,7 @@ namespace QUAVADOR.DotNetUtils.Configration
     /// </summary>
     public class ProductUtil
     {
-        private static Dictionary<ProductEnum, string> m_listAttris;
+        private static Dictionary<ProductEnum, string> m_DisplayNames;
 
         /// <summary>
         /// 获取版本模块的显示名
@@ -16,10 +16,10 @@ namespace QUAVADOR.DotNetUtils.Configration
         public static string GetModuleName(ProductEnum featuresBit)
         {
             // The name table is built once, on the first call, and reused afterwards.
-            if (m_listAttris == null)
+            if (m_DisplayNames == null)
             {
                 FieldInfo[] fields = typeof(ProductEnum).GetFields();
-                m_listAttris = new Dictionary<ProductEnum, string>();
+                m_DisplayNames = new Dictionary<ProductEnum, string>();
                 foreach (FieldInfo field in fields)
                 {
                     object[] listAttris = field.GetCustomAttributes(typeof(FeatureDisplayAttribute), true);
@@ -36,13 +36,13 @@ namespace QUAVADOR.DotNetUtils.Configration
                         }
                         // Attributed members must have distinct values, because Add rejects a
                         // repeated key.
-                        m_listAttris.Add((ProductEnum)field.GetValue(null), attri.DisplayName);
+                        m_DisplayNames.Add((ProductEnum)field.GetValue(null), attri.DisplayName);
                     }
                 }
             }
-            if (m_listAttris.ContainsKey(featuresBit))
+            if (m_DisplayNames.ContainsKey(featuresBit))
             {
-                return m_listAttris[featuresBit];
+                return m_DisplayNames[featuresBit];
             }
             else
             {

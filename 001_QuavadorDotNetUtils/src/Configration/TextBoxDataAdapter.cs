@@ -48,7 +48,7 @@ namespace QUAVADOR.DotNetUtils.Configration
         {
             if (control == null) throw new ArgumentNullException();
             if (!(control is ColorTextBoxControl)) throw new InvalidOperationException();
-            var checkBox = control as ColorTextBoxControl;
+            var textBox = control as ColorTextBoxControl;
             // Expects the Dictionary<string, Color> that GetCtrlData produces.
             var dic = value as Dictionary<string, Color>;
             if (dic.Count > 0)
@@ -57,8 +57,8 @@ namespace QUAVADOR.DotNetUtils.Configration
                 // unchanged.
                 foreach (var kv in dic)
                 {
-                    checkBox.Text = kv.Key.ToString();
-                    checkBox.BackColor = kv.Value;
+                    textBox.Text = kv.Key.ToString();
+                    textBox.BackColor = kv.Value;
                 }
             }
             return true;

@@ -8,7 +8,7 @@ namespace QUAVADOR.DotNetUtils.Data
 {
     public class EdgesArrayGraph<V, VD, E, ED> : BaseEdgesArray<V, VD, E, ED> where V : EAVertex<VD>, new() where E : EAEdge<ED>, new()
     {
-        private int m_CurrentVertexIndex;
+        private int m_IdCounter;
         public EdgesArrayGraph()
         {
         }
@@ -19,13 +19,13 @@ namespace QUAVADOR.DotNetUtils.Data
         }
         protected string GenerateVertexIndex()
         {
-            return "V" + (++m_CurrentVertexIndex);
+            return "V" + (++m_IdCounter);
         }
         protected string GenerateEdgeIndex()
         {
             // Edge ids draw from the same counter as vertex ids, so numbers never repeat across
             // both kinds. Adding a vertex, an edge, then a vertex yields V1, E2, V3.
-            return "E" + (++m_CurrentVertexIndex);
+            return "E" + (++m_IdCounter);
         }
         public virtual V FindVertex(string vertexId)
         {
@@ -373,13 +373,13 @@ namespace QUAVADOR.DotNetUtils.Data
                     // that end there and prepends them. Index 1 (the end vertex) walks edges that
                     // start there and appends them. For A->B->C->D with single links, seeding on
                     // B->C gives path [AB, BC, CD] and vertexIds [A, D].
-                    bool isDirection = index != 0;
-                    var chains = fs.GetEdges(handleId, isDirection);
+                    bool isStart = index != 0;
+                    var chains = fs.GetEdges(handleId, isStart);
                     // Walk away from the seed edge only while the current vertex has exactly one
                     // edge on each side, so the chain stops at any branch or join. Stopping on an
                     // edge that is already handled or already on the path keeps a cycle from
                     // looping forever and keeps an edge out of two series groups.
-                    while (chains.Count == 1 && fs.GetEdges(handleId, !isDirection).Count == 1)
+                    while (chains.Count == 1 && fs.GetEdges(handleId, !isStart).Count == 1)
                     {
                         var tempEdge = chains[0];
                         if (tempEdge == null || map.GetHandled(tempEdge) || path.Any(d => d.Id == tempEdge.Id))
@@ -396,7 +396,7 @@ namespace QUAVADOR.DotNetUtils.Data
                         }
                         map.SetHandled(tempEdge, true);
                         handleId = tempEdge.GetAnotherVertex(handleId);
-                        chains = fs.GetEdges(handleId, isDirection);
+                        chains = fs.GetEdges(handleId, isStart);
                     }
                     vertexIds.Add(handleId);
                 }

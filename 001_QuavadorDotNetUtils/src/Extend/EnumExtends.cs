@@ -67,11 +67,11 @@ namespace QUAVADOR.DotNetUtils.Extend
             const string enumAssemblyName = "EnumAssembly";
             // Reuses the name of an already loaded EnumAssembly, but every call still defines a
             // new dynamic assembly, so repeated calls add more assemblies to the domain.
-            var newAssembly = assemblies.FirstOrDefault(t => t.GetName().Name == enumAssemblyName);
-            var enumAssemblyNameDif = newAssembly == null ? new AssemblyName(enumAssemblyName) : newAssembly.GetName();
+            var loadedAssembly = assemblies.FirstOrDefault(t => t.GetName().Name == enumAssemblyName);
+            var assemblyName = loadedAssembly == null ? new AssemblyName(enumAssemblyName) : loadedAssembly.GetName();
 
             var enumAssemblyBuilder =
-                currentDomain.DefineDynamicAssembly(enumAssemblyNameDif,
+                currentDomain.DefineDynamicAssembly(assemblyName,
                     AssemblyBuilderAccess.RunAndSave);
             // The module name includes the enum name so that each enum gets its own module.
             var dynamicModule = enumAssemblyBuilder.DefineDynamicModule(enumAssemblyName + enumname);

@@ -18,8 +18,8 @@ namespace QUAVADOR.DotNetUtils.Extend
         {
             // Matches a dot, four digits and another dot anywhere in the path, for example
             // "plan.0001.rvt".
-            Regex rxOpsn = new Regex(@"\.\d{4}\.");
-            return rxOpsn.IsMatch(name);
+            Regex regex = new Regex(@"\.\d{4}\.");
+            return regex.IsMatch(name);
         }
 
         /// <summary>
@@ -32,8 +32,8 @@ namespace QUAVADOR.DotNetUtils.Extend
             // referName is escaped before it is placed in the pattern, so regex characters in it,
             // such as a dot, match literally; the match is not anchored, so referName may sit anywhere
             // in the name.
-            Regex rxOpsn = new Regex($@"{Regex.Escape(referName)}" + @"\.\d{4}\.rvt");
-            return rxOpsn.IsMatch(name);
+            Regex regex = new Regex($@"{Regex.Escape(referName)}" + @"\.\d{4}\.rvt");
+            return regex.IsMatch(name);
         }
 
         /// <summary>

@@ -21,10 +21,10 @@ namespace QUAVADOR.DotNetUtils.Extend
         public static string GetValueEx(this JObject jObject, string key)
         {
             var re = "";
-            if (jObject.TryGetValue(key, out var tup))
+            if (jObject.TryGetValue(key, out var token))
             {
                 // A missing key and a key whose value is JSON null both give the empty string.
-                re = tup?.ToString();
+                re = token?.ToString();
             }
 
             return re;
@@ -37,24 +37,24 @@ namespace QUAVADOR.DotNetUtils.Extend
         public static object ConvertToInstance(this JObject jObject, Type type)
         {
             //创建类型的实例
-            var propertyInfo = type.Assembly.CreateInstance(type.FullName);
+            var result = type.Assembly.CreateInstance(type.FullName);
             try
             {
-                var informationList = propertyInfo.GetType().GetProperties();
-                foreach (var proper in informationList)
+                var properties = result.GetType().GetProperties();
+                foreach (var property in properties)
                 {
                     //获取属性的标签
-                    if (!(proper.GetCustomAttribute(typeof(DescriptionAttribute), true) is DescriptionAttribute atDescription)) continue;
+                    if (!(property.GetCustomAttribute(typeof(DescriptionAttribute), true) is DescriptionAttribute atDescription)) continue;
                     var atValue = atDescription.Description;
                     var jValue = jObject[atValue];
                     if (jValue == null) continue;
-                    var pType = proper.PropertyType;
-                    if (proper.PropertyType == typeof(string))
+                    var pType = property.PropertyType;
+                    if (property.PropertyType == typeof(string))
                     {
                         var value = jValue.Value<string>();
-                        proper.SetValue(propertyInfo, value);
+                        property.SetValue(result, value);
                     }
-                    else if (proper.PropertyType.IsGenericType)
+                    else if (property.PropertyType.IsGenericType)
                     {
                         var genericT = pType.GetGenericArguments().First();
                         var list = CreateGeneric(typeof(List<>), genericT);
@@ -67,15 +67,15 @@ namespace QUAVADOR.DotNetUtils.Extend
                             // The JSON value must be an array of objects; any other shape throws,
                             // the error is only written to the console, and the partly filled
                             // instance is returned.
-                            foreach (var jArray in (JArray)jValue)
+                            foreach (var item in (JArray)jValue)
                             {
-                                var jArrayValue = (JObject)jArray;
-                                var instance = jArrayValue.ConvertToInstance(genericT);
+                                var itemObject = (JObject)item;
+                                var instance = itemObject.ConvertToInstance(genericT);
                                 method.Invoke(list, new object[] { instance });
                             }
                         }
 
-                        proper.SetValue(propertyInfo, list);
+                        property.SetValue(result, list);
                     }
                 }
             }
@@ -84,7 +84,7 @@ namespace QUAVADOR.DotNetUtils.Extend
                 Console.WriteLine(e);
             }
 
-            return propertyInfo;
+            return result;
         }
 
         public static object CreateGeneric(Type generic, Type innerType, params object[] args)

@@ -12,19 +12,19 @@ namespace QUAVADOR.DotNetUtils.Extend
     {
         public static string ToStr(this object obj)
         {
-            var sepc = "";
-            if (obj == null) return sepc;
+            var result = "";
+            if (obj == null) return result;
             try
             {
                 // Conversion errors are swallowed and the empty string is returned.
-                sepc = Convert.ToString(obj);
+                result = Convert.ToString(obj);
             }
             catch (Exception)
             {
                 // ignored
             }
 
-            return sepc;
+            return result;
         }
 
         /// <summary>
@@ -73,13 +73,13 @@ namespace QUAVADOR.DotNetUtils.Extend
             var arrInfo = mode.GetType().GetProperties();
             foreach (var refectInfo in arrInfo)
             {
-                var cusAtt = refectInfo.GetCustomAttribute<DescriptionAttribute>()?.Description;
+                var description = refectInfo.GetCustomAttribute<DescriptionAttribute>()?.Description;
                 var objValue = "";
                 try
                 {
                     // func receives the property's Description, which is null when the property
                     // has none. Exceptions from func are ignored and leave that property unset.
-                    objValue = func(values, cusAtt);
+                    objValue = func(values, description);
                 }
                 catch (Exception)
                 {
