@@ -57,8 +57,7 @@ namespace QUAVADOR.DotNetUtils.Component
             {
                 // The replaced item is disposed before the new one is stored; assigning the same
                 // instance to its own slot stores an already disposed object.
-                IDisposable obj = (IDisposable)this[index];
-                obj.Dispose();
+                this[index].Dispose();
             }
             base.SetItem(index, item);
         }

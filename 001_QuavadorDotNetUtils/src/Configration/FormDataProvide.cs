@@ -315,7 +315,7 @@ namespace QUAVADOR.DotNetUtils.Configration
             else if (control is TabControl)
             {
                 // Saved as an int; ApplyControlData reads it back through its string form.
-                return new CtrlDataResult(true, (object)((TabControl)control).SelectedIndex);
+                return new CtrlDataResult(true, ((TabControl)control).SelectedIndex);
             }
             else if (control is TableLayoutImages)
             {
@@ -323,7 +323,7 @@ namespace QUAVADOR.DotNetUtils.Configration
             }
             else if (control is InsertPointPictureBox)
             {
-                return new CtrlDataResult(true, (object)((InsertPointPictureBox)control).InsertIndex);
+                return new CtrlDataResult(true, ((InsertPointPictureBox)control).InsertIndex);
             }
             else if (control is CheckedListBox)
             {
@@ -390,8 +390,7 @@ namespace QUAVADOR.DotNetUtils.Configration
         /// </summary>
         public virtual Dictionary<string, object> GetFormData()
         {
-            var ctrls = FormControls;
-            return GetFormData(ctrls);
+            return GetFormData(FormControls);
         }
 
         public Dictionary<string, object> GetFormData(Control[] controls)
@@ -496,8 +495,7 @@ namespace QUAVADOR.DotNetUtils.Configration
             // Renaming or moving the class leaves saved data unread.
             if (Configration.ContainsKey(configName))
             {
-                var dic = Configration.GetObjectT<Dictionary<string, object>>(configName);
-                return dic;
+                return Configration.GetObjectT<Dictionary<string, object>>(configName);
             }
             return null;
         }
@@ -512,8 +510,7 @@ namespace QUAVADOR.DotNetUtils.Configration
             {
                 // This overload casts the stored object directly and gives null when it is not a
                 // Dictionary<string, object>.
-                var dic = Configration[strConfigName] as Dictionary<string, object>;
-                return dic;
+                return Configration[strConfigName] as Dictionary<string, object>;
             }
             return null;
         }
@@ -721,8 +718,7 @@ namespace QUAVADOR.DotNetUtils.Configration
         /// <returns></returns>
         public virtual bool SetFormData(Dictionary<string, object> formData)
         {
-            var ctrls = FormControls;
-            return SetFormData(ctrls, formData);
+            return SetFormData(FormControls, formData);
         }
 
         /// <summary>

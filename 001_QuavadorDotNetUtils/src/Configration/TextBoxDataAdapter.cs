@@ -57,7 +57,7 @@ namespace QUAVADOR.DotNetUtils.Configration
                 // unchanged.
                 foreach (var kv in dic)
                 {
-                    textBox.Text = kv.Key.ToString();
+                    textBox.Text = kv.Key;
                     textBox.BackColor = kv.Value;
                 }
             }

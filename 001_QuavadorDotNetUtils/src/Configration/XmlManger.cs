@@ -26,7 +26,6 @@ namespace QUAVADOR.DotNetUtils.Configration
         public XmlManger(string strXmlFileName)
         {
             this.xmlFileName = strXmlFileName;
-            List<XmlElement> xmllistNodes = new List<XmlElement>();
             xmlDoc = new XmlDocument();
             // With no resolver, external DTDs and entities are not fetched while loading.
             xmlDoc.XmlResolver = null;
@@ -44,8 +43,7 @@ namespace QUAVADOR.DotNetUtils.Configration
         {
             // Returns null when the XPath matches nothing; only the first match in document order
             // is returned.
-            XmlNode xmlnode = xmlDoc.SelectSingleNode(nodePath);
-            return xmlnode;
+            return xmlDoc.SelectSingleNode(nodePath);
         }
         /// <summary>
         /// 获取节点列表

@@ -47,8 +47,7 @@ namespace QUAVADOR.DotNetUtils.Configration
                 try
                 {
                     var serializer = new XmlSerializer(typeof(T));
-                    object obj = serializer.Deserialize(fs);
-                    x = (T)obj;
+                    x = (T)serializer.Deserialize(fs);
                 }
                 catch (Exception e)
                 {

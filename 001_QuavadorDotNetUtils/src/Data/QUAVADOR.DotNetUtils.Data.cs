@@ -259,13 +259,11 @@ namespace QUAVADOR.DotNetUtils.Data
         {
             // Edges with no parent are the top level left after series and parallel grouping.
             // Edges with no children are the ungrouped ones.
-            List<E> results = inputEdges.Where(e => e.Parent == null).ToList();
-            return results;
+            return inputEdges.Where(e => e.Parent == null).ToList();
         }
         public static List<E> GeFirstStateEdges(IEnumerable<E> inputEdges)
         {
-            List<E> results = inputEdges.Where(e => e.Children.Count == 0).ToList();
-            return results;
+            return inputEdges.Where(e => e.Children.Count == 0).ToList();
         }
         public List<E> GetLastStateEdges()
         {
@@ -277,13 +275,11 @@ namespace QUAVADOR.DotNetUtils.Data
         }
         public List<E> GetBootEdges()
         {
-            List<E> results = this.Edges.Where(e => e.Parent == null).ToList();
-            return results;
+            return this.Edges.Where(e => e.Parent == null).ToList();
         }
         public List<V> GetBootVertexs()
         {
-            List<V> results = this.Vertexes.Where(e => e.Parent == null).ToList();
-            return results;
+            return this.Vertexes.Where(e => e.Parent == null).ToList();
         }
     }
 }

@@ -31,8 +31,7 @@ namespace QUAVADOR.DotNetUtils.Data
                         if (obj == null)
                         {
                             Assembly ass = Assembly.Load(typeof (T).Assembly.GetName().Name);
-                            object createObj = ass.CreateInstance(typepath);
-                            obj = createObj as T;
+                            obj = ass.CreateInstance(typepath) as T;
                             m_ObjCache[typepath] = obj;
                         }
                     }

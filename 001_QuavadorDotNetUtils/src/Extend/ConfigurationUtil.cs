@@ -81,7 +81,7 @@ namespace QUAVADOR.DotNetUtils.Extend
                 if (m_Default == null)
                 {
                     var path = GetDefaultPath();
-                    m_Default = CreateConfig(GetDefaultPath());
+                    m_Default = CreateConfig(path);
                 }
 
                 return m_Default;
@@ -165,8 +165,7 @@ namespace QUAVADOR.DotNetUtils.Extend
             {
                 ExeConfigFilename = configPath
             };
-            var defaultConfig = ConfigurationManager.OpenMappedExeConfiguration(configFile, level);
-            return defaultConfig;
+            return ConfigurationManager.OpenMappedExeConfiguration(configFile, level);
         }
 
         public static Configuration CreateConfig(string configPath)

@@ -86,8 +86,7 @@ namespace QUAVADOR.DotNetUtils.Extend
             // Uses Precision only; the tolerance argument plays no part. 0.9995 counts as at least
             // 1.
             double result = d1 - d2;
-            var isBetween = result > Precision || Math.Abs(result) < Precision;
-            return isBetween;
+            return result > Precision || Math.Abs(result) < Precision;
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace QUAVADOR.DotNetUtils.Extend
         public static object[] GetArrary(this IEnumerable items)
         {
             // Copies the elements into an object array.
-            return (from object item in items select item as object).ToArray();
+            return (from object item in items select item).ToArray();
         }
 
         public static T[] GetArraryT<T>(this IEnumerable items)
@@ -33,8 +33,7 @@ namespace QUAVADOR.DotNetUtils.Extend
 
         public static T GetByIndexT<T>(this IEnumerable items, int intIndex)
         {
-            object obj = items.GetByIndex(intIndex);
-            return (T)obj;
+            return (T)items.GetByIndex(intIndex);
         }
 
         public static List<T> ToList<T>(this IEnumerable items)

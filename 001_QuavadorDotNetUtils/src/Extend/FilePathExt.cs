@@ -55,8 +55,7 @@ namespace QUAVADOR.DotNetUtils.Extend
             var fileName = Path.GetFileNameWithoutExtension(path) + suffix;
             if (folder != null)
             {
-                var result = Path.Combine(folder, fileName);
-                return result;
+                return Path.Combine(folder, fileName);
             }
 
             // Only reached when the file has no parent directory name.
@@ -70,8 +69,7 @@ namespace QUAVADOR.DotNetUtils.Extend
         /// <returns></returns>
         public static string GetFileName(this string path)
         {
-            var name = Path.GetFileNameWithoutExtension(path);
-            return name;
+            return Path.GetFileNameWithoutExtension(path);
         }
 
         /// <summary>

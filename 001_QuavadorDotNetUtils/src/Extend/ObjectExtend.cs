@@ -88,8 +88,7 @@ namespace QUAVADOR.DotNetUtils.Extend
 
                 if (!objValue.IsNotNullEmpty()) continue;
                 //准换类型
-                var typeChange = Convert.ChangeType(objValue, refectInfo.PropertyType);
-                refectInfo.SetValue(mode, typeChange);
+                refectInfo.SetValue(mode, Convert.ChangeType(objValue, refectInfo.PropertyType));
             }
         }
     }
