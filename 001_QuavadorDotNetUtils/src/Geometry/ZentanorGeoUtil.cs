@@ -167,13 +167,13 @@ namespace QUAVADOR.DotNetUtils.Geometry
         public static ZentanorXYZ CrossMatrix(ZentanorXYZ p1, ZentanorXYZ p2)
         {
             // Computes p1 × p2 in the usual order; for x=(1,0,0) and y=(0,1,0) it gives (0,0,1).
-            double p2x = p2.z * p1.y - p2.y * p1.z;
+            double x = p2.z * p1.y - p2.y * p1.z;
 
-            double p2y = p2.x * p1.z - p2.z * p1.x;
+            double y = p2.x * p1.z - p2.z * p1.x;
 
-            double p2z = p2.y * p1.x - p2.x * p1.y;
+            double z = p2.y * p1.x - p2.x * p1.y;
 
-            return new ZentanorXYZ(p2x, p2y, p2z);    
+            return new ZentanorXYZ(x, y, z);    
         }
 
         /// <summary>

@@ -236,7 +236,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
                 {
                     form = this.m_CacheOwnerForm;
                 }
-                string str = form.GetType().FullName;
+                string formTypeName = form.GetType().FullName;
                 string historyDataCacheName = HistoryDataCacheName;
                 if ((historyDataCacheName == null) || (historyDataCacheName.Trim().Length <= 0))
                 {
@@ -246,7 +246,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
                 {
                     historyDataCacheName = historyDataCacheName + "_History";
                 }
-                return (str + "_" + historyDataCacheName);
+                return (formTypeName + "_" + historyDataCacheName);
             }
         }
 
@@ -293,12 +293,12 @@ namespace QUAVADOR.DotNetUtils.WinForms
         {
             get
             {
-                var strArray = new List<string>();
-                foreach (object obj2 in Items)
+                var items = new List<string>();
+                foreach (object item in Items)
                 {
-                    strArray.Add(obj2.ToString());
+                    items.Add(item.ToString());
                 }
-                return strArray;
+                return items;
             }
         }
 

@@ -358,7 +358,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
             }
             // The label column takes the wider of the measured labels (plus 5 px) and the largest
             // MinLableWidth of any item.
-            int intColumnControlWidth = Math.Max(intColumnLableWidth, intColumnLableMinWidth);
+            int intLabelColumnWidth = Math.Max(intColumnLableWidth, intColumnLableMinWidth);
             if (!this.AutoScroll) { this.AutoScroll = true; }
             int nLabelX = 2;
             int nCtrlY = 2;
@@ -398,7 +398,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
                 MultiEditorItem me = items[i];
                 Label lbl = me.LabelControl;
                 lbl.AutoSize = false;
-                lbl.Width = intColumnControlWidth;
+                lbl.Width = intLabelColumnWidth;
                 lbl.TextAlign = ContentAlignment.MiddleRight;
                 lbl.Location = new Point(nLabelX, nCtrlY);
                 if (me.WrapLabels.Length > 1)
@@ -427,7 +427,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
                     if (!windowReSized) { windowReSized = true; }
                     // For example, Width 400, label column 100 and a 17 px scrollbar give 400 -
                     // 100 - 22 - 10 = 268. The editor is never narrower than 60.
-                    ctrl.Width = Math.Max(this.Width - intColumnControlWidth - maxScrollBarWidth - nYOffset * 2, 60);
+                    ctrl.Width = Math.Max(this.Width - intLabelColumnWidth - maxScrollBarWidth - nYOffset * 2, 60);
                 }
                 ctrl.Location = new Point(nLabelX + lbl.Width + nYOffset, nCtrlY);
                 this.Controls.Add(ctrl);

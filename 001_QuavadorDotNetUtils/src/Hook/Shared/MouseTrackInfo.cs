@@ -88,7 +88,7 @@ namespace QUAVADOR.DotNetUtils.Hook.Shared
                     if (map.ContainsKey(h)) map[h] += 1; else map.Add(h, 1);
                 }
             }
-            var t = IntPtr.Zero;
+            var hwndMost = IntPtr.Zero;
             var max = 0;
             foreach (var kv in map)
             {
@@ -97,10 +97,10 @@ namespace QUAVADOR.DotNetUtils.Hook.Shared
                 if (kv.Value > max)
                 {
                     max = kv.Value;
-                    t = kv.Key;
+                    hwndMost = kv.Key;
                 }
             }
-            return t;
+            return hwndMost;
         }
 
     }

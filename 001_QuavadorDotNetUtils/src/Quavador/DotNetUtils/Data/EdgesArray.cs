@@ -44,7 +44,7 @@ namespace QUAVADOR.DotNetUtils.Data
         /// <summary>
         /// 当前的节点的下标值
         /// </summary>
-        private int m_CurrentVertexIndex;
+        private int m_IdCounter;
 
         public EdgesArray() { }
 
@@ -55,7 +55,7 @@ namespace QUAVADOR.DotNetUtils.Data
         /// <returns></returns>
         private string GenerateVertexIndex()
         {
-            return "V" + (++m_CurrentVertexIndex);
+            return "V" + (++m_IdCounter);
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace QUAVADOR.DotNetUtils.Data
         /// <returns></returns>
         private string GenerateEdgeIndex()
         {
-            return "E" + (++m_CurrentVertexIndex);
+            return "E" + (++m_IdCounter);
         }
 
         #region Vertex 操作

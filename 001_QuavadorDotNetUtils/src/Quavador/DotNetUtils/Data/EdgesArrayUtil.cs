@@ -87,22 +87,22 @@ namespace QUAVADOR.DotNetUtils.Data
                 // An edge belonging to a group with more than one edge between its two vertices is
                 // skipped here; it still stays marked handled.
                 if (edges.Count > 1) continue;
-                var newEndinessStartEnds = new List<string>();
+                var chainEnds = new List<string>();
                 var seriesEdges = new List<E> { startEdge };
                 var es = new List<string> { startEdge.StartVertex, startEdge.EndVertex };
                 // Pass j = 0 walks outward from the start vertex and prepends; pass j = 1 walks
-                // from the end vertex and appends. newEndinessStartEnds then holds the two outer
+                // from the end vertex and appends. chainEnds then holds the two outer
                 // ends in that order.
                 for (int j = 0; j < es.Count; j++)
                 {
-                    var g = es[j];
-                    var isPre = j == 0 ? false : true;
-                    var tempedges = fs.GetEdges(g, isPre);
+                    var vertexId = es[j];
+                    var isStart = j == 0 ? false : true;
+                    var tempedges = fs.GetEdges(vertexId, isStart);
 
                     // The walk goes on only while the current vertex has exactly one edge on each side.
                     // It stops at a handled edge or one already in the chain, so a cycle cannot
                     // loop forever.
-                    while (tempedges.Count == 1 && fs.GetEdges(g, !isPre).Count == 1)
+                    while (tempedges.Count == 1 && fs.GetEdges(vertexId, !isStart).Count == 1)
                     {
                         var tempEdge = tempedges[0];
                         if (tempEdge == null || map.GetHandled(tempEdge) || seriesEdges.Any(d => d.Id == tempEdge.Id))
@@ -117,19 +117,19 @@ namespace QUAVADOR.DotNetUtils.Data
                             seriesEdges.Add(tempEdge);
                         }
                         map.SetHandled(tempEdge, true);
-                        g = tempEdge.GetAnotherVertex(g);
-                        tempedges = fs.GetEdges(g, isPre);
+                        vertexId = tempEdge.GetAnotherVertex(vertexId);
+                        tempedges = fs.GetEdges(vertexId, isStart);
 
                     }
-                    // g is the last vertex reached, which becomes an end of the composite.
-                    newEndinessStartEnds.Add(g);
+                    // vertexId is the last vertex reached, which becomes an end of the composite.
+                    chainEnds.Add(vertexId);
                 }
 
                 if (seriesEdges.Count > 1)
                 {
                     var newEdge = new E();
-                    newEdge.StartVertex = newEndinessStartEnds[0];
-                    newEdge.EndVertex = newEndinessStartEnds[1];
+                    newEdge.StartVertex = chainEnds[0];
+                    newEdge.EndVertex = chainEnds[1];
                     newEdge.Children.AddRange(seriesEdges);
                     newEdge.EdgeType = EAEdgeType.Series;
                     edgesArray.AddEdge(newEdge);

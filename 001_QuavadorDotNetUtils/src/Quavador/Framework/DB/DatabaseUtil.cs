@@ -23,7 +23,7 @@ namespace Quavador.Framework.DB
         {
             if (string.IsNullOrWhiteSpace(InjectionMatch))
             {
-                string[] al = new string[]{
+                string[] keywords = new string[]{
                     "insert\\s" ,
                     "delete\\s",
                     "update\\s" ,
@@ -43,12 +43,12 @@ namespace Quavador.Framework.DB
                 };
                 string sqlmatch = @".*(";
 
-                for (int i = 0; i < al.Length - 1; i++)
+                for (int i = 0; i < keywords.Length - 1; i++)
                 {
-                    sqlmatch += al[i] + "|";
+                    sqlmatch += keywords[i] + "|";
                 }
 
-                InjectionMatch = sqlmatch + al[al.Length - 1] + ").*";
+                InjectionMatch = sqlmatch + keywords[keywords.Length - 1] + ").*";
             }
             return InjectionMatch;
         }
