@@ -372,8 +372,7 @@ namespace QUAVADOR.DotNetUtils.Geometry
         {
             ZentanorXYZ vecMR = VectorRotate(vecM, dAngle, pt);
             // Offsets pt by the rotated unit direction, so the result lies one unit from pt.
-            ZentanorXYZ v = pt + vecMR;
-            return v;
+            return pt + vecMR;
         }
 
         /// <summary>
@@ -503,8 +502,7 @@ namespace QUAVADOR.DotNetUtils.Geometry
             tran.set_Basis(1, v2);
             tran.set_Basis(2, v3);
             
-            ZentanorXYZ v = TransformVector(vec, tran);
-            return v;
+            return TransformVector(vec, tran);
         }
 
 

@@ -314,7 +314,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
             {
                 double result = 0;
                 if (Double.TryParse(Text.Trim(), out result))
-                    return new double? (result);
+                    return result;
                 return null;
             }
             // Assigning null gives empty text, because a null double? formats as "".

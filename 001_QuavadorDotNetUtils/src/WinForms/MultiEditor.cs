@@ -82,7 +82,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
             {
                 // Raised on every single change, unlike EditorValueChanged, which is batched until
                 // the mouse leaves.
-                OnEditorItemValueChanged(new EditorItemValueChangedEventArgs((MultiEditorItem)sender));
+                OnEditorItemValueChanged(new EditorItemValueChangedEventArgs(me));
             }
         }
         /// <summary>

@@ -138,7 +138,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
 
             if (!Visible)
                 this.Visible = true;
-            Text = m_textString + " 已完成 " + Math.Round(((((double)intValue) / ((double)progressBar1.Maximum)) * 100.0), 2) + "%";
+            Text = m_textString + " 已完成 " + Math.Round((((double)intValue / progressBar1.Maximum) * 100.0), 2) + "%";
 
             // Messages are pumped on every tenth step past 10, or on every step when the maximum
             // is below 20. This lets the window repaint without slowing long runs.

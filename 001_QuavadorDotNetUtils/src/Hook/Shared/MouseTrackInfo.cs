@@ -37,7 +37,7 @@ namespace QUAVADOR.DotNetUtils.Hook.Shared
         /// </summary>
         public PointF APoint
         {
-            get { return new PointF((float)AX, (float)AY); }
+            get { return new PointF(AX, AY); }
             // The cast truncates toward zero, so 3.9 stores 3 and -3.9 stores -3; reading back
             // gives whole numbers only.
             set { AX = (int)value.X; AY = (int)value.Y; }
@@ -45,7 +45,7 @@ namespace QUAVADOR.DotNetUtils.Hook.Shared
 
         public PointF BPoint
         {
-            get { return new PointF((float)BX, (float)BY); }
+            get { return new PointF(BX, BY); }
             set { BX = (int)value.X; BY = (int)value.Y; }
         }
 

@@ -23,7 +23,7 @@ namespace QUAVADOR.DotNetUtils.Hook.Shared
         /// </summary>
         public PointF CPoint
         {
-            get { return new PointF((float)CX, (float)CY); }
+            get { return new PointF(CX, CY); }
             // Like the A and B points, the setter truncates toward zero, so fractions are lost on
             // a round trip.
             set { CX = (int)value.X; CY = (int)value.Y; }
@@ -31,7 +31,7 @@ namespace QUAVADOR.DotNetUtils.Hook.Shared
 
         public PointF DPoint
         {
-            get { return new PointF((float)DX, (float)DY); }
+            get { return new PointF(DX, DY); }
             set { DX = (int)value.X; DY = (int)value.Y; }
         }
 

@@ -132,8 +132,7 @@ namespace QUAVADOR.DotNetUtils.Data
         /// <param name="vertexId"></param>
         public virtual bool RemoveVertex(string vertexId)
         {
-            bool result = m_Vertexes.Remove(vertexId);
-            return result;
+            return m_Vertexes.Remove(vertexId);
         }
 
         /// <summary>
@@ -226,8 +225,7 @@ namespace QUAVADOR.DotNetUtils.Data
         /// <returns></returns>
         public List<E> GetLastStateEdges()
         {
-            var es = Edges.Where(e => e.Parent == null).ToList();
-            return es;
+            return Edges.Where(e => e.Parent == null).ToList();
         }
 
         /// <summary>
@@ -236,8 +234,7 @@ namespace QUAVADOR.DotNetUtils.Data
         /// <returns></returns>
         public List<E> GeFirstStateEdges()
         {
-            var es = Edges.Where(e => e.Children.Count == 0).ToList();
-            return es;
+            return Edges.Where(e => e.Children.Count == 0).ToList();
         }
     }
 }
