@@ -6,7 +6,7 @@ namespace QUAVADOR.DotNetUtils.Hook
 {
 	/// <summary>
 	/// Base of the hooks: holds the watched window and the events of IActivityHook; a derived hook
-	/// installs itself in Start, removes itself in Stop and raises the events through the On... methods.
+	/// installs itself in Start, removes itself in Stop and raises the mouse events through the On... methods.
 	/// </summary>
 	public abstract class ActivityHookImpl : IActivityHook
 	{

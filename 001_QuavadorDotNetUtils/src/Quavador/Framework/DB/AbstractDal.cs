@@ -16,7 +16,7 @@ namespace Quavador.Framework.DB
     public abstract class AbstractDal<T> where T : new()
     {
         /// <summary>
-        /// 使用反射获得由数据引擎提供程序的各种具体数据库操作类
+        /// 创建具体的Database，由子类实现
         /// </summary>
         /// <returns></returns>
         public abstract Database CreateDatabase();
@@ -62,7 +62,7 @@ namespace Quavador.Framework.DB
         }
 
 
-        #region  5个辅助方法
+        #region  辅助方法
 
         /// <summary>
         /// 操作哪个表，必须由子类创建时传入
@@ -160,7 +160,7 @@ namespace Quavador.Framework.DB
         }
 
         /// <summary>
-        /// 单个条件查询的时候验证，主要是防止SQL Injection，不允许带 " or "现象，必要时子类应该重写此方法来实现自定义的验证
+        /// 单个条件查询的时候验证，主要是防止SQL Injection，必要时子类应该重写此方法来实现自定义的验证
         /// </summary>
         /// <param name="condition"></param>
         protected void ValidateInput(string condition)

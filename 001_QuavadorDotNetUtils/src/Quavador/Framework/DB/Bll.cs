@@ -70,7 +70,7 @@ namespace Quavador.Framework.DB
 
         #region 一些数据库BLL层的基础方法
         /// <summary>
-        /// 使用反射获得由数据引擎提供程序的各种具体数据库操作类
+        /// 由数据层创建Database
         /// </summary>
         /// <returns></returns>
         public virtual Database CreateDatabase()

@@ -30,7 +30,7 @@ namespace Quavador.Framework.DB.Sqlite
         }
 
         /// <summary>
-        /// 使用反射获得由数据引擎提供程序的各种具体数据库操作类
+        /// 创建SqliteDatabase
         /// </summary>
         /// <returns></returns>
         public override Database CreateDatabase()
