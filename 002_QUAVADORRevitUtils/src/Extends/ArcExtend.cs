@@ -785,7 +785,7 @@ namespace QUAVADOR.RevitUtils.Extends
         }
 
         /// <summary>
-        /// 沿圆弧法向量偏移圆弧
+        /// 在圆弧平面内偏移圆弧
         /// </summary>
         /// <param name="arc"></param>
         /// <param name="dValue"></param>
@@ -793,8 +793,8 @@ namespace QUAVADOR.RevitUtils.Extends
         public static Arc Offset(this Arc arc, double dValue)
         {
             XYZ normal = arc.Normal;
-            // The offset is taken along the normal, so the copy is lifted out of its own plane
-            // rather than changed in radius.
+            // The normal is only the reference vector: the copy stays in the arc's plane and its
+            // radius grows by dValue (shrinks if negative).
             return arc.CreateOffset(dValue, normal) as Arc;
         }
 

@@ -61,7 +61,7 @@ namespace QUAVADOR.RevitUtils.Extends
 
 
             //剔除上级管件
-            bool isSigleConnect = false;//是单独的管线
+            bool isSigleConnect = false;//是否有下一个相连构件
             Element preElement = null;
             if (result.Count > 1)
             {

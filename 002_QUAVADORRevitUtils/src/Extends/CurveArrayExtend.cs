@@ -451,7 +451,7 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 Curve curve = ca[i];
                 // Arcs are offset with the opposite sign, because a positive offset on an arc
-                // moves along its own normal, not toward the same side as a line.
+                // grows its radius, not toward the same side as a line.
                 curve = (curve is Arc) ? (curve as Arc).Offset(-offset) : curve.Offset(offset);
                 listCurve.Add(curve);
             }
@@ -711,7 +711,7 @@ namespace QUAVADOR.RevitUtils.Extends
             for (int i = 0; i < 4; i++)
             {
                 lines[i] = ca[i] as Line;
-                // The curve is not a bound, so exit
+                // The curve is not a line, so exit
                 if (null == lines[i])
                 {
                     return false;

@@ -304,7 +304,7 @@ namespace QUAVADOR.RevitUtils.Extends
         }
 
         /// <summary>
-        /// 判断两个线是否是一样，含方向
+        /// 判断两个线是否是一样，不含方向
         /// </summary>
         public static bool IsEqual(this Curve curve1, Curve curve2, double tolerance = 0)
         {
