@@ -168,21 +168,21 @@ namespace QUAVADOR.RevitUtils.Extends
         /// <returns></returns>
         public static List<Curve> CircleToArcs(this Arc arc)
         {
-            List<Curve> curveArray = new List<Curve>();
+            List<Curve> pieces = new List<Curve>();
             //如果弧线是绑定的 那么直接返回（弧线本身不是一个封闭的曲线）
             if (arc.IsBound)
             {
-                curveArray.Add(arc);
-                return curveArray;
+                pieces.Add(arc);
+                return pieces;
             }
 
             // An unbound arc is a full circle; it is split into two half circles on a plane with
             // the same normal and center, so each piece can be used where a bound curve is
             // required.
             Plane plain = RevitApiBaseDll.NewPlane(arc.Normal, arc.Center);//弧线的平面 方位和弧线保持一致
-            curveArray.Add(Arc.Create(plain, arc.Radius, 0, Math.PI));
-            curveArray.Add(Arc.Create(plain, arc.Radius, Math.PI, 2 * Math.PI));
-            return curveArray;
+            pieces.Add(Arc.Create(plain, arc.Radius, 0, Math.PI));
+            pieces.Add(Arc.Create(plain, arc.Radius, Math.PI, 2 * Math.PI));
+            return pieces;
         }
 
         /// <summary>
@@ -534,13 +534,13 @@ namespace QUAVADOR.RevitUtils.Extends
             // Equal endpoints give no chord, so the bulge is 0.
             if (endPoint.IsEqual(StartPoint))
                 return 0;
-            XYZ startUnitVector = StartPoint - centerPoint;
-            XYZ endUnitVector = endPoint - centerPoint;
+            XYZ startVector = StartPoint - centerPoint;
+            XYZ endVector = endPoint - centerPoint;
 
             XYZ direction = XYZ.BasisZ;
             if (!arc.Normal.IsParallel(XYZ.BasisZ))
                 direction = arc.Normal;
-            double angle = startUnitVector.AngleOnPlaneTo(endUnitVector, direction);
+            double angle = startVector.AngleOnPlaneTo(endVector, direction);
             // Sweeps over π are taken as negative, so the bulge sign gives the direction; tan(θ/4)
             // gives 1 for a half circle.
             if (angle.IsThan(Math.PI))
@@ -667,19 +667,19 @@ namespace QUAVADOR.RevitUtils.Extends
             // normal, as for arcs stacked at different heights.
             if (!arc1.IsSameCircle(arc2, hasDirection, tolerance))
             {
-                XYZ normalize = (arc1.Center - arc2.Center).Normalize();
+                XYZ centerDirection = (arc1.Center - arc2.Center).Normalize();
                 if (hasDirection)
                 {
                     if (!arc1.Normal.IsEqual(arc2.Normal)) return false;
-                    if (!normalize.IsEqual(arc1.Normal))
-                        return normalize.IsEqual(-arc1.Normal);
+                    if (!centerDirection.IsEqual(arc1.Normal))
+                        return centerDirection.IsEqual(-arc1.Normal);
                     else
                         return true;
                 }
                 else
                 {
-                    if (!normalize.IsEqual(arc1.Normal))
-                        return normalize.IsEqual(-arc1.Normal);
+                    if (!centerDirection.IsEqual(arc1.Normal))
+                        return centerDirection.IsEqual(-arc1.Normal);
                 }
             }
             return true;

@@ -61,7 +61,7 @@ namespace QUAVADOR.RevitUtils.Extends
 
 
             //剔除上级管件
-            bool isSigleConnect = false;//是否有下一个相连构件
+            bool hasNext = false;//是否有下一个相连构件
             Element preElement = null;
             if (result.Count > 1)
             {
@@ -93,9 +93,9 @@ namespace QUAVADOR.RevitUtils.Extends
                         continue;
                     }
 
-                    if (!isSigleConnect)
+                    if (!hasNext)
                     {
-                        isSigleConnect = true;
+                        hasNext = true;
                     }
                     // The given connector only limits the first step; every deeper element is
                     // searched through all of its connectors.
@@ -108,7 +108,7 @@ namespace QUAVADOR.RevitUtils.Extends
 
             // If no neighbour was followed, this element is a dead end, and the route up to here
             // is saved as one result.
-            if (!isSigleConnect)
+            if (!hasNext)
             {
                 oldElementRoutes = AppendElementPath(oldElementRoutes, result);
             }

@@ -398,14 +398,14 @@ namespace QUAVADOR.RevitUtils.Extends
 
             // Corners run max, (minX,maxY), min, (maxX,minY), all at height dZ; e.g. (0,0) and
             // (2,1) give (2,1)->(0,1)->(0,0)->(2,0)->(2,1).
-            XYZ ptTmpMin = ptMax.NewZ(dZ);
-            XYZ ptTmpMax = new XYZ(ptMin.X, ptMax.Y, dZ);
+            XYZ ptMaxMax = ptMax.NewZ(dZ);
+            XYZ ptMinMax = new XYZ(ptMin.X, ptMax.Y, dZ);
             XYZ ptMin2 = ptMin.NewZ(dZ);
             XYZ ptMax2 = new XYZ(ptMax.X, ptMin.Y, dZ);
-            cu.Append(XyzExtend.NewLine(ptTmpMin, ptTmpMax));
-            cu.Append(XyzExtend.NewLine(ptTmpMax, ptMin2));
+            cu.Append(XyzExtend.NewLine(ptMaxMax, ptMinMax));
+            cu.Append(XyzExtend.NewLine(ptMinMax, ptMin2));
             cu.Append(XyzExtend.NewLine(ptMin2, ptMax2));
-            cu.Append(XyzExtend.NewLine(ptMax2, ptTmpMin));
+            cu.Append(XyzExtend.NewLine(ptMax2, ptMaxMax));
 
             return cu;
 
@@ -719,8 +719,8 @@ namespace QUAVADOR.RevitUtils.Extends
             }
 
             Line line0 = lines[0];
-            Line[] parallelLine = new Line[2];
-            Line horizontalLine = null;
+            Line[] perpendicularLines = new Line[2];
+            Line oppositeLine = null;
             int count = 0;
             for (int i = 1; i < 4; i++)
             {
@@ -728,19 +728,19 @@ namespace QUAVADOR.RevitUtils.Extends
                 // two of them, and the remaining line must be at right angles to them too.
                 if (lines[0].IsVertical(lines[i]))
                 {
-                    parallelLine[count] = lines[i];
+                    perpendicularLines[count] = lines[i];
                     count++;
                 }
                 else
                 {
-                    horizontalLine = lines[i];
+                    oppositeLine = lines[i];
                 }
             }
             if (count != 2)
             {
                 return false;
             }
-            return horizontalLine.IsVertical(parallelLine[0]);
+            return oppositeLine.IsVertical(perpendicularLines[0]);
         }
 
         public static List<Curve> ListCurve(this CurveArray ca, double dThick)

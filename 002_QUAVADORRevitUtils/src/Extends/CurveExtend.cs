@@ -317,9 +317,9 @@ namespace QUAVADOR.RevitUtils.Extends
             }
             else if (curve1 is Arc && curve2 is Arc)
             {
-                Arc l1 = curve1 as Arc;
-                Arc l2 = curve2 as Arc;
-                return CurveExtend.IsEqual(l1, l2, false, tolerance);
+                Arc a1 = curve1 as Arc;
+                Arc a2 = curve2 as Arc;
+                return CurveExtend.IsEqual(a1, a2, false, tolerance);
             }
             else
                 return false;
@@ -601,9 +601,9 @@ namespace QUAVADOR.RevitUtils.Extends
                 if (resultArray != null)
                 {
                     lst = new List<XYZ>();
-                    foreach (IntersectionResult ll in resultArray)
+                    foreach (IntersectionResult ir in resultArray)
                     {
-                        lst.Add(ll.XYZPoint);
+                        lst.Add(ir.XYZPoint);
                     }
                 }
                 else

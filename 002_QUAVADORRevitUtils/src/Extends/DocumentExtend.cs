@@ -90,12 +90,12 @@ namespace QUAVADOR.RevitUtils.Extends
     /// <returns></returns>
     public static List<Element> GetGeomElements(this Document doc)
     {
-      var index = 1e6;
-      index = index.ToApi();
+      var halfSize = 1e6;
+      halfSize = halfSize.ToApi();
       // Elements without a bounding box never pass this filter, so only elements whose boxes meet
       // a cube of half-size 1e6 (before ToApi) come back.
-      XYZ startPoint = new XYZ(-index, -index, -index);
-      XYZ endPoint = new XYZ(index, index, index);
+      XYZ startPoint = new XYZ(-halfSize, -halfSize, -halfSize);
+      XYZ endPoint = new XYZ(halfSize, halfSize, halfSize);
       Outline geomOutline = new Outline(startPoint, endPoint);
       return doc.GetElements(geomOutline);
     }
@@ -126,11 +126,11 @@ namespace QUAVADOR.RevitUtils.Extends
       // The horizontal extent is so large that only the Z range filters anything. Offsets go
       // through ToApi; Elevation is already internal. Example: base elevation 0 and top elevation
       // 10, with offsets converting to 1 and -1, give Z from 1 to 9.
-      double index = (9.999999999e+9).ToApi();
+      double halfSize = (9.999999999e+9).ToApi();
       var bo = baseOffset.ToApi();
       var to = topOffset.ToApi();
-      var start = new XYZ(-index, -index, baseLevel.Elevation + bo);
-      var end = new XYZ(index, index, topLevel.Elevation + to);
+      var start = new XYZ(-halfSize, -halfSize, baseLevel.Elevation + bo);
+      var end = new XYZ(halfSize, halfSize, topLevel.Elevation + to);
       var ol = new Outline(start, end);
       return ol;
     }
@@ -380,13 +380,13 @@ namespace QUAVADOR.RevitUtils.Extends
         {
           case BuiltInCategory.OST_StructuralColumns:
           case BuiltInCategory.OST_Columns:
-            var element2 = element as FamilyInstance;
+            var column = element as FamilyInstance;
             var cateFilter = new ElementCategoryFilter(category);
             // Finds same-category elements whose boxes meet this column's box shrunk by 10
             // (through ToApi) on every side, so columns that only touch at faces are not counted.
             // Unless the shrink exceeds the column's size, the column meets its own shrunk box and
             // is part of the result.
-            resultList = doc.GetElements(element2, cateFilter, 10.0.ToApi());
+            resultList = doc.GetElements(column, cateFilter, 10.0.ToApi());
             break;
           case BuiltInCategory.OST_StructuralFraming:
             var curve = (element as FamilyInstance).GetLocationCurve();          // 获取梁的中心线
@@ -969,14 +969,14 @@ namespace QUAVADOR.RevitUtils.Extends
       var allLevelList = doc.GetLevels();
       // The active view must have a GenLevel. Views without an associated level, such as 3D views,
       // give null here.
-      var viewIndex = allLevelList.FindIndex(m => m.Id == doc.ActiveView.GenLevel.Id);
+      var levelIndex = allLevelList.FindIndex(m => m.Id == doc.ActiveView.GenLevel.Id);
       var levelElements = doc.GetElements(doc.ActiveView.GenLevel);
       Level upLevel = null;
       // When the view's level is the highest, upLevel stays null and an empty list is returned. A
       // level not found (index -1) makes the lowest level upLevel.
-      if (viewIndex < allLevelList.Count - 1)
+      if (levelIndex < allLevelList.Count - 1)
       {
-        upLevel = allLevelList[viewIndex + 1];
+        upLevel = allLevelList[levelIndex + 1];
       }
       List<Element> elements = new List<Element>();
       if (upLevel != null)
@@ -1032,15 +1032,15 @@ namespace QUAVADOR.RevitUtils.Extends
       // By default the box spans from 110 below to 10 above that height, both through ToApi. A
       // nonzero dZExtend sets both distances to that one value. Example: Min.Z 0, no offset and
       // dZExtend 5 give 5 below to 5 above, converted.
-      var dExtendMaxZ = 110.0.ToApi();
-      var dExtenMinZ = 10.0.ToApi();
+      var dExtendBelow = 110.0.ToApi();
+      var dExtendAbove = 10.0.ToApi();
       if (!dZExtend.IsZero())
       {
-        dExtendMaxZ = dZExtend.ToApi();
-        dExtenMinZ = dZExtend.ToApi();
+        dExtendBelow = dZExtend.ToApi();
+        dExtendAbove = dZExtend.ToApi();
       }
-      var startPt = new XYZ(dMinX, dMinY, dMinZ - dExtendMaxZ);
-      var endPt = new XYZ(dMaxX, dMaxY, dMinZ + dExtenMinZ);
+      var startPt = new XYZ(dMinX, dMinY, dMinZ - dExtendBelow);
+      var endPt = new XYZ(dMaxX, dMaxY, dMinZ + dExtendAbove);
       var otl = new Outline(startPt, endPt);
 
       if (filter != null)
@@ -1155,19 +1155,19 @@ namespace QUAVADOR.RevitUtils.Extends
     /// <returns></returns>
     public static TextNoteType GetTextNodeType(this Document doc, string strFont, double dFontHeight, double dHwRatio, string leaderArrowheadName = "实心箭头 30 度")
     {
-      List<TextNoteType> dimTypeSet = doc.FilterElements<TextNoteType>();
-      TextNoteType secondDimType = null;
+      List<TextNoteType> textTypes = doc.FilterElements<TextNoteType>();
+      TextNoteType resultType = null;
       // The type name encodes height, width ratio and font: height 3.5, ratio 0.7 and font Arial
       // give "文字 3.5 mm * 0.7 Arial". Numbers use the current culture's format, so a name made
       // under one format is not found under another.
-      string typeParamme = $"文字 {dFontHeight} mm * {dHwRatio} {strFont}";
-      if (dimTypeSet.Count > 0)
+      string typeName = $"文字 {dFontHeight} mm * {dHwRatio} {strFont}";
+      if (textTypes.Count > 0)
       {
-        foreach (TextNoteType dimType in dimTypeSet)
+        foreach (TextNoteType textType in textTypes)
         {
-          if (dimType.Name == typeParamme)
+          if (textType.Name == typeName)
           {
-            secondDimType = dimType;
+            resultType = textType;
             break;
           }
         }
@@ -1175,24 +1175,24 @@ namespace QUAVADOR.RevitUtils.Extends
         // With no match, the first text type in the document is duplicated and its parameters
         // overwritten. This changes the document and needs an open transaction. A document with no
         // text types gives null.
-        if (secondDimType == null)
+        if (resultType == null)
         {
-          secondDimType = dimTypeSet[0].DuplicateT<TextNoteType>(typeParamme);
-          secondDimType.SetParameter((BuiltInParameter)(-1006327), dHwRatio);
-          secondDimType.SetParameter(BuiltInParameter.TEXT_SIZE, dFontHeight.ToApi());  // Text size
-          secondDimType.SetParameter(BuiltInParameter.TEXT_FONT, strFont);  // Text font
-          secondDimType.SetParameter((BuiltInParameter)(-1006314), 1);  // Text Background
-          secondDimType.SetParameter((BuiltInParameter)(-1006501), 0d);  // leader Offset
+          resultType = textTypes[0].DuplicateT<TextNoteType>(typeName);
+          resultType.SetParameter((BuiltInParameter)(-1006327), dHwRatio);
+          resultType.SetParameter(BuiltInParameter.TEXT_SIZE, dFontHeight.ToApi());  // Text size
+          resultType.SetParameter(BuiltInParameter.TEXT_FONT, strFont);  // Text font
+          resultType.SetParameter((BuiltInParameter)(-1006314), 1);  // Text Background
+          resultType.SetParameter((BuiltInParameter)(-1006501), 0d);  // leader Offset
           // The arrowhead is looked up by name among all element types. The first match wins, and
           // no match leaves the duplicated type's arrowhead unchanged.
           var leaderArrowheaderType = doc.FilterElements<ElementType>().Where(d => d.Name.Equals(leaderArrowheadName)).ToList();
           if (leaderArrowheaderType != null && leaderArrowheaderType.Count > 0)
-            secondDimType.SetParameter((BuiltInParameter)(-1006315), leaderArrowheaderType[0].Id);   // 负责修改箭头
+            resultType.SetParameter((BuiltInParameter)(-1006315), leaderArrowheaderType[0].Id);   // 负责修改箭头
         }
       }
 
 
-      return secondDimType;
+      return resultType;
     }
 
     /// <summary>
@@ -1237,20 +1237,20 @@ namespace QUAVADOR.RevitUtils.Extends
     /// <returns></returns>
     public static TextNoteType FindTextNodeType(this Document doc, string strTypeName, bool notFindReturnDefault)
     {
-      TextNoteType firstDimType = null;
-      var dimTypeSet = doc.GetTextNoteTypeSet();
-      foreach (var dimType in dimTypeSet)
+      TextNoteType firstTextType = null;
+      var textTypes = doc.GetTextNoteTypeSet();
+      foreach (var textType in textTypes)
       {
-        if (dimType.Name == strTypeName)
+        if (textType.Name == strTypeName)
         {
-          return dimType;
+          return textType;
         }
 
         // The first type in collector order is the fallback, returned only when
         // notFindReturnDefault is set and no name matches exactly.
-        if (firstDimType == null) firstDimType = dimType;
+        if (firstTextType == null) firstTextType = textType;
       }
-      if (notFindReturnDefault) return firstDimType;
+      if (notFindReturnDefault) return firstTextType;
       else return null;
     }
     #endregion
@@ -1290,7 +1290,7 @@ namespace QUAVADOR.RevitUtils.Extends
       var height = type.GetParameterElement((BuiltInParameter)(-1006323)).
                        GetParameterDoubleMm((BuiltInParameter)(-1006414));
       var decimalval = type.GetParameterInteger((BuiltInParameter)(-1006412));
-      var textGap = type.GetParameterDoubleMm(BuiltInParameter.TEXT_SIZE);
+      var textSize = type.GetParameterDoubleMm(BuiltInParameter.TEXT_SIZE);
       var gapNew = type.GetParameterDoubleMm((BuiltInParameter)(-1006401));
       var dimLineGap = type.GetParameterDoubleMm((BuiltInParameter)(-1006404));
       var tickSize = type.GetParameterDoubleMm((BuiltInParameter)(-1006433));
@@ -1299,9 +1299,9 @@ namespace QUAVADOR.RevitUtils.Extends
       var textAlign = type.GetParameterDoubleMm((BuiltInParameter)(-1006431));
       var unitsInDimensions = type.GetParameterInteger((BuiltInParameter)(-1006304));
       // Comma-separated with a leading comma and no trailing one, in the order height, decimalval,
-      // textGap, gapNew, dimLineGap, tickSize, font, textAlign, unitsInDimensions. The height is
+      // textSize, gapNew, dimLineGap, tickSize, font, textAlign, unitsInDimensions. The height is
       // read from the element that another parameter of the type points to.
-      var strConfig = $",{height},{decimalval},{textGap},{gapNew},{dimLineGap},{tickSize},{font},{textAlign},{unitsInDimensions}";
+      var strConfig = $",{height},{decimalval},{textSize},{gapNew},{dimLineGap},{tickSize},{font},{textAlign},{unitsInDimensions}";
       return strConfig;
     }
 
@@ -1453,8 +1453,8 @@ namespace QUAVADOR.RevitUtils.Extends
       // second.
       if (refArray.Size > 1)
       {
-        var dim2 = doc.Create.NewDimension(view, line, refArray);
-        listDim.Add(dim2);
+        var firstDim = doc.Create.NewDimension(view, line, refArray);
+        listDim.Add(firstDim);
       }
       var dOffset = (6.0 * view.Scale).ToApi();
       refArray = new ReferenceArray();
@@ -1465,8 +1465,8 @@ namespace QUAVADOR.RevitUtils.Extends
       }
       if (refArray.Size > 1)
       {
-        var dim1 = doc.Create.NewDimension(view, line, refArray);
-        listDim.Add(dim1);
+        var secondDim = doc.Create.NewDimension(view, line, refArray);
+        listDim.Add(secondDim);
       }
       return listDim;
     }
@@ -1551,12 +1551,12 @@ namespace QUAVADOR.RevitUtils.Extends
     /// <returns></returns>
     public static DimensionType FindDimensionType(this Document doc, string strTypeName)
     {
-      DimensionType default1 = null;
+      DimensionType fallbackType = null;
       var dimTypeSet = doc.GetDimensionTypeSet();
       foreach (var dimType in dimTypeSet)
       {
         // Only a Linear style type can be the fallback; null comes back when there is none.
-        if (default1 == null && dimType.StyleType == DimensionStyleType.Linear) default1 = dimType;
+        if (fallbackType == null && dimType.StyleType == DimensionStyleType.Linear) fallbackType = dimType;
         // Names match after every space is removed, so "Linear 3.5" finds "Linear3.5". Case still
         // matters.
         if (!string.IsNullOrEmpty(dimType.Name) && dimType.Name.Replace(" ", "").Trim().Equals(strTypeName.Replace(" ", "").Trim()))
@@ -1564,7 +1564,7 @@ namespace QUAVADOR.RevitUtils.Extends
           return dimType;
         }
       }
-      return default1;
+      return fallbackType;
     }
     #endregion
 

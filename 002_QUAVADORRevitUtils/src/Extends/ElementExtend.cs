@@ -162,22 +162,22 @@ namespace QUAVADOR.RevitUtils.Extends
         }
 
         /// <summary>
-        /// Solids found inside GeometryInstance symbol geometry go to rtn; solids directly on the
+        /// Solids found inside GeometryInstance symbol geometry go to symbolSolids; solids directly on the
         /// element are returned. Symbol geometry is in the family's own coordinates, not the
         /// model's. Returns null, not an empty list, when geoElement is null.
         /// </summary>
-        static List<Solid> GetSolids(this GeometryElement geoElement, out List<Solid> rtn)
+        static List<Solid> GetSolids(this GeometryElement geoElement, out List<Solid> symbolSolids)
         {
             var listSolid = new List<Solid>();
-            rtn = new List<Solid>();
+            symbolSolids = new List<Solid>();
             if (geoElement == null)
             {
                 return null;
             }
             Solid solid = null;
-            foreach (var org in geoElement)
+            foreach (var geoObj in geoElement)
             {
-                GeometryObject geoObject = org;
+                GeometryObject geoObject = geoObj;
                 if (geoObject is GeometryInstance)
                 {
                     GeometryInstance geoInstance = geoObject as GeometryInstance;
@@ -192,7 +192,7 @@ namespace QUAVADOR.RevitUtils.Extends
                             // collected here has at least one face.
                             if (solid != null && solid.Faces != null && solid.Faces.Size > 0)
                             {
-                                rtn.Add(solid);
+                                symbolSolids.Add(solid);
                             }
                         }
                     }
@@ -456,9 +456,9 @@ namespace QUAVADOR.RevitUtils.Extends
                 var boundBox = elem.get_BoundingBox(null);
                 if (boundBox != null)
                 {
-                    var heightM = boundBox.Max.Z.FromApi().Round();
-                    var bottomZAPI = heightM.ToApi();
-                    xyz = xyz.NewZ(bottomZAPI);
+                    var topZMm = boundBox.Max.Z.FromApi().Round();
+                    var topZApi = topZMm.ToApi();
+                    xyz = xyz.NewZ(topZApi);
                 }
             }
             return xyz;
@@ -861,8 +861,8 @@ namespace QUAVADOR.RevitUtils.Extends
             var paraTypeId = element.GetTypeId();
             if (paraTypeId != null && paraTypeId != ElementId.InvalidElementId)
             {
-                var paraType = element.Document.GetElement(paraTypeId);
-                return paraType as ElementType;
+                var elementType = element.Document.GetElement(paraTypeId);
+                return elementType as ElementType;
             }
             return null;
         }
@@ -903,8 +903,8 @@ namespace QUAVADOR.RevitUtils.Extends
 
         public static List<Material> GetMaterials(this Element instance)
         {
-            var re = instance.GetMaterialIds(false);
-            return re.Select(elementId => instance.Document.GetElement(elementId) as Material).ToList();
+            var materialIds = instance.GetMaterialIds(false);
+            return materialIds.Select(elementId => instance.Document.GetElement(elementId) as Material).ToList();
         }
 
 
@@ -982,18 +982,18 @@ namespace QUAVADOR.RevitUtils.Extends
         /// </summary>
         public static double GetBoxLength(this Element element)
         {
-            var height = 0.0;
+            var length = 0.0;
             var boxXYZ = element.get_BoundingBox(null);
-            if (boxXYZ != null) height = boxXYZ.Max.X - boxXYZ.Min.X;
-            return height.FromApi();
+            if (boxXYZ != null) length = boxXYZ.Max.X - boxXYZ.Min.X;
+            return length.FromApi();
         }
 
         public static double GetBoxWidth(this Element element)
         {
-            var height = 0.0;
+            var width = 0.0;
             var boxXYZ = element.get_BoundingBox(null);
-            if (boxXYZ != null) height = boxXYZ.Max.Y - boxXYZ.Min.Y;
-            return height.FromApi();
+            if (boxXYZ != null) width = boxXYZ.Max.Y - boxXYZ.Min.Y;
+            return width.FromApi();
         }
 
         public static double GetBoxHeight(this Element element)

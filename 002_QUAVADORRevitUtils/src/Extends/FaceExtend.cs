@@ -33,8 +33,8 @@ namespace QUAVADOR.RevitUtils.Extends
 
         public static XYZ MinPoint(this Face face)
         {
-            var maxbox = face.GetBoundingBox();
-            return face.Evaluate(maxbox.Min);
+            var uvBox = face.GetBoundingBox();
+            return face.Evaluate(uvBox.Min);
         }
 
         /// <summary>
@@ -42,8 +42,8 @@ namespace QUAVADOR.RevitUtils.Extends
         /// </summary>
         public static XYZ MiddlePoint(this Face face)
         {
-            var maxbox = face.GetBoundingBox();
-            var uv = UvExtend.MiddlePoint(maxbox.Min, maxbox.Max);
+            var uvBox = face.GetBoundingBox();
+            var uv = UvExtend.MiddlePoint(uvBox.Min, uvBox.Max);
             return face.Evaluate(uv);
         }
 
