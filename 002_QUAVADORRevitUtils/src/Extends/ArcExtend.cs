@@ -34,8 +34,7 @@ namespace QUAVADOR.RevitUtils.Extends
             if (pntStart.IsEqual(pntEnd))
                 return null;
             XYZ pntCenter = arc.MiddlePoint().NewZ(dZ);
-            Arc newArc = Arc.Create(pntStart, pntEnd, pntCenter);
-            return newArc;
+            return Arc.Create(pntStart, pntEnd, pntCenter);
         }
 
         public static Arc AddZ(this Arc arc, double dZ)
@@ -106,8 +105,7 @@ namespace QUAVADOR.RevitUtils.Extends
                 endAngle = endAngle + 2 * Math.PI;
             // The center and the angular span are kept and only the radius changes, so the
             // endpoints slide along rays from the center.
-            Arc newArc = Arc.Create(centerPoint, newRadius, startAngle, endAngle, XYZ.BasisX, XYZ.BasisY);
-            return newArc;
+            return Arc.Create(centerPoint, newRadius, startAngle, endAngle, XYZ.BasisX, XYZ.BasisY);
         }
 
         /// <summary>
@@ -236,7 +234,7 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 // Without union, the result is the gap between the two arcs, from the first end to
                 // the second start.
-                return Arc.Create(endCurve1, startCurve2, curve1.GetArc().MiddlePoint(endCurve1, startCurve2));
+                return Arc.Create(endCurve1, startCurve2, curve1.MiddlePoint(endCurve1, startCurve2));
             }
         }
 
@@ -333,8 +331,7 @@ namespace QUAVADOR.RevitUtils.Extends
             // The result is built in the normal-based frame of the first arc, so the angles must
             // come from the same frame.
             Autodesk.Revit.DB.Transform transform = arc1.GetArcTransform();
-            Arc newarc = Arc.Create(arc1.Center, arc1.Radius, startAngle, endAngle, transform.BasisX, transform.BasisY);
-            return newarc;
+            return Arc.Create(arc1.Center, arc1.Radius, startAngle, endAngle, transform.BasisX, transform.BasisY);
         }
 
 
@@ -450,8 +447,7 @@ namespace QUAVADOR.RevitUtils.Extends
             Autodesk.Revit.DB.Transform transform = arc1.GetArcTransform();
             //这里直接使用Arc.Create方法，而不使用 Arc.CreateBound方法。
             //有时候起点终点相同的闭合合曲线，是作为&开放&曲线来构造的。导致IsClosed判断不对。
-            Arc newarc = Arc.Create(arc1.Center, arc1.Radius, startAngle, endAngle, transform.BasisX, transform.BasisY);
-            return newarc;
+            return Arc.Create(arc1.Center, arc1.Radius, startAngle, endAngle, transform.BasisX, transform.BasisY);
         }
 
         #endregion

@@ -1068,8 +1068,7 @@ namespace QUAVADOR.RevitUtils.Extends
 
         public static CurveLoop ToCurveLoop(this CurveArray ca)
         {
-            CurveLoop cl = CurveLoop.Create(ca.ToList());
-            return cl;
+            return CurveLoop.Create(ca.ToList());
         }
 
         /// <summary>

@@ -20,8 +20,7 @@ namespace QUAVADOR.RevitUtils.Extends
             }
             else if (curve.IsArc())
             {
-                Arc arc = curve.GetArc();
-                return arc.AddZ(dZ);
+                return curve.GetArc().AddZ(dZ);
             }
             // Curves that are neither lines nor arcs are returned unchanged, without the Z shift.
             return curve;
@@ -247,11 +246,9 @@ namespace QUAVADOR.RevitUtils.Extends
         /// <returns></returns>
         public static Curve Reverse(this Curve curve)
         {
-            Curve curveR = null;
             if (curve is Line)
             {
-                curveR = (curve as Line).Reverse();
-                return curveR;
+                return (curve as Line).Reverse();
             }
             else
                 return curve.CreateReversed();

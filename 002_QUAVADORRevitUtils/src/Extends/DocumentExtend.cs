@@ -131,8 +131,7 @@ namespace QUAVADOR.RevitUtils.Extends
       var to = topOffset.ToApi();
       var start = new XYZ(-halfSize, -halfSize, baseLevel.Elevation + bo);
       var end = new XYZ(halfSize, halfSize, topLevel.Elevation + to);
-      var ol = new Outline(start, end);
-      return ol;
+      return new Outline(start, end);
     }
 
 
@@ -144,7 +143,7 @@ namespace QUAVADOR.RevitUtils.Extends
     public static ElementFilter CreateAvailablyFilter(this Document doc)
     {
       // Every filter is inverted, so the AND passes all elements outside these categories.
-      var filter = new LogicalAndFilter(new List<ElementFilter>()
+      return new LogicalAndFilter(new List<ElementFilter>()
       {
         new ElementCategoryFilter((BuiltInCategory)(-2000535), true),
         new ElementCategoryFilter((BuiltInCategory)(-2000500), true),
@@ -155,7 +154,6 @@ namespace QUAVADOR.RevitUtils.Extends
         new ElementCategoryFilter(BuiltInCategory.OST_ProjectBasePoint, true),
         new ElementCategoryFilter((BuiltInCategory)(-2009645), true)
       });
-      return filter;
     }
 
     /// <summary>
@@ -185,7 +183,7 @@ namespace QUAVADOR.RevitUtils.Extends
       // Architectural gives the same exclusion filter as the parameterless overload.
       if (viewDisciplineT == ViewDisciplineT.Architectural)
       {
-        var filter = new LogicalAndFilter(new List<ElementFilter>()
+        return new LogicalAndFilter(new List<ElementFilter>()
         {
           new ElementCategoryFilter((BuiltInCategory)(-2000535), true),
           new ElementCategoryFilter((BuiltInCategory)(-2000500), true),
@@ -196,12 +194,11 @@ namespace QUAVADOR.RevitUtils.Extends
           new ElementCategoryFilter(BuiltInCategory.OST_ProjectBasePoint, true),
           new ElementCategoryFilter((BuiltInCategory)(-2009645), true)
         });
-        return filter;
       }
       else
       {
         // Other disciplines do the opposite: only elements in the listed categories pass.
-        var filter = new LogicalOrFilter(new List<ElementFilter>()
+        return new LogicalOrFilter(new List<ElementFilter>()
         {
           new ElementCategoryFilter((BuiltInCategory)(-2009030)),
           new ElementCategoryFilter((BuiltInCategory)(-2009040)),
@@ -225,7 +222,6 @@ namespace QUAVADOR.RevitUtils.Extends
           new ElementCategoryFilter(BuiltInCategory.OST_GenericModel),
           new ElementCategoryFilter(BuiltInCategory.OST_GenericModel),
         });
-        return filter;
       }
     }
 
@@ -570,11 +566,9 @@ namespace QUAVADOR.RevitUtils.Extends
     /// <returns></returns>
     public static List<Element> FilterElements(this Document doc, BuiltInCategory bic)
     {
-      List<Element> list = null;
       var filter = new ElementCategoryFilter(bic);
       var collector = new FilteredElementCollector(doc);
-      list = collector.WherePasses(filter).WhereElementIsNotElementType().ToList();
-      return list;
+      return collector.WherePasses(filter).WhereElementIsNotElementType().ToList();
     }
 
     /// <summary>
@@ -585,12 +579,10 @@ namespace QUAVADOR.RevitUtils.Extends
     /// <returns></returns>
     public static List<ElementType> FilterElementTypes(this Document doc, BuiltInCategory bic)
     {
-      List<ElementType> list = null;
       var filter = new ElementCategoryFilter(bic);
       var collector = new FilteredElementCollector(doc);
-      list = collector.WherePasses(filter).WhereElementIsElementType()
+      return collector.WherePasses(filter).WhereElementIsElementType()
                        .ToList<ElementType>();
-      return list;
     }
 
     /// <summary>
@@ -601,12 +593,10 @@ namespace QUAVADOR.RevitUtils.Extends
     /// <returns></returns>
     public static List<T> FilterElementTypes<T>(this Document doc, BuiltInCategory bic)
     {
-      List<T> list = null;
       var filter = new ElementCategoryFilter(bic);
       var collector = new FilteredElementCollector(doc);
-      list = collector.WherePasses(filter).WhereElementIsElementType()
+      return collector.WherePasses(filter).WhereElementIsElementType()
                        .ToList<T>();
-      return list;
     }
 
     /// <summary>
@@ -1136,10 +1126,8 @@ namespace QUAVADOR.RevitUtils.Extends
     /// <returns></returns>
     public static List<Element> GetElements(this Document doc, XYZ pt, ElementFilter filter)
     {
-      var resList = new List<Element>();
       var newFilter = new LogicalAndFilter(filter, new BoundingBoxContainsPointFilter(pt));
-      resList = doc.FilterElements(newFilter);
-      return resList;
+      return doc.FilterElements(newFilter);
     }
 
     #region 尺寸标注类型函数
@@ -1203,8 +1191,7 @@ namespace QUAVADOR.RevitUtils.Extends
     /// <returns></returns>
     public static TextNoteType GetTextNodeType(this Document doc, string strTypeName)
     {
-      TextNoteType firstDimType = doc.FindTextNodeType(strTypeName, true);
-      return firstDimType;
+      return doc.FindTextNodeType(strTypeName, true);
     }
 
     /// <summary>
@@ -1276,8 +1263,7 @@ namespace QUAVADOR.RevitUtils.Extends
       var strFontType = "Dotum";
       // Same leading-comma layout as GetDimensionConfig(DimensionType): nine values and a trailing
       // comma.
-      var strConfig = @",1.24,6,3.5,0.5,2,3.5," + strFontType + ",1,65280,";
-      return strConfig;
+      return @",1.24,6,3.5,0.5,2,3.5," + strFontType + ",1,65280,";
     }
 
     /// <summary>
@@ -1491,7 +1477,7 @@ namespace QUAVADOR.RevitUtils.Extends
       // Detail curves can't be created in 3D views, so a model curve is used there.
       if (view.ViewType == ViewType.ThreeD)
       {
-        var modCurve = line.NewModelCurve() as ModelCurve;
+        var modCurve = line.NewModelCurve();
         if (modCurve != null)
         {
           reference = new Reference(modCurve);
@@ -1499,7 +1485,7 @@ namespace QUAVADOR.RevitUtils.Extends
       }
       else
       {
-        var detailCurve = doc.Create.NewDetailCurve(view, line) as DetailCurve;
+        var detailCurve = doc.Create.NewDetailCurve(view, line);
         if (detailCurve != null)
         {
           reference = new Reference(detailCurve);
@@ -1796,8 +1782,7 @@ namespace QUAVADOR.RevitUtils.Extends
 
     public static ReferenceArray GetReferences(this Dimension dim)
     {
-      var reference = dim.References;
-      return reference;
+      return dim.References;
     }
 
     #endregion

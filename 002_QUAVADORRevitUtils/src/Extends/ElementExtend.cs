@@ -466,11 +466,9 @@ namespace QUAVADOR.RevitUtils.Extends
 
         public static List<FamilyInstance> GetSubElement(this Element elem, BuiltInCategory bic)
         {
-            List<FamilyInstance> listSubElement = null;
             // Only instances whose Host is this element count; face-hosted instances are not
             // included here.
-            listSubElement = elem.Document.GetFamilyInstance(bic).Where(f => f.Host != null && f.Host.Id == elem.Id).ToList();
-            return listSubElement;
+            return elem.Document.GetFamilyInstance(bic).Where(f => f.Host != null && f.Host.Id == elem.Id).ToList();
         }
 
         /// <summary>
@@ -787,8 +785,7 @@ namespace QUAVADOR.RevitUtils.Extends
 
         public static string GetConcreteGrade(this Element elem)
         {
-            var value = elem.GetParameterString("砼等级");
-            return value;
+            return elem.GetParameterString("砼等级");
         }
 
         /// <summary>
