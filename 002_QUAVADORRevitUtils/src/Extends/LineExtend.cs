@@ -447,8 +447,8 @@ namespace QUAVADOR.RevitUtils.Extends
         /// <returns></returns>
         public static Line CombinDisjiont(this Line curve1, Line curve2, bool isUnite, double tolerance = 0.0)
         {
-            // The flag is inverted on entry, so from here on true selects the outer endpoints (the
-            // span covering both segments) and false selects the gap between the nearer endpoints.
+            // The flag is inverted on entry, so from here on true selects the gap between the nearer
+            // endpoints and false selects the outer endpoints (the span covering both segments).
             isUnite = !isUnite;
             // 1. 检查值是否有效
             if (null == curve2 || !curve1.IsBound || !curve2.IsBound

@@ -48,7 +48,7 @@ namespace QUAVADOR.RevitUtils.Extends
         }
 
         /// <summary>
-        /// A location that is not a curve gives null from GetCurve, so this call fails for
+        /// A location that is not a curve gives null from GetCurve, so this call returns null for
         /// point-based elements.
         /// </summary>
         public static Line GetLine(this Location loc)

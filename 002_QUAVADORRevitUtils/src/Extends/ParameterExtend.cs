@@ -1144,7 +1144,7 @@ namespace QUAVADOR.RevitUtils.Extends
         public static List<BuiltInParameter> GetBuiltInParameterLevels(this Element element)
         {
             List<BuiltInParameter> lstBuiltInParameter = new List<BuiltInParameter>();
-            // The category's integer value is cast to BuiltInCategory, so the switch matches on
+            // GetCategory returns the category as a BuiltInCategory, so the switch matches on
             // its numeric id; categories with no named case fall to the default branch, which
             // lists both LEVEL_PARAM and FAMILY_LEVEL_PARAM for the caller to probe.
             BuiltInCategory bic = (BuiltInCategory)element.GetCategory();

@@ -593,7 +593,7 @@ namespace QUAVADOR.RevitUtils.Extends
     public class PlanarFaceFilter : ISelectionFilter
     {
         /// <summary>
-        /// Holds the last element that passed AllowElement, so AllowReference resolves references
+        /// Holds the last element tested by AllowElement, so AllowReference resolves references
         /// against that element.
         /// </summary>
         private Element _mElement;

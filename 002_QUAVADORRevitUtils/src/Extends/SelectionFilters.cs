@@ -240,7 +240,8 @@ namespace QUAVADOR.RevitUtils.Extends
             get { return _mLines ?? (_mLines = new LineSelectionFilter()); }
         }
         /// <summary>
-        /// These backing fields start null and are filled on first access by the matching getter.
+        /// These backing fields start null and are filled on first access by the matching getter,
+        /// except _mRoom, which is never filled.
         /// </summary>
         private static SelectionFilter<Level> _mLevel = null;
         private static SelectionFilter<Grid> _mGrid = null;

@@ -546,8 +546,8 @@ namespace QUAVADOR.RevitUtils.Extends
                 trans.Start();
                 try
                 {
-                    // Unit vector looking down and across the model: each component is ±1/√3 ≈
-                    // 0.577, so its length is exactly 1.
+                    // Unit vector with each component ±1/√3 ≈ 0.577; CreateView3D ignores this
+                    // argument and applies its own fixed orientation.
                     XYZ viewDirection = new XYZ(1 / Math.Sqrt(3), -1 / Math.Sqrt(3), 1 / Math.Sqrt(3));
                     view = doc.CreateView3D(viewDirection);
                     view.Name = strName;

@@ -10,7 +10,7 @@ namespace QUAVADOR.RevitUtils.Extends
 {
     /// <summary>
     /// Extension helpers for points and vectors. Comparisons go through DoubleExt, so a tolerance of
-    /// 0 means its 0.001 default; names ending in 2 work in plan (X and Y only).
+    /// 0 means its 0.001 default; most names ending in 2 work in plan (X and Y only).
     /// </summary>
     public static class XyzExtend
     {
