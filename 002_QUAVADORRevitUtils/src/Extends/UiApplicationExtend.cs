@@ -571,7 +571,7 @@ namespace QUAVADOR.RevitUtils.Extends
         #region Highlight
 
         /// <summary>
-        /// 设置构件显示(Autodesk.Revit.UI.UIDocExtend)
+        /// 设置构件显示(Autodesk.Revit.UI.UIDocument)
         /// </summary>
         /// <param name="uiApp"></param>
         /// <param name="elementList"></param>
@@ -591,7 +591,7 @@ namespace QUAVADOR.RevitUtils.Extends
         }
 
         /// <summary>
-        /// 设置构件显示(Autodesk.Revit.UI.UIDocExtend)
+        /// 设置构件显示(Autodesk.Revit.UI.UIDocument)
         /// </summary>
         /// <param name="uiApp"></param>
         /// <param name="listElementIds"></param>
@@ -604,7 +604,7 @@ namespace QUAVADOR.RevitUtils.Extends
         }
 
         /// <summary>
-        /// 设置构件显示(Autodesk.Revit.UI.UIDocExtend)
+        /// 设置构件显示(Autodesk.Revit.UI.UIDocument)
         /// </summary>
         /// <param name="uiApp"></param>
         /// <param name="element"></param>
@@ -615,7 +615,7 @@ namespace QUAVADOR.RevitUtils.Extends
         }
 
         /// <summary>
-        /// 设置构件显示(Autodesk.Revit.UI.UIDocExtend)
+        /// 设置构件显示(Autodesk.Revit.UI.UIDocument)
         /// </summary>
         /// <param name="uiApp"></param>
         /// <param name="elemId"></param>
@@ -640,7 +640,7 @@ namespace QUAVADOR.RevitUtils.Extends
         }
 
         /// <summary>
-        /// 设置构件显示(Autodesk.Revit.UI.UIDocExtend)
+        /// 设置构件显示(Autodesk.Revit.UI.UIDocument)
         /// </summary>
         /// <param name="uiApp"></param>
         public static void ZoomAndCenterCorners(this UIApplication uiApp, double scale)
