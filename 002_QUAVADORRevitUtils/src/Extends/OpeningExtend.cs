@@ -151,7 +151,7 @@ namespace QUAVADOR.RevitUtils.Extends
                 curves.Add(c);
             }
 
-            var curvesed = new List<Curve>();
+            var usedCurves = new List<Curve>();
 
             // A curve already placed in an earlier loop is skipped, so each curve lands in exactly
             // one loop.
@@ -159,7 +159,7 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 List<Curve> listCurve = new List<Curve>();
                 var c = curves[i];
-                bool flag = c.ExsitsInlist(curvesed);
+                bool flag = c.ExsitsInlist(usedCurves);
                 if (flag)
                 {
                     continue;
@@ -170,7 +170,7 @@ namespace QUAVADOR.RevitUtils.Extends
                 for (int j = i + 1; j < curves.Count; j++)
                 {
                     var ck = curves[j];
-                    flag = ck.ExsitsInlist(curvesed);
+                    flag = ck.ExsitsInlist(usedCurves);
                     if (flag)
                     {
                         continue;
@@ -179,7 +179,7 @@ namespace QUAVADOR.RevitUtils.Extends
                     if (flag)
                         listCurve.Add(ck);
                 }
-                curvesed.AddRange(listCurve);
+                usedCurves.AddRange(listCurve);
                 listCurveArr.Add(listCurve.ToCurveArray());
             }
             return listCurveArr;

@@ -44,9 +44,9 @@ namespace QUAVADOR.RevitUtils.Extends
         /// </summary>
         public static Line CreateLongLine(XYZ[] points)
         {
-            var line = Max(points);
-            if (line.P1.DistanceTo(line.P2).IsLess(0.1)) return null;
-            return XyzExtend.NewLine(line.P1, line.P2);
+            var farthest = Max(points);
+            if (farthest.P1.DistanceTo(farthest.P2).IsLess(0.1)) return null;
+            return XyzExtend.NewLine(farthest.P1, farthest.P2);
         }
 
         /// <summary>
@@ -113,9 +113,9 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 throw new ArgumentException("ps");
             }
-            PointDistanceInfo[] points = FromPoints(ps);
-            if (points.Length == 0) throw new ArgumentException("ps");
-            return Max(points);
+            PointDistanceInfo[] pairs = FromPoints(ps);
+            if (pairs.Length == 0) throw new ArgumentException("ps");
+            return Max(pairs);
         }
 
         public static PointDistanceInfo Min(XYZ[] ps)
@@ -124,9 +124,9 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 throw new ArgumentException("ps");
             }
-            PointDistanceInfo[] points = FromPoints(ps);
-            if (points.Length == 0) throw new ArgumentException("ps");
-            return Min(points);
+            PointDistanceInfo[] pairs = FromPoints(ps);
+            if (pairs.Length == 0) throw new ArgumentException("ps");
+            return Min(pairs);
         }
 
         /// <summary>

@@ -23,9 +23,9 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 if (bos.Count > 0)
                 {
-                    foreach (var curve in bs)
+                    foreach (var segment in bs)
                     {
-                        res.Add(curve.GetCurve());
+                        res.Add(segment.GetCurve());
                     }
                 }
             }
@@ -44,9 +44,9 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 if (bos.Count > 0)
                 {
-                    foreach (var curve in bs)
+                    foreach (var segment in bs)
                     {
-                        res.Add(curve.GetCurve());
+                        res.Add(segment.GetCurve());
                     }
                 }
             }
@@ -64,9 +64,9 @@ namespace QUAVADOR.RevitUtils.Extends
             var curves = bos.FirstOrDefault();
             if (curves != null && bos.Count > 0)
             {
-                foreach (var curve in curves)
+                foreach (var segment in curves)
                 {
-                    res.Add(curve.GetCurve());
+                    res.Add(segment.GetCurve());
                 }
             }
             return res;
@@ -87,11 +87,11 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 if (bos.Count > 0)
                 {
-                    foreach (var curve in bs)
+                    foreach (var segment in bs)
                     {
                         // A wall that bounds several segments is added once per segment, so the
                         // result can hold duplicates.
-                        Element e = room.Document.GetElement(curve.ElementId);
+                        Element e = room.Document.GetElement(segment.ElementId);
                         if (e != null && e.Category.IsEqual(BuiltInCategory.OST_Walls))
                         {
                             res.Add(e as Wall);

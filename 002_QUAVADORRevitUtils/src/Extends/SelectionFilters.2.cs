@@ -263,7 +263,7 @@ namespace QUAVADOR.RevitUtils.Extends
             // An element passes if it is an opening, a door instance, or an instance whose family
             // name contains the given text.
             bool door = false;
-            bool toukou = false;
+            bool isOpening = false;
             if (elem is FamilyInstance)
             {
                 FamilyInstance famIns = elem as FamilyInstance;
@@ -273,10 +273,10 @@ namespace QUAVADOR.RevitUtils.Extends
                 }
                 else if ((famIns.Symbol.Family as Family).Name.Contains("洞口"))
                 {
-                    toukou = true;
+                    isOpening = true;
                 }
             }
-            return elem is Opening || door || toukou;
+            return elem is Opening || door || isOpening;
         }
 
         public bool AllowReference(Reference reference, XYZ pt)

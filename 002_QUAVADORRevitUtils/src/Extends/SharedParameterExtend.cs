@@ -114,9 +114,9 @@ namespace QUAVADOR.RevitUtils.Extends
                 if (dt == null)
                 {
                     //参数创建定义
-                    ExternalDefinitionCreationOptions xx = new ExternalDefinitionCreationOptions(strParaName, paramType);
-                    xx.Visible = blnVisible;
-                    dt = group.Definitions.Create(xx);
+                    ExternalDefinitionCreationOptions options = new ExternalDefinitionCreationOptions(strParaName, paramType);
+                    options.Visible = blnVisible;
+                    dt = group.Definitions.Create(options);
                 }
                 return dt;
             }

@@ -162,15 +162,15 @@ namespace QUAVADOR.RevitUtils.Extends
         /// <returns></returns>
         public static XYZ PickElementPoint(this UIApplication app, ISelectionFilter pSelFilter, string strMessage)
         {
-            XYZ ele = null;
+            XYZ point = null;
             UIDocument uidoc = app.ActiveUIDocument;
             // uidoc is not used; the pick goes through PickPointReference.
             Reference pickElement = app.PickPointReference(strMessage, pSelFilter);
             if (pickElement != null)
             {
-                ele = pickElement.GlobalPoint;
+                point = pickElement.GlobalPoint;
             }
-            return ele;
+            return point;
         }
 
         #region PickPointElement 拾取点位，得到点位下的元素
@@ -250,13 +250,13 @@ namespace QUAVADOR.RevitUtils.Extends
             //! 获取出来搜索用的空间
             XYZ zTop = pt + XYZ.BasisZ * dTopOffset;
             XYZ zBottom = pt + XYZ.BasisZ * dBottomOffset;
-            Outline ot = new Outline(zBottom, zTop);
+            Outline outline = new Outline(zBottom, zTop);
             //搜索墙体范围的交集
-            BoundingBoxIntersectsFilter btsFile = new BoundingBoxIntersectsFilter(ot);
+            BoundingBoxIntersectsFilter boxFilter = new BoundingBoxIntersectsFilter(outline);
             // Elements must both touch the search box and pass the caller's filter.
-            LogicalAndFilter leFilter = new LogicalAndFilter(btsFile, filter);
+            LogicalAndFilter andFilter = new LogicalAndFilter(boxFilter, filter);
             //! 返回符合的图元集合
-            return curData.Doc.GetElements(leFilter);
+            return curData.Doc.GetElements(andFilter);
         }
 
         #endregion PickPointElement 拾取点位，得到点位下的元素
@@ -659,10 +659,10 @@ namespace QUAVADOR.RevitUtils.Extends
             // Does nothing when the active view has no open UIView.
             if (actView == null) { return; }
 
-            IList<XYZ> movieCorners = actView.GetZoomCorners();
+            IList<XYZ> zoomCorners = actView.GetZoomCorners();
 
-            XYZ corner = movieCorners[0];
-            XYZ otherCorner = movieCorners[1];
+            XYZ corner = zoomCorners[0];
+            XYZ otherCorner = zoomCorners[1];
             XYZ diff = otherCorner - corner;
             // The centre is half-way between the corners. Scaling the full diagonal and applying
             // it both ways makes the new extent 2×scale times the old, so a scale of 10 gives 20

@@ -1016,10 +1016,10 @@ namespace QUAVADOR.RevitUtils.Extends
                     vf = ViewFamily.StructuralPlan;
                     break;
             }
-            ProductType pi = doc.Application.Product;
+            ProductType product = doc.Application.Product;
             // When the running product is Structure, structural plans are made from the FloorPlan
             // family instead of StructuralPlan.
-            if (pi == ProductType.Structure && discipline == ViewDisciplineT.Structural)
+            if (product == ProductType.Structure && discipline == ViewDisciplineT.Structural)
             {
                 vf = ViewFamily.FloorPlan;
             }
