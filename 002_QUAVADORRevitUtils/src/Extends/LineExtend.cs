@@ -56,8 +56,7 @@ namespace QUAVADOR.RevitUtils.Extends
             // 0.1 创建一个变换  
             Transform trf = Transform.CreateRotationAtPoint(XYZ.BasisZ, angle, line.StartPoint());
             // 0.2 变换查找
-            Line result = line.CreateTransformed(trf) as Line;
-            return result;
+            return line.CreateTransformed(trf) as Line;
         }
 
         /// <summary>
@@ -286,8 +285,7 @@ namespace QUAVADOR.RevitUtils.Extends
         /// <returns></returns>
         public static double GetSlopeRadian(this Line line)
         {
-            XYZ newUnit = line.UnitVector();
-            return newUnit.QuadrantAngle();
+            return line.UnitVector().QuadrantAngle();
         }
 
         /// <summary>

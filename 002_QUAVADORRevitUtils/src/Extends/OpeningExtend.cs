@@ -102,8 +102,7 @@ namespace QUAVADOR.RevitUtils.Extends
 
         public static List<FamilyInstance> GetWallOpening(this Document doc)
         {
-            var instanceList = doc.FilterElements<FamilyInstance>();
-            return instanceList;
+            return doc.FilterElements<FamilyInstance>();
         }
 
         /// <summary>
@@ -204,7 +203,7 @@ namespace QUAVADOR.RevitUtils.Extends
          /// </summary>
          public static List<XYZ> GetBottomPoints(this Opening open)
         {
-            var facePoints = open.BoundaryRect as IList<XYZ>;
+            var facePoints = open.BoundaryRect;
             var pt1 = facePoints[0];
             var pt2 = facePoints[1];
             var baseZ = pt1.Z > pt2.Z ? pt2.Z : pt1.Z;
@@ -315,7 +314,7 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 return 0;
             }
-            height = (open.BoundaryRect as IList<XYZ>)[0].Z - (open.BoundaryRect as IList<XYZ>)[1].Z;
+            height = open.BoundaryRect[0].Z - open.BoundaryRect[1].Z;
             height = System.Math.Abs(height);
             return height;
         }
@@ -337,8 +336,8 @@ namespace QUAVADOR.RevitUtils.Extends
             {
                 return 0;
             }
-            var pt1 = (open.BoundaryRect as IList<XYZ>)[0];
-            var pt2 = (open.BoundaryRect as IList<XYZ>)[1];
+            var pt1 = open.BoundaryRect[0];
+            var pt2 = open.BoundaryRect[1];
 
             width = pt1.FindDistance2(pt2) ;
             width = System.Math.Abs(width);
@@ -361,7 +360,7 @@ namespace QUAVADOR.RevitUtils.Extends
 
             // The corners are sorted so pt1 comes first by XyzComparer order before the midpoint
             // is taken.
-            var pts = (open.BoundaryRect as IList<XYZ>).ToList();
+            var pts = open.BoundaryRect.ToList();
             pts.Sort(new XyzComparer(false));
 
             var pt1 = pts[0];

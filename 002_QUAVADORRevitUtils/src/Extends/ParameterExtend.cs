@@ -701,8 +701,7 @@ namespace QUAVADOR.RevitUtils.Extends
         /// <returns>Parameter对象</returns>
         public static Parameter GetParameter(this Element elem, BuiltInParameter id)
         {
-            Parameter param = elem.get_Parameter(id);
-            return param;
+            return elem.get_Parameter(id);
         }
 
         /// <summary>
@@ -712,9 +711,7 @@ namespace QUAVADOR.RevitUtils.Extends
         /// <returns>参数列表属性</returns>
         public static List<Parameter> GetParameters(this Element elem)
         {
-            List<Parameter> list = new List<Parameter>();
-            list = elem.Parameters.ToList<Parameter>();
-            return list;
+            return elem.Parameters.ToList<Parameter>();
         }
 
         /// <summary>
@@ -1147,7 +1144,7 @@ namespace QUAVADOR.RevitUtils.Extends
             // GetCategory returns the category as a BuiltInCategory, so the switch matches on
             // its numeric id; categories with no named case fall to the default branch, which
             // lists both LEVEL_PARAM and FAMILY_LEVEL_PARAM for the caller to probe.
-            BuiltInCategory bic = (BuiltInCategory)element.GetCategory();
+            BuiltInCategory bic = element.GetCategory();
             switch (bic)
             {
                 case BuiltInCategory.OST_Walls:
@@ -1229,7 +1226,7 @@ namespace QUAVADOR.RevitUtils.Extends
         {
             // The category checks must stay in step with GetBuiltInParameterLevels: each pair
             // listed there as top and base is split here into its base member.
-            BuiltInCategory bic = (BuiltInCategory)elem.GetCategory();
+            BuiltInCategory bic = elem.GetCategory();
             switch (bic)
             {
                 case BuiltInCategory.OST_Walls:
@@ -1262,7 +1259,7 @@ namespace QUAVADOR.RevitUtils.Extends
         {
             // Mirrors IsBaseLevelParameter; a bip is the top parameter only for the four category
             // groups below, and false for all others.
-            BuiltInCategory bic = (BuiltInCategory)elem.GetCategory();
+            BuiltInCategory bic = elem.GetCategory();
             switch (bic)
             {
                 case BuiltInCategory.OST_Walls:

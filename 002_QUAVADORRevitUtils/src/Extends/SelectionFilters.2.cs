@@ -271,7 +271,7 @@ namespace QUAVADOR.RevitUtils.Extends
                 {
                     door = true;
                 }
-                else if ((famIns.Symbol.Family as Family).Name.Contains("洞口"))
+                else if (famIns.Symbol.Family.Name.Contains("洞口"))
                 {
                     isOpening = true;
                 }

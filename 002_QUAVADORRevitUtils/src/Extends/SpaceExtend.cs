@@ -198,8 +198,7 @@ namespace QUAVADOR.RevitUtils.Extends
         public static bool IsDeleteSpace(this Space space)
         {
             // A zero perimeter marks a space that is placed without a closed boundary.
-            double perimeter = space.Perimeter;
-            return perimeter.IsZero();
+            return space.Perimeter.IsZero();
         }
         #endregion
     }

@@ -82,9 +82,7 @@ namespace QUAVADOR.RevitUtils.Extends
 
         FailureProcessingResult IFailuresPreprocessor.PreprocessFailures(FailuresAccessor failuresAccessor)
         {
-            IList<FailureMessageAccessor> failMesseageList = new List<FailureMessageAccessor>();
-
-            failMesseageList = failuresAccessor.GetFailureMessages();
+            IList<FailureMessageAccessor> failMesseageList = failuresAccessor.GetFailureMessages();
 
             //删除所有警告
             if (this._failureIdList.Count == 0)

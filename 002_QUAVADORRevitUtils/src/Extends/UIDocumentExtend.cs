@@ -33,7 +33,7 @@ namespace QUAVADOR.RevitUtils.Extends {
         }
 
         public static TuiView[] GetOpenTUIViews(this Document doc, IntPtr revitHwnd) {
-            View[] viewList = doc.GetViews().ToArray();
+            View[] viewList = doc.GetViews();
             //获取所有子窗体
             WindowInfo[] windows = UiDocumentExtend.GetRevitOpenedViewWindows(revitHwnd, viewList);
             List<TuiView> tempList = new List<TuiView>();
@@ -43,7 +43,7 @@ namespace QUAVADOR.RevitUtils.Extends {
             }
 
             // Results are ordered by view name, not by window order.
-            return tempList.ToArray().OrderBy(v => v.View.Name).ToArray();
+            return tempList.OrderBy(v => v.View.Name).ToArray();
         }
         public static TuiView[] GetOpenTUIViews(this UIDocument uiDoc, IntPtr revitHwnd) {
             return uiDoc.Document.GetOpenTUIViews(revitHwnd);
@@ -74,8 +74,7 @@ namespace QUAVADOR.RevitUtils.Extends {
                 // When several views produce the same caption, the first one in the given order is
                 // attached to the window.
                 if (tempViewList.Count > 0) {
-                    View v = null;
-                    v = tempViewList[0];
+                    View v = tempViewList[0];
                     // The matched View is stored in Tag for the TuiView built from this window.
                     window.Tag = v;
                     tempList.Add(window);

@@ -72,8 +72,7 @@ namespace QUAVADOR.RevitUtils.Extends
         public static XYZ PickPointT(this UIApplication app, string strMessage, ref List<DetailCurve> listTraceLine)
         {
             // listTraceLine is neither read nor changed.
-            XYZ xyz = PickPointT(app, strMessage);
-            return xyz;
+            return PickPointT(app, strMessage);
         }
 
         /// <summary>
@@ -392,8 +391,7 @@ namespace QUAVADOR.RevitUtils.Extends
             Element ele = null;
             try
             {
-                Reference pickElement = null;
-                pickElement = app.PickReference(strMessage, pSelFilter, objectType);
+                Reference pickElement = app.PickReference(strMessage, pSelFilter, objectType);
                 if (pickElement != null)
                 {
                     Element pickedElement = uiDoc.Document.GetElement(pickElement);

@@ -12,8 +12,7 @@ namespace QUAVADOR.RevitUtils.Extends
         {
             var x = (first.U + second.U) / 2;
             var y = (first.V + second.V) / 2;
-            var xy = new UV(x, y);
-            return xy;
+            return new UV(x, y);
         }
     }
 }

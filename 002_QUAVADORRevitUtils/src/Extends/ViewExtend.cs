@@ -331,8 +331,7 @@ namespace QUAVADOR.RevitUtils.Extends
                 }
             }
             // Templates and internal views are excluded, and the result is sorted by name.
-            View[] views = viewsTemp.OrderBy(v => v.Name).ToArray();
-            return views;
+            return viewsTemp.OrderBy(v => v.Name).ToArray();
         }
 
         /// <summary>
@@ -657,8 +656,7 @@ namespace QUAVADOR.RevitUtils.Extends
                 }
             }
             // Sorted by name. Elevations are included because they are ViewSection too.
-            List<ViewSection> lstResult = list.OrderBy(v => v.Name).ToList();
-            return lstResult;
+            return list.OrderBy(v => v.Name).ToList();
         }
 
         /// <summary>
@@ -670,8 +668,8 @@ namespace QUAVADOR.RevitUtils.Extends
         {
             List<View> lstResult = new List<View>();
             // Plans come first in collector order, followed by the name-sorted sections.
-            lstResult.AddRange(doc.GetViewPlan().ToList());
-            lstResult.AddRange(doc.GetViewSection().ToList());
+            lstResult.AddRange(doc.GetViewPlan());
+            lstResult.AddRange(doc.GetViewSection());
             return lstResult;
         }
         #endregion
