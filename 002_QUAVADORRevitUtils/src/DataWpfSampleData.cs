@@ -367,8 +367,8 @@ namespace QUAVADOR.RevitUtils
             }
             if (rlt.Any())
             {
-                // Duplicates can only arise when both vertex lists repeat an id; Distinct keeps
-                // each shared edge id once.
+                // Duplicates can only arise when either list repeats an id (AddVERelation prevents
+                // that); Distinct keeps each shared edge id once.
                 rlt = rlt.Distinct().ToList();
             }
             return rlt;

@@ -64,8 +64,8 @@ namespace QUAVADOR.RevitUtils.MEP
                 return null;
             }
 
-            // Reuses the type with the exact name, otherwise duplicates the first type found under
-            // that name. An empty list that is not null reaches list[0].
+            // Reuses the type with the exact name, otherwise duplicates the first conduit type and
+            // gives the copy that name. An empty list that is not null reaches list[0].
             return list.FirstOrDefault(t => t.Name == conduitTypeName) ?? list[0].DuplicateT<ConduitType>(conduitTypeName);
         }
 

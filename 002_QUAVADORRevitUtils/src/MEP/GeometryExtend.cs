@@ -63,13 +63,13 @@ namespace QUAVADOR.RevitUtils.MEP
                 return intersectionPoint;
             }
 
-            // The plane holds the base line and is normal to both directions, so projecting the
-            // second line onto it turns a skew pair into a planar one.
+            // The plane holds the base line and its normal is perpendicular to both directions, so
+            // projecting the second line onto it turns a skew pair into a planar one.
             var plane = RevitApiBaseDll.NewPlane(baseLine.Direction.CrossProduct(line2.GetLine().Direction), baseLine.StartPoint());
             var point1 = plane.Project(line2.StartPoint());
             var point2 = plane.Project(line2.EndPoint());
-            // A second line perpendicular to the plane projects to one point, which is taken as
-            // the intersection.
+            // The second line is parallel to the plane, so its ends project to one point only when
+            // they lie within the default 0.001 tolerance; that point is taken as the intersection.
             if (point1.IsEqual(point2, 0))
             {
                 return point1;
@@ -105,7 +105,8 @@ namespace QUAVADOR.RevitUtils.MEP
         public static Connector GetConnector(this MEPCurve mepCurve, XYZ point)
         {
             var conns = mepCurve.ConnectorManager.Connectors.GetList();
-            // Requires an exact match with the connector origin; otherwise null is returned.
+            // Matches the connector origin within the default 0.001 tolerance (0 means
+            // DoubleExt.Precision); otherwise null is returned.
             var result = conns.FirstOrDefault(t => t.Origin.IsEqual(point, 0));
             return result;
         }
@@ -182,8 +183,8 @@ namespace QUAVADOR.RevitUtils.MEP
         public static void UpdateMepCurve(this MEPCurve conduit, XYZ point, XYZ sourcePoint)
         {
             var line = conduit.Location.GetCurve();
-            // Moves whichever end matches sourcePoint; if neither matches exactly, the end point
-            // is moved.
+            // Moves the start if it matches sourcePoint (within the 0.001 tolerance); otherwise
+            // moves the end.
             var isStart = line.StartPoint().IsEqual(sourcePoint);
             var curve = conduit.Location as LocationCurve;
             Curve newLine = null;

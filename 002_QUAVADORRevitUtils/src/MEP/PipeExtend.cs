@@ -60,7 +60,7 @@ namespace QUAVADOR.RevitUtils.MEP
         public static DB.Connector GetConnector(this DB.Plumbing.Pipe pipe, DB.XYZ point)
         {
             List<DB.Connector> conns = pipe.GetConnectors();
-            // Only an exact match within the IsEqual tolerance is returned; otherwise the result
+            // Only a match within the IsEqual tolerance (0.001) is returned; otherwise the result
             // is null.
             return conns.FirstOrDefault(t => t.Origin.IsEqual(point));
         }
@@ -89,8 +89,8 @@ namespace QUAVADOR.RevitUtils.MEP
         }
 
         /// <summary>
-        /// Tries an exact match with the point first, then falls back to the connector closest to
-        /// the point.
+        /// Tries a match within the IsEqual tolerance (0.001) first, then falls back to the
+        /// connector closest to the point.
         /// </summary>
         public static DB.Connector GetNearestConnector(this DB.Plumbing.Pipe pipe, DB.XYZ point)
         {
