@@ -100,9 +100,9 @@ namespace QUAVADOR.RevitUtils
                 {
                     // Connectors are matched by position, not identity. The connector we arrived
                     // through is seeded into excludes, so we never walk back along it.
-                    bool blnHavelogger = excludes.Any(connector =>
+                    bool blnExcluded = excludes.Any(connector =>
                         connector != null && connector.Origin.IsAlmostEqualTo(con.Origin));
-                    if (blnHavelogger)
+                    if (blnExcluded)
                     {
                         continue;
                     }

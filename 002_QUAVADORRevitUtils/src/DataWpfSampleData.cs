@@ -87,10 +87,10 @@ namespace QUAVADOR.RevitUtils
         }
         private void RemoveERelation(string eId)
         {
-            foreach (var curEdge in VERelations)
+            foreach (var relation in VERelations)
             {
-                if (curEdge.Value == null) continue;
-                curEdge.Value.Remove(eId);
+                if (relation.Value == null) continue;
+                relation.Value.Remove(eId);
             }
         }
         private void RemoveVRelation(string vId)
@@ -151,9 +151,9 @@ namespace QUAVADOR.RevitUtils
         /// </summary>
         public void DeleteVertex(string id)
         {
-            var availableVertexes = GetVERelation(id);
+            var edgeIds = GetVERelation(id);
             RemoveVRelation(id);
-            availableVertexes.ForEach(e =>
+            edgeIds.ForEach(e =>
             {
                 RemoveERelation(e);
                 m_Edges.RemoveAll(ie => ie.Id == e);
@@ -166,11 +166,11 @@ namespace QUAVADOR.RevitUtils
         /// </summary>
         public void DeleteVertex(string id, Predicate<string> predicate)
         {
-            var availableVertexes = GetVERelation(id);
+            var edgeIds = GetVERelation(id);
             var vertex = GetVertexById(id);
             if (vertex == null) return;
             var vInfos = new List<Tuple<ElementsVertex, ElementsEdge>>();
-            foreach (var item in availableVertexes)
+            foreach (var item in edgeIds)
             {
                 var edge = GetEdgeById(item);
                 if (edge == null)
@@ -186,19 +186,19 @@ namespace QUAVADOR.RevitUtils
             }
             for (int i = 0; i < vInfos.Count; i++)
             {
-                var bc = vInfos[i].Item1;
-                var bcEData = vInfos[i].Item2.RefData.ToList();
+                var vertexA = vInfos[i].Item1;
+                var edgeAElements = vInfos[i].Item2.RefData.ToList();
                 for (int j = i + 1; j < vInfos.Count; j++)
                 {
-                    var ef = vInfos[j].Item1;
-                    var efEData = vInfos[j].Item2.RefData.ToList();
-                    List<Autodesk.Revit.DB.Element> newRefData = new List<Autodesk.Revit.DB.Element>(bcEData);
+                    var vertexB = vInfos[j].Item1;
+                    var edgeBElements = vInfos[j].Item2.RefData.ToList();
+                    List<Autodesk.Revit.DB.Element> newRefData = new List<Autodesk.Revit.DB.Element>(edgeAElements);
                     newRefData.AddRange(vertex.RefData);
-                    newRefData.AddRange(efEData);
+                    newRefData.AddRange(edgeBElements);
                     AddEdge(new ElementsEdge(newRefData)
                     {
-                        Start = bc,
-                        End = ef,
+                        Start = vertexA,
+                        End = vertexB,
                     });
                 }
             }
@@ -431,20 +431,20 @@ namespace QUAVADOR.RevitUtils
                     continue;
                 // Edges between the same two vertices count as parallel; two or more become
                 // children of one new parallel edge spanning those vertices.
-                var isParallel = edgeArray.GetEdges(curEdge.RealStart.Id, curEdge.RealEnd.Id);
-                if (isParallel.Count > 1)
+                var parallelEdges = edgeArray.GetEdges(curEdge.RealStart.Id, curEdge.RealEnd.Id);
+                if (parallelEdges.Count > 1)
                 {
                     var parallelEdge = new ElementsEdge(new List<Autodesk.Revit.DB.Element>())
                     {
                         Start = curEdge.RealStart,
                         End = curEdge.RealEnd,
                     };
-                    parallelEdge.Children.AddRange(isParallel);
+                    parallelEdge.Children.AddRange(parallelEdges);
                     parallelEdge.EdgeType = EdgeType.Parallel;
                     edgeArray.AddEdge(parallelEdge);
                     // Every member is marked so the later members of the same group do not create
                     // a duplicate group edge.
-                    isParallel.ForEach(e => map.SetHandled(e, true));
+                    parallelEdges.ForEach(e => map.SetHandled(e, true));
                 }
             }
             return edgeArray;
@@ -461,19 +461,19 @@ namespace QUAVADOR.RevitUtils
                 var curEdge = availableEdges[i];
                 if (map.GetHandled(curEdge))
                     continue;
-                var isParallel = edgeArray.GetEdges(curEdge.RealStart.Id, curEdge.RealEnd.Id);
+                var parallelEdges = edgeArray.GetEdges(curEdge.RealStart.Id, curEdge.RealEnd.Id);
                 // Edges that share both end vertices with another edge are left for the parallel
                 // pass.
-                if (isParallel.Count > 1) continue;
-                var angleVertexes = new List<ElementsVertex>() { curEdge.RealStart, curEdge.RealEnd };
+                if (parallelEdges.Count > 1) continue;
+                var endVertexes = new List<ElementsVertex>() { curEdge.RealStart, curEdge.RealEnd };
                 var tempEdges = new List<ElementsEdge>() { curEdge };
                 List<ElementsVertex> serisVertexes = new List<ElementsVertex>();
-                for (int j = 0; j < angleVertexes.Count; j++)
+                for (int j = 0; j < endVertexes.Count; j++)
                 {
-                    var baseVertex = angleVertexes[j];
-                    // angleVertexes always holds two entries, so (j + 1) % 2 picks the other end
+                    var baseVertex = endVertexes[j];
+                    // endVertexes always holds two entries, so (j + 1) % 2 picks the other end
                     // of the current edge as the vertex not to walk back into.
-                    var preVertex = angleVertexes[(j + 1) % 2];
+                    var preVertex = endVertexes[(j + 1) % 2];
                     var nextVertexInfos = edgeArray.GetNextVertexes(baseVertex, new List<ElementsVertex>() { preVertex });
                     // The chain only grows while the vertex has exactly one onward edge; a branch
                     // (two or more) or a dead end (zero) ends the series at that vertex.

@@ -146,10 +146,10 @@ namespace QUAVADOR.RevitUtils
         {
             // Both real endpoints of this edge must appear among the other edge's endpoints, so
             // two edges with the same pair in either order match, compared by vertex Id.
-            List<string> lfExit = new List<string> { RealStart.Id, RealEnd.Id };
-            List<String> lfInput = new List<string> { edge.RealStart.Id, edge.RealEnd.Id };
+            List<string> thisEndIds = new List<string> { RealStart.Id, RealEnd.Id };
+            List<String> otherEndIds = new List<string> { edge.RealStart.Id, edge.RealEnd.Id };
 
-            return lfExit.All(s => lfInput.Contains(s));
+            return thisEndIds.All(s => otherEndIds.Contains(s));
         }
 
 

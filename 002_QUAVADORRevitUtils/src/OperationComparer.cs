@@ -291,9 +291,9 @@ namespace QUAVADOR.RevitUtils
         public int Compare(FamilyInstance instance1, FamilyInstance instance2)
         {
             // Both instances must be curve-located. Ordering uses only the Z of the start point.
-            LocationCurve lp1 = instance1.Location as LocationCurve;
-            LocationCurve lp2 = instance2.Location as LocationCurve;
-            return lp1.Curve.StartPoint().Z.CompareTo(lp2.Curve.StartPoint().Z);
+            LocationCurve lc1 = instance1.Location as LocationCurve;
+            LocationCurve lc2 = instance2.Location as LocationCurve;
+            return lc1.Curve.StartPoint().Z.CompareTo(lc2.Curve.StartPoint().Z);
         }
     }
 

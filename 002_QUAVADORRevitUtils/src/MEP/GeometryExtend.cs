@@ -182,21 +182,21 @@ namespace QUAVADOR.RevitUtils.MEP
 
         public static void UpdateMepCurve(this MEPCurve conduit, XYZ point, XYZ sourcePoint)
         {
-            var line = conduit.Location.GetCurve();
+            var curve = conduit.Location.GetCurve();
             // Moves the start if it matches sourcePoint (within the 0.001 tolerance); otherwise
             // moves the end.
-            var isStart = line.StartPoint().IsEqual(sourcePoint);
-            var curve = conduit.Location as LocationCurve;
+            var isStart = curve.StartPoint().IsEqual(sourcePoint);
+            var locCurve = conduit.Location as LocationCurve;
             Curve newLine = null;
             if (isStart)
             {
-                newLine = Line.CreateBound(point, line.EndPoint());
+                newLine = Line.CreateBound(point, curve.EndPoint());
             }
             else
             {
-                newLine = Line.CreateBound(line.StartPoint(), point);
+                newLine = Line.CreateBound(curve.StartPoint(), point);
             }
-            curve.Curve = newLine;
+            locCurve.Curve = newLine;
             conduit.Document.Regenerate();
         }
     }

@@ -33,14 +33,14 @@ namespace QUAVADOR.RevitUtils.MEP
         public static List<PipingSystemType> GetPipingSystemTypes(this Document doc, MEPSystemClassification classification = MEPSystemClassification.UndefinedSystemClassification)
         {
             var categoryFilter = new ElementCategoryFilter(BuiltInCategory.OST_PipingSystem);
-            var mechanicalSystemTypes = doc.FilterElements<PipingSystemType>(categoryFilter);
+            var pipingSystemTypes = doc.FilterElements<PipingSystemType>(categoryFilter);
             if (classification == MEPSystemClassification.UndefinedSystemClassification)
             {
-                return mechanicalSystemTypes;
+                return pipingSystemTypes;
             }
             else
             {
-                return mechanicalSystemTypes.Where(t => t.SystemClassification == classification).ToList();
+                return pipingSystemTypes.Where(t => t.SystemClassification == classification).ToList();
             }
         }
     }

@@ -46,10 +46,10 @@ namespace QUAVADOR.RevitUtils.MEP
 
         public static bool IsWaterComponment(this DB.Element element)
         {
-            List<int> wallint = new List<int> { (int)DB.BuiltInCategory.OST_PipeCurves, (int)DB.BuiltInCategory.OST_PipeFitting, (int)DB.BuiltInCategory.OST_DuctCurves, (int)DB.BuiltInCategory.OST_DuctFitting };
+            List<int> categoryIds = new List<int> { (int)DB.BuiltInCategory.OST_PipeCurves, (int)DB.BuiltInCategory.OST_PipeFitting, (int)DB.BuiltInCategory.OST_DuctCurves, (int)DB.BuiltInCategory.OST_DuctFitting };
             // This reads Category.Id without a null check, so an element with no category throws
             // here.
-            return wallint.Any(c => c == element.Category.Id.IntegerValue);
+            return categoryIds.Any(c => c == element.Category.Id.IntegerValue);
         }
 
         /// <summary>

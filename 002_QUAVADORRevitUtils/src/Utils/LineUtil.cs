@@ -41,46 +41,46 @@ namespace QUAVADOR.RevitUtils.Utils
         public static XYZ GetFirstPoint(List<Line> lines, XYZ start, Func<XYZ, bool> breakCondition)
         {
             // Lines already walked are kept here so the walk never goes back along the same line.
-            var newLines = new List<Line>();
-            var newPoint = start;
-            bool flag = false;
+            var usedLines = new List<Line>();
+            var currentPoint = start;
+            bool found = false;
             //如果一个点存在问题或一圈就绕回来了，那么终止
             do
             {
                 // The loop goes on only while some unused line shares the current point and the
                 // break condition is false.
-                flag = false;
+                found = false;
                 for (var k = 0; k < lines.Count; k++)
                 {
                     var tempLine = lines[k];
                     // Compares references, so a second Line object with the same ends still counts
                     // as unused.
-                    if (newLines.Any(e => e == tempLine))
+                    if (usedLines.Any(e => e == tempLine))
                     {
                         continue;
                     }
-                    var position = GetPosition(tempLine, newPoint);
+                    var position = GetPosition(tempLine, currentPoint);
                     if (position == -1)
                     {
                         continue;
                     }
-                    flag = true;
+                    found = true;
                     // Moves to the far end of the matched line: entering at its start leaves at
                     // its end, and the reverse.
                     if (position == 0)
                     {
-                        newPoint = tempLine.EndPoint();
+                        currentPoint = tempLine.EndPoint();
                     }
                     else if (position == 1)
                     {
-                        newPoint = tempLine.StartPoint();
+                        currentPoint = tempLine.StartPoint();
                     }
-                    newLines.Add(tempLine);
+                    usedLines.Add(tempLine);
                     break;
                 }
-            } while (flag && !breakCondition(newPoint));
+            } while (found && !breakCondition(currentPoint));
             // If no line touches start, start itself is returned.
-            return newPoint;
+            return currentPoint;
         }
     }
 }

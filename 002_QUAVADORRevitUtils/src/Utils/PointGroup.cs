@@ -31,7 +31,7 @@ namespace QUAVADOR.RevitUtils.Utils
         {
             // Each existing group that shares a point with newGroup is removed from groups and
             // merged into the result.
-            var ags = new List<List<XYZ>>();
+            var mergedGroups = new List<List<XYZ>>();
             //如果新分组中存在某个分组中的点则说明两者相交
             foreach (var p in newGroup)
             {
@@ -39,10 +39,10 @@ namespace QUAVADOR.RevitUtils.Utils
                 // group, and the index never skips an entry.
                 for (var i = 0; i < groups.Count; i++)
                 {
-                    var r = groups[i];
-                    if (r.Contains(p))
+                    var group = groups[i];
+                    if (group.Contains(p))
                     {
-                        ags.Add(r);
+                        mergedGroups.Add(group);
                         groups.RemoveAt(i);
                         break;
                     }
@@ -50,9 +50,9 @@ namespace QUAVADOR.RevitUtils.Utils
             }
             // The merged set is added at the end of groups, and the same list that was passed in
             // is returned after being changed.
-            ags.Add(newGroup);
+            mergedGroups.Add(newGroup);
             //判断点是否重复
-            var set = new PointGroup((ags.SelectMany(g => g)).Distinct(new XyzEqualComparer()));
+            var set = new PointGroup((mergedGroups.SelectMany(g => g)).Distinct(new XyzEqualComparer()));
             groups.Add(set);
             return groups;
         }

@@ -54,16 +54,16 @@ namespace QUAVADOR.RevitUtils.Utils
                 return new List<Polygon>() { polygon };
             }
             var points = polygon.Points;
-            var minY = points[0];
+            var lowestPoint = points[0];
             var minIndex = 0;
             // Only a strictly lower Y replaces the minimum, so the first lowest point found is
             // kept.
             for (var i = 1; i < points.Count; i++)
             {
                 var p = points[i];
-                if (p.Y.IsLess(minY.Y))
+                if (p.Y.IsLess(lowestPoint.Y))
                 {
-                    minY = p;
+                    lowestPoint = p;
                     minIndex = i;
                 }
             }

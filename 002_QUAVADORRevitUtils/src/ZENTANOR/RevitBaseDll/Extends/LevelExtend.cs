@@ -81,14 +81,14 @@ namespace ZENTANOR.RevitBaseDll.Extends
         public static Level GetNearLevel(this List<Level> listLevel, double dZ, out double dOffset)
         {
             Level retLevel = null;
-            Level temlevel = null;
-            Level level = listLevel.GetLevel(dZ, out temlevel);
-            var avg = dZ.NearValue(temlevel.Elevation, level.Elevation);
+            Level topLevel = null;
+            Level level = listLevel.GetLevel(dZ, out topLevel);
+            var nearElevation = dZ.NearValue(topLevel.Elevation, level.Elevation);
             // When dZ is at or above the top level, both candidates are the same level and the
             // result is that level.
-            if (avg.IsEqual(temlevel.Elevation))
+            if (nearElevation.IsEqual(topLevel.Elevation))
             {
-                retLevel = temlevel;
+                retLevel = topLevel;
             }
             else
             {
