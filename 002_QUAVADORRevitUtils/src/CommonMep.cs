@@ -74,10 +74,9 @@ namespace QUAVADOR.RevitUtils
                 exElements.Add(element);
             }
             ConnectorSet cons = null;
-            if (element is MEPCurve c)
+            if (element is MEPCurve mepCurve)
             {
-                var pipe = c;
-                cons = pipe.ConnectorManager.Connectors;
+                cons = mepCurve.ConnectorManager.Connectors;
             }
             else if (element is FamilyInstance instance)
             {

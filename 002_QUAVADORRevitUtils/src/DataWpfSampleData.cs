@@ -313,9 +313,7 @@ namespace QUAVADOR.RevitUtils
 
         public List<Tuple<ElementsVertex, List<ElementsVertex>>> GetRefVertexPaths(ElementsVertex baseVertex, Predicate<ElementsVertex> predicate)
         {
-            var rlt = new List<Tuple<ElementsVertex, List<ElementsVertex>>>();
-            rlt = GetRefVertexPaths(baseVertex, predicate, new List<ElementsVertex>());
-            return rlt;
+            return GetRefVertexPaths(baseVertex, predicate, new List<ElementsVertex>());
         }
         private List<Tuple<ElementsVertex, List<ElementsVertex>>> GetRefVertexPaths(ElementsVertex baseVertex, Predicate<ElementsVertex> predicate, List<ElementsVertex> pathVertexes)
         {

@@ -70,8 +70,7 @@ namespace QUAVADOR.RevitUtils
             var comparer = new ElementEqualityComparer();
             // True when any element is shared under ElementEqualityComparer, so one common element
             // is enough for a match.
-            var result = RefData.Intersect(elements, comparer).Any();
-            return result;
+            return RefData.Intersect(elements, comparer).Any();
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace QUAVADOR.RevitUtils
                     // before "Length". For example, "ObjectNum:12 Length:3.5" gives "12".
                     tempStr = _infor.Substring(startIndex + 10, endIndex - 1 - (startIndex + 10));
                     // The value is only checked to be an integer and is stored as text.
-                    var m = Convert.ToInt32(tempStr);
+                    Convert.ToInt32(tempStr);
                 }
                 catch (Exception)
                 {

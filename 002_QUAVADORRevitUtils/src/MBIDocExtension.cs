@@ -18,10 +18,9 @@ namespace QUAVADOR.RevitUtils
         {
             // Picks the first floor plan whose name contains "-quavador" (case-sensitive); returns
             // null when there is none.
-            var viewFilter = doc.GetElements<Autodesk.Revit.DB.ViewPlan>().FirstOrDefault(
+            return doc.GetElements<Autodesk.Revit.DB.ViewPlan>().FirstOrDefault(
                t => t.Name?.IndexOf("-quavador") > -1 && t.ViewType == ViewType.FloorPlan
                );
-            return viewFilter;
 
 
         }

@@ -84,8 +84,7 @@ namespace QUAVADOR.RevitUtils.ExtensibleStorage
         {
             Guid guid = dataEnum.GetGuid();
 
-            Type T_Type = typeof(T);
-            bool isDouble = T_Type == typeof(Double);
+            bool isDouble = typeof(T) == typeof(Double);
             bool isXYZ = typeof(T) == typeof(XYZ);
 
             Schema schema = Schema.Lookup(guid);
@@ -139,9 +138,8 @@ namespace QUAVADOR.RevitUtils.ExtensibleStorage
         {
             Guid guid = dataEnum.GetGuid();
 
-            Type T_Type = typeof(T);
             // The map is given a unit if either the key or the value type is double or XYZ.
-            bool isDouble = T_Type == typeof(Double) || typeof(TU) == typeof(Double);
+            bool isDouble = typeof(T) == typeof(Double) || typeof(TU) == typeof(Double);
             bool isXYZ = typeof(T) == typeof(XYZ) || typeof(TU) == typeof(XYZ);
 
             Schema schema = Schema.Lookup(guid);

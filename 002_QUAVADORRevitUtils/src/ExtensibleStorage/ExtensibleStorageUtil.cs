@@ -197,8 +197,7 @@ namespace QUAVADOR.RevitUtils.ExtensibleStorage
         {
             // Array fields map to IList<ValueType>, Map fields to IDictionary<KeyType, ValueType>,
             // and any other field to ValueType itself.
-            Type dataType = ((field.ContainerType == ContainerType.Array) ? typeof(IList<>).MakeGenericType(new Type[1] { field.ValueType }) : ((field.ContainerType != ContainerType.Map) ? field.ValueType : typeof(IDictionary<,>).MakeGenericType(new Type[2] { field.KeyType, field.ValueType })));
-            return dataType;
+            return ((field.ContainerType == ContainerType.Array) ? typeof(IList<>).MakeGenericType(new Type[1] { field.ValueType }) : ((field.ContainerType != ContainerType.Map) ? field.ValueType : typeof(IDictionary<,>).MakeGenericType(new Type[2] { field.KeyType, field.ValueType })));
 
         }
         #endregion

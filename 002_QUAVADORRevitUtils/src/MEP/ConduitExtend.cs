@@ -51,8 +51,7 @@ namespace QUAVADOR.RevitUtils.MEP
 
         public static List<ConduitType> GetConduits(Document doc)
         {
-            var list = doc.FilterElementTypes<ConduitType>(BuiltInCategory.OST_Conduit);
-            return list;
+            return doc.FilterElementTypes<ConduitType>(BuiltInCategory.OST_Conduit);
         }
 
         public static ConduitType GetConduitType(Document doc, string conduitTypeName)
@@ -74,14 +73,12 @@ namespace QUAVADOR.RevitUtils.MEP
         {
             // Points are matched with IsEqual, so the point must fall on a connector origin within
             // that tolerance; otherwise the result is null.
-            var connectors = conduit.ConnectorManager.Connectors.GetList().FirstOrDefault(t => t.Origin.IsEqual(point));
-            return connectors;
+            return conduit.ConnectorManager.Connectors.GetList().FirstOrDefault(t => t.Origin.IsEqual(point));
         }
 
         public static List<Connector> GetConnectors(this Conduit conduit)
         {
-            var connectors = conduit.ConnectorManager.Connectors.GetList();
-            return connectors;
+            return conduit.ConnectorManager.Connectors.GetList();
         }
 
         public static Conduit GetLargerDiameter(this Conduit baseConduit, Conduit conduit2)

@@ -202,8 +202,7 @@ namespace QUAVADOR.RevitUtils.MEP
 
             for (int i = 0; i < cons.Count; i++)
             {
-                var list2 = cons[i].GetReferenceElements();
-                list.AddRange(list2);
+                list.AddRange(cons[i].GetReferenceElements());
             }
             // One element can be reached through several connectors, so duplicates are removed by
             // element id.
@@ -212,8 +211,7 @@ namespace QUAVADOR.RevitUtils.MEP
 
         public static Element GetReferenceElement(this Connector connector)
         {
-            var list = connector.GetReferenceElements();
-            return list.FirstOrDefault();
+            return connector.GetReferenceElements().FirstOrDefault();
         }
 
         public static List<Element> GetReferenceElements(this Connector connector)
@@ -238,8 +236,7 @@ namespace QUAVADOR.RevitUtils.MEP
 
         public static Connector GetReferenceConnector(this Connector connector)
         {
-            var list = connector.GetReferenceConnectors();
-            return list.FirstOrDefault();
+            return connector.GetReferenceConnectors().FirstOrDefault();
         }
 
         public static List<Connector> GetReferenceConnectors(this Connector connector)

@@ -65,7 +65,7 @@ namespace QUAVADOR.RevitUtils.MEP
 
             // The plane holds the base line and its normal is perpendicular to both directions, so
             // projecting the second line onto it turns a skew pair into a planar one.
-            var plane = RevitApiBaseDll.NewPlane(baseLine.Direction.CrossProduct(line2.GetLine().Direction), baseLine.StartPoint());
+            var plane = RevitApiBaseDll.NewPlane(baseLine.Direction.CrossProduct(line2.Direction), baseLine.StartPoint());
             var point1 = plane.Project(line2.StartPoint());
             var point2 = plane.Project(line2.EndPoint());
             // The second line is parallel to the plane, so its ends project to one point only when
@@ -107,8 +107,7 @@ namespace QUAVADOR.RevitUtils.MEP
             var conns = mepCurve.ConnectorManager.Connectors.GetList();
             // Matches the connector origin within the default 0.001 tolerance (0 means
             // DoubleExt.Precision); otherwise null is returned.
-            var result = conns.FirstOrDefault(t => t.Origin.IsEqual(point, 0));
-            return result;
+            return conns.FirstOrDefault(t => t.Origin.IsEqual(point, 0));
         }
 
         public static List<XYZ> GetPoints(this MEPCurve MEPCurve)

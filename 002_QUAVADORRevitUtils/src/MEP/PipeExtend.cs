@@ -42,8 +42,7 @@ namespace QUAVADOR.RevitUtils.MEP
         /// </summary>
         public static DB.Plumbing.Pipe Copy(this DB.Plumbing.Pipe pipe, DB.XYZ start, DB.XYZ end, double diameter = 65)
         {
-            DB.Plumbing.Pipe newPipe = null;
-            newPipe = pipe.Copy(start, end);
+            DB.Plumbing.Pipe newPipe = pipe.Copy(start, end);
             newPipe.SetParameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, diameter.ToApi());
             return newPipe;
         }
@@ -53,8 +52,7 @@ namespace QUAVADOR.RevitUtils.MEP
             // MEPSystem can be null for a pipe that is not assigned to a system.
             var mepSystem = pipe.MEPSystem;
             if (mepSystem == null) return null;
-            var type = mepSystem.GetTypeId();
-            return pipe.Document.GetElement(type) as DB.Plumbing.PipingSystemType;
+            return pipe.Document.GetElement(mepSystem.GetTypeId()) as DB.Plumbing.PipingSystemType;
         }
 
         public static DB.Connector GetConnector(this DB.Plumbing.Pipe pipe, DB.XYZ point)

@@ -156,11 +156,8 @@ namespace ZENTANOR.RevitBaseDll.Extends
         /// <returns></returns>
         public static List<Level> GetLevels(this Document doc)
         {
-            List<Level> temLevels = null;
-            temLevels = doc.FilterElements<Level>();
             // Sorted by ascending elevation, as GetLevel, GetNearLevel and GetTopDownLevel expect.
-            temLevels = temLevels.OrderBy(p => p.Elevation).ToList();
-            return temLevels;
+            return doc.FilterElements<Level>().OrderBy(p => p.Elevation).ToList();
         }
 
         public static List<Level> GetLevels2(this Document doc)
