@@ -53,7 +53,7 @@ namespace QUAVADOR.RevitUtils.Utils
                 var point = points[i];
                 // Subtracting the origin turns the point into a position vector so it can be
                 // projected.
-                var p = point - new XYZ(0, 0, 0);
+                var p = point - XYZ.Zero;
                 var res = p.DotProduct(vector);
                 if (res.IsLess(min))
                 {

@@ -72,10 +72,10 @@ namespace QUAVADOR.RevitUtils.Windows
         {
             // The character itself is passed as the virtual-key code, which matches only for
             // digits, capital letters and keys like Escape.
-            uint uLetter = MapVirtualKey(letter, 0);
+            uint uLetter = MapVirtualKey(letter, (uint)MVK_MAP_TYPE.VKEY_TO_SCANCODE);
             // The repeat count is 1 and the scan code sits in bits 16-23; e.g. scan code 0x1E
             // gives 0x001E0001.
-            uint lParam = 1 | (uLetter << 16);
+            uint lParam = ((uint)WH_KEYBOARD_LPARAM.KEYDOWN) | (uLetter << 16);
             // KEYUP sets the previous-state and transition bits (0xC0000000) on top of repeat
             // count 1.
             uint WH_KEYBOARD_LPARAM_KEYUP = ((uint)WH_KEYBOARD_LPARAM.KEYUP) | (uLetter << 16);
