@@ -243,7 +243,7 @@ namespace QUAVADOR.DotNetUtils
         /// <version version=“0.1” date=“5/10/2007”>
         public static string CheckItemNumber(string strData)
         {
-            Regex reg = new Regex(@"^(?<start>([a-z]+.|" + ComMethod.GetUnicodeString(9679) + @".|[A-Z]+.|[0-9]+.|[零一二三四五六七八九十百千万亿]+、) )");
+            Regex reg = new Regex(@"^(?<start>([a-z]+\.|" + ComMethod.GetUnicodeString(9679) + @".|[A-Z]+\.|[0-9]+\.|[零一二三四五六七八九十百千万亿]+、) )");
             string strMatch = @"${start}";
             if (reg.IsMatch(strData))
             {
@@ -309,7 +309,7 @@ namespace QUAVADOR.DotNetUtils
         public static bool CheckNumericValidity(string strValue)
         {
             bool boolFlag = false;
-            string str = @"^[\-]?[0-9]*[\.]?[0-9]*$";
+            string str = @"^[\-]?([0-9]+[\.]?[0-9]*|[\.][0-9]+)$";
             //验证数字是否合法
             Regex reg = new Regex(str);
             if (reg.IsMatch(strValue))
@@ -383,7 +383,7 @@ namespace QUAVADOR.DotNetUtils
         {
             int Temp = GetStringLength(Value);
             //判断字符串的长度是否合法
-            if ((Temp > MaxLength) || (Temp <= MinLength))
+            if ((Temp > MaxLength) || (Temp < MinLength))
             {
                 return false;
             }

@@ -56,6 +56,7 @@ public class StringOperateTests
     [InlineData("ip", "256.1.1.1", false)]
     [InlineData("number", "-1.5", true)]
     [InlineData("number", "1.2.3", false)]
+    [InlineData("number", "-", false)]
     [InlineData("int", "2147483648", false)]
     [InlineData("file", "a.txt", true)]
     [InlineData("file", ".hidden", false)]
@@ -63,6 +64,22 @@ public class StringOperateTests
     public void FormatChecks(string kind, string value, bool expected)
     {
         Assert.Equal(expected, Checks[kind](value));
+    }
+
+    [Fact]
+    public void CheckStringLength_TakesBothEndsOfTheRange()
+    {
+        Assert.True(StringOperate.CheckStringLength("abc", 3, 5));
+        Assert.True(StringOperate.CheckStringLength("abcde", 3, 5));
+        Assert.False(StringOperate.CheckStringLength("ab", 3, 5));
+    }
+
+    [Theory]
+    [InlineData("a. first item", "a. ")]
+    [InlineData("hello world", "")]
+    public void CheckItemNumber_TakesANumberThatEndsInADot(string sentence, string number)
+    {
+        Assert.Equal(number, StringOperate.CheckItemNumber(sentence));
     }
 
     [Theory]
