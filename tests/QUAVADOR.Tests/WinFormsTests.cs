@@ -93,6 +93,31 @@ namespace QUAVADOR.Tests
         }
 
         [Theory]
+        [InlineData("10", '5', true)]       // 105 is past the maximum
+        [InlineData("", '5', false)]        // 5 is below the minimum, but may still become 50
+        public void NumericTextBox_RejectsKeysThatPassItsMaximum(string text, char key, bool rejected)
+        {
+            using (var box = new NumericTextBox { Text = text, MinValue = 10, MaxValue = 100 })
+            {
+                box.SelectionStart = text.Length;
+                Assert.Equal(rejected, KeyRejected(box, key));
+            }
+        }
+
+        [Fact]
+        public void ComboBoxEx_AfterATextBox_ChecksKeysAgainstItsOwnText()
+        {
+            using (var txt = new NumericTextBox { Text = "0" })
+            using (var cbo = new ComboBoxEx { NumberOnly = true, Text = "1" })
+            {
+                txt.SelectionStart = 1;
+                Assert.True(KeyRejected(txt, '5'));
+                cbo.SelectionStart = 1;
+                Assert.False(KeyRejected(cbo, '5'));
+            }
+        }
+
+        [Theory]
         [InlineData("12", "10")]
         [InlineData("-3", "0")]
         [InlineData("", "0")]

@@ -55,7 +55,8 @@ namespace QUAVADOR.DotNetUtils.WinForms
         }
 
         /// <summary>
-        /// Sets e.Handled to reject a keystroke whose resulting text would not be a number.
+        /// Sets e.Handled to reject a keystroke whose resulting text would not be a number, or a
+        /// number past the bound on its side of zero.
         /// Backspace (char 8) always passes, and any other non-number character is always rejected.
         /// </summary>
         private static void OnKeyPress(TextControl txtBox, KeyPressEventArgs e, double? minValue, double? maxValue)
@@ -91,6 +92,10 @@ namespace QUAVADOR.DotNetUtils.WinForms
                     {
                         e.Handled = true;
                     }
+                    // Only the bound on the value's side of zero is checked, since more digits move
+                    // a value away from zero: with a minimum of 10, "5" may still become "50". The
+                    // controls clamp to both bounds when they lose focus.
+                    ValidateMaxMinValue(v < 0 ? minValue : null, v > 0 ? maxValue : null, e, v);
                 }
             }
             else
@@ -117,6 +122,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
                 {
                     e.Handled = true;
                 }
+                ValidateMaxMinValue(v < 0 ? minValue : null, v > 0 ? maxValue : null, e, v);
             }
         }
 
@@ -143,6 +149,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
                 if (ctrl is TextBox)
                 {
                     _Default.txtBox = ctrl as TextBox;
+                    _Default.comboBox = null;
                 }
                 else
                 {
@@ -150,6 +157,7 @@ namespace QUAVADOR.DotNetUtils.WinForms
                     {
                         throw new InvalidOperationException();
                     }
+                    _Default.txtBox = null;
                     _Default.comboBox = ctrl as ComboBox;
                 }
                 return _Default;
