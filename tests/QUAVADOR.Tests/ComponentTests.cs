@@ -131,4 +131,15 @@ public class ComponentTests
         manager.Dispose();
         Assert.Equal(1, late.Disposed);
     }
+
+    [Fact]
+    public void ObjectDisposeManager_KeepsTheDelayWhenManyArePending()
+    {
+        ObjectDisposeManager manager = ObjectDisposeManager.Create();
+        var pending = Enumerable.Range(0, 150).Select(i => new Item()).ToList();
+        pending.ForEach(item => manager.Add(item, 30));
+
+        Assert.All(pending, item => Assert.Equal(0, item.Disposed));
+        manager.Dispose();
+    }
 }

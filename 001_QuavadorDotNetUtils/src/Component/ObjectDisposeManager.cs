@@ -73,8 +73,8 @@ namespace QUAVADOR.DotNetUtils.Component
             {
                 return;
             }
-            // Above 100 pending entries one extra tick runs inline, which also advances every
-            // countdown by a second, so the delays get shorter under load.
+            // Above 100 pending entries one extra pass runs inline; it disposes only what is due
+            // and advances no countdown, so the delays stay as asked.
             if (this.Count > 100)
             {
                 this.StartScavenge(null);
@@ -122,8 +122,9 @@ namespace QUAVADOR.DotNetUtils.Component
         {
             this.Stop();
             // A due time of 0 runs the first tick at once; period 1000 ms means one count per
-            // second.
-            this.timer = new System.Threading.Timer(StartScavenge, null, 0, 1000);
+            // second. The timer passes the manager as state, which tells its ticks from the
+            // inline passes of Add.
+            this.timer = new System.Threading.Timer(StartScavenge, this, 0, 1000);
         }
 
         private void StartScavenge(object state)
@@ -144,7 +145,10 @@ namespace QUAVADOR.DotNetUtils.Component
                         // Counts ticks rather than measuring time; with a delay of 3 the object is
                         // disposed on the third tick, about 2 to 3 seconds after Add since the
                         // first tick can come soon.
-                        m_Item.TotalSeconds = m_Item.TotalSeconds + 1;
+                        if (state != null)
+                        {
+                            m_Item.TotalSeconds = m_Item.TotalSeconds + 1;
+                        }
                         if (m_Item.TotalSeconds >= m_Item.Seconds)
                         {
                             try
