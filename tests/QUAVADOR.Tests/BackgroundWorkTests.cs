@@ -71,6 +71,19 @@ public class BackgroundWorkTests
     }
 
     [Fact]
+    public void WorkerAsyncMulticast_CancelWorkingReachesTheRunningId()
+    {
+        var worker = new WorkerAsyncMulticast();
+        var started = new ManualResetEventSlim();
+        worker.Working += (s, e) => { started.Set(); e.Cancel = SpinWait.SpinUntil(() => worker.IsCanceled(e.TaskId), 3000); };
+        var thread = new Thread(() => { started.Wait(5000); worker.CancelWorking(); });
+        thread.Start();
+
+        Assert.True(Run(worker, "a", null).Cancelled);
+        Assert.False(worker.IsCanceled("a"));
+    }
+
+    [Fact]
     public void TimerLoopTask_RepeatsWithoutOverlapUntilStopped()
     {
         var task = new TimerLoopTask();

@@ -81,7 +81,7 @@ namespace QUAVADOR.DotNetUtils.Component
         /// Only raises a flag. Nothing interrupts the worker: the Working handler has to poll
         /// IsCanceled and set e.Cancel itself. Also turns SupportCancel on.
         /// </summary>
-        public void CancelWorking()
+        public virtual void CancelWorking()
         {
             if (!this.SupportCancel)
             {
@@ -405,6 +405,23 @@ namespace QUAVADOR.DotNetUtils.Component
         private Dictionary<string, AsyncOperationObject> _dictionay = new Dictionary<string, AsyncOperationObject>();
         private readonly object SyncObject = new object();
         /// <summary>
+        /// Raises the cancel flag of every running task id, which IsCanceled(taskId) reads.
+        /// </summary>
+        public override void CancelWorking()
+        {
+            base.CancelWorking();
+            lock (SyncObject)
+            {
+                foreach (var asyncOperationObject in _dictionay.Values)
+                {
+                    if (asyncOperationObject.IsRunning)
+                    {
+                        asyncOperationObject.IsCanceled = true;
+                    }
+                }
+            }
+        }
+        /// <summary>
         /// An id never started counts as not canceled.
         /// </summary>
         public override bool IsCanceled(string taskId)
@@ -588,7 +605,8 @@ namespace QUAVADOR.DotNetUtils.Component
                 error = ex;
             }
 
-            // Cancelled comes from the record flag, which a canceling handler set above.
+            // Cancelled comes from the record flag, which CancelWorking or a canceling handler
+            // set.
             CompletedEventArgs arg = new CompletedEventArgs(taskId, result, error, asyncOperationObject.IsCanceled);
             if (asyncOperation != null)
             {
