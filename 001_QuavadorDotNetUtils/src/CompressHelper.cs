@@ -180,14 +180,13 @@ namespace QUAVADOR.DotNetUtils
         public static string CompressFiles(string strSource, string strTargetFile, string progressMessage, bool clearSource)
         {
             int intBaseDirectoryLength;
-            // A path that is not an existing folder is replaced by its parent folder, and that
-            // whole folder is compressed.
+            // A path that is not an existing folder is compressed as that one file, named
+            // relative to its parent folder's parent, as the files of a folder are.
             if (!Directory.Exists(strSource))
             {
-                strSource = Path.GetDirectoryName(strSource);
                 // Entry names keep the last folder name. Example: "C:\data" gives 2 + 1 = 3, so
                 // "C:\data\a.txt" becomes entry "data\a.txt".
-                intBaseDirectoryLength = strSource.LastIndexOf('\\') + 1;
+                intBaseDirectoryLength = Path.GetDirectoryName(strSource).LastIndexOf('\\') + 1;
             }
             else
             {
@@ -205,7 +204,7 @@ namespace QUAVADOR.DotNetUtils
                     {
                         // The count covers all subfolders so that it matches the one UpdateStatus
                         // call made per file in CompressFilesHelper.
-                        int count = Directory.GetFiles(strSource, "*", System.IO.SearchOption.AllDirectories).Length;
+                        int count = Directory.Exists(strSource) ? Directory.GetFiles(strSource, "*", System.IO.SearchOption.AllDirectories).Length : 1;
                         progress = new QUAVADOR.DotNetUtils.WinForms.ProgressStatus(count, progressMessage);
                         progress.Show();
                     }
@@ -225,8 +224,8 @@ namespace QUAVADOR.DotNetUtils
                     }
                 }                
             }
-            // Deletes strSource, which by now may be the parent folder. A folder is removed with
-            // everything under it, and errors are ignored.
+            // Deletes strSource. A folder is removed with everything under it, and errors are
+            // ignored.
             if (clearSource)
             {
 				try {
@@ -466,7 +465,7 @@ namespace QUAVADOR.DotNetUtils
             {
                 // The target folder is created first, because FileMode.Create does not create
                 // missing folders.
-                string strTargetPath = Path.GetDirectoryName(strTargetFile);
+                string strTargetPath = Path.GetDirectoryName(Path.GetFullPath(strTargetFile));
                 if (!Directory.Exists(strTargetPath))
                 {
                     Directory.CreateDirectory(strTargetPath);

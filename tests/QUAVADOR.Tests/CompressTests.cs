@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
 using QUAVADOR.DotNetUtils;
@@ -56,6 +57,33 @@ public class CompressTests : IDisposable
 
         CompressHelper.DeCompressFile(zip, root + "\\new\\copy.txt");
         Assert.Equal("single", File.ReadAllText(root + "\\new\\copy.txt"));
+
+        // A bare file name lands in the current folder.
+        string current = Environment.CurrentDirectory;
+        Environment.CurrentDirectory = root;
+        try { CompressHelper.DeCompressFile(zip, "bare.txt"); }
+        finally { Environment.CurrentDirectory = current; }
+        Assert.Equal("single", File.ReadAllText(root + "\\bare.txt"));
+    }
+
+    [Fact]
+    public void FolderCompressor_GivenAFile_ZipsAndClearsThatFileAlone()
+    {
+        string src = root + "\\src";
+        Directory.CreateDirectory(src);
+        File.WriteAllText(src + "\\a.txt", "alpha");
+        File.WriteAllText(src + "\\b.txt", "beta");
+        string zip = root + "\\a.zip";
+
+        CompressHelper.CompressFiles(src + "\\a.txt", zip, null, true);
+
+        using (var archive = new ZipFile(zip))
+        {
+            ZipEntry entry = Assert.Single(archive.Cast<ZipEntry>());
+            Assert.EndsWith("a.txt", entry.Name);
+        }
+        Assert.False(File.Exists(src + "\\a.txt"));
+        Assert.Equal("beta", File.ReadAllText(src + "\\b.txt"));
     }
 
     [Fact]
