@@ -73,6 +73,14 @@ namespace QUAVADOR.Tests
         }
 
         [Fact]
+        public void GetPaths_InAnUndirectedCycle_ListsEachSimplePathOnce()
+        {
+            var g = Graph(false, "AB", "BC", "CA");
+            var paths = g.GetPaths<SimpleVertex<string>, string, SimpleEdge<string>, string>(V(g, "A"), v => v.Data == "C");
+            Assert.Equal(new[] { "AB-BC", "CA" }, paths.Select(p => string.Join("-", p.Select(n => n.Path.Data))).OrderBy(s => s));
+        }
+
+        [Fact]
         public void Vertices_AreMergedByDataAndEdgesNeedTheirEnds()
         {
             var g = Graph(false, "AB", "CB");

@@ -435,14 +435,16 @@ namespace QUAVADOR.DotNetUtils.Data
             }
             return edgesArray;
         }
-        public static List<PathNodes<V, E>> GetPaths<V, VD, E, ED>(this EdgesArrayGraph<V, VD, E, ED> edgesArray, V start, Predicate<V> endPredicate)
+        public static List<PathNodes<V, E>> GetPaths<V, VD, E, ED>(this EdgesArrayGraph<V, VD, E, ED> edgesArray, V start, Predicate<V> endPredicate, HashSet<string> visitedIds = null)
    where V : EAVertex<VD>, new()
    where E : EAEdge<ED>, new()
         {
             List<PathNodes<V, E>> pathEdges = new List<PathNodes<V, E>>();
             // Depth-first over out edges, stepping to the neighbour's root vertex. A path ends at
             // the first vertex the predicate accepts. A branch that reaches a vertex with no out
-            // edges yields no path, so with a null predicate no path is ever completed.
+            // edges, or one already on the path, yields no path, so with a null predicate no path
+            // is ever completed.
+            visitedIds = visitedIds ?? new HashSet<string> { start.Id };
             var edges = edgesArray.GetOutEdges(start.Id);
             foreach (var edge in edges)
             {
@@ -457,7 +459,10 @@ namespace QUAVADOR.DotNetUtils.Data
                     pathEdges.Add(path);
                     continue;
                 }
-                var pathNodes = GetPaths<V, VD, E, ED>(edgesArray, another, endPredicate);
+                if (!visitedIds.Add(another.Id))
+                    continue;
+                var pathNodes = GetPaths<V, VD, E, ED>(edgesArray, another, endPredicate, visitedIds);
+                visitedIds.Remove(another.Id);
                 foreach (var path in pathNodes)
                 {
                     // Paths are built from the end back, so the step into this neighbour goes in
