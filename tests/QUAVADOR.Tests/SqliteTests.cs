@@ -129,6 +129,16 @@ namespace QUAVADOR.Tests
         }
 
         [Fact]
+        public void IntegerColumn_ReadsIntoAnIntProperty()
+        {
+            m_Db.ExecuteNonQuery("CREATE TABLE Part (Id INTEGER PRIMARY KEY, Name TEXT, Length REAL)");
+            var dal = new PartDal();
+            Assert.True(dal.Insert(new Part { Id = 7, Name = "beam", Length = 1 }));
+
+            Assert.Equal(7, dal.FindByKey(7).Id);
+        }
+
+        [Fact]
         public void MissingRow_IsNotFoundUpdatedOrDeleted()
         {
             SavedManager(CreatePart).UpdateDatabaseVersion(m_Db);

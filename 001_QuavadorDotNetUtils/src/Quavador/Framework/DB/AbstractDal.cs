@@ -5,6 +5,7 @@ using System.Data;
 using System.Data.Common;
 using System.Reflection;
 using System.Linq;
+using QUAVADOR.DotNetUtils.Extend;
 
 
 namespace Quavador.Framework.DB
@@ -93,7 +94,7 @@ namespace Quavador.Framework.DB
                 try
                 {
                     if (dr[item.Name].ToString() != "")
-                        item.SetValue(entity, dr[item.Name] ?? "", null);
+                        item.SetValue(entity, EnumExtends.ChangeType(dr[item.Name] ?? "", item.PropertyType), null);
                 }
                 catch
                 {
