@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using QUAVADOR.DotNetUtils.Configration;
 using QUAVADOR.DotNetUtils.WinForms;
 using Xunit;
 
@@ -75,6 +76,17 @@ namespace QUAVADOR.Tests
                 Assert.Equal(new Size(420, 330), second.Size);
             }
             finally { second.Close(); }
+        }
+
+        [Fact]
+        public void ComboBoxAdapter_EmptyValue_EmptiesAnEditableBox()
+        {
+            using (var box = new ComboBox { Text = "old" })
+            {
+                box.Items.AddRange(new object[] { "x", "y" });
+                Assert.True(new ComboBoxDataAdapter().SetCtrlData(box, ""));
+                Assert.Equal("", box.Text);
+            }
         }
     }
 }

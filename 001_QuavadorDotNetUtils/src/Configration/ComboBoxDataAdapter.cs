@@ -3,6 +3,7 @@ namespace QUAVADOR.DotNetUtils.Configration
     #region
 
     using System;
+    using System.Linq;
     using QUAVADOR.DotNetUtils.Extend;
     using System.Windows.Forms;
 
@@ -51,7 +52,7 @@ namespace QUAVADOR.DotNetUtils.Configration
             var box = control as ComboBox;
             if (box.Items.Count > 0)
             {
-                value = value.ToString().SplitRemoveEmpty(",")[0];
+                value = value == null ? null : value.ToString().SplitRemoveEmpty(",").FirstOrDefault();
                 if (box.Items[0].GetType() == typeof (KeyValueEntity))
                 {
                     foreach (object item in box.Items)
@@ -79,7 +80,7 @@ namespace QUAVADOR.DotNetUtils.Configration
                 return false;
             }
 
-            box.Text = value.ToString();
+            box.Text = value == null ? string.Empty : value.ToString();
             return true;
         }
 
