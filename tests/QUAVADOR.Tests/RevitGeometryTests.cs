@@ -182,6 +182,13 @@ namespace QUAVADOR.Tests
         }
 
         [Fact]
+        public void OffsetArcsAboutOneCentreAreParallel()
+        {
+            Arc arc = A(Polar(5, 0), Polar(5, 90), Polar(5, 45));
+            Assert.True(arc.IsParallelArc(A(Polar(7, 0), Polar(7, 90), Polar(7, 45)), true));
+        }
+
+        [Fact]
         public void FlatteningAVerticalLineGivesNull_CoincidentPointsGiveNoLine()
         {
             Assert.Null(Line.CreateBound(P(1, 1, 0), P(1, 1, 5)).NewZ(0));

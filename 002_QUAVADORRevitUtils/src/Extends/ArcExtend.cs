@@ -659,9 +659,10 @@ namespace QUAVADOR.RevitUtils.Extends
         /// <returns></returns>
         public static bool IsParallelArc(this Arc arc1, Arc arc2, bool hasDirection, double tolerance = 0.0)
         {
-            // Arcs on the same circle count as parallel; otherwise the centers must lie along the
-            // normal, as for arcs stacked at different heights.
-            if (!arc1.IsSameCircle(arc2, hasDirection, tolerance))
+            // Arcs about one center in one plane count as parallel, whatever their radii, as offset
+            // arcs are; otherwise the centers must lie along the normal, as for arcs stacked at
+            // different heights.
+            if (!arc1.IsSameCirque(arc2, hasDirection, tolerance))
             {
                 XYZ centerDirection = (arc1.Center - arc2.Center).Normalize();
                 if (hasDirection)
